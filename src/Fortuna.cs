@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour for the Fortuna scene; it has no members.
+/// </summary>
+public class Fortuna : MonoBehaviour {
+}

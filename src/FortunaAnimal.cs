@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour for a Fortuna animal; it has no members.
+/// </summary>
+public class FortunaAnimal : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Box dragging in the lounge; it has no members.
+/// </summary>
+public class LoungeBoxDrag : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Spline lounge token; it has no members.
+/// </summary>
+public class LoungeTokenSpline : MonoBehaviour
+{
+}
