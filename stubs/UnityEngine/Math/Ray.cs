@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine's Ray (UnityEngine): real math, no engine behind it.
+namespace UnityEngine
+{
+	// Half-line from origin along a unit direction
+	public struct Ray
+	{
+		Vector3 m_Origin;
+		Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			m_Origin = origin;
+			m_Direction = direction.normalized;
+		}
+
+		public Vector3 origin
+		{
+			get { return m_Origin; }
+		}
+
+		// Unit length
+		public Vector3 direction
+		{
+			get { return m_Direction; }
+		}
+
+		public Vector3 GetPoint(float distance)
+		{
+			return m_Origin + m_Direction * distance;
+		}
+
+		public override string ToString()
+		{
+			return "Origin: " + m_Origin + ", Dir: " + m_Direction;
+		}
+	}
+}
