@@ -106,6 +106,13 @@ namespace UnityEngine
 		internal virtual void EngineTick(float deltaTime)
 		{
 		}
+
+		// Engine components that act when they come into play or leave it (an AudioSource that plays
+		// on awake and stops when disabled, a ParticleSystem) override this; the host calls it where
+		// it sends OnEnable and OnDisable to a script.
+		internal virtual void EngineEnabledChanged(bool enabled)
+		{
+		}
 	}
 
 	public class Behaviour : Component

@@ -311,13 +311,18 @@ namespace UnityEngine
 				if (b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
 					Send(c, "OnEnable");
 			}
+			else if (!(c is Behaviour) || ((Behaviour)c).enabled)
+				c.EngineEnabledChanged(true);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
 		{
-			if (!b.awoken || b.destroyed || !(b is MonoBehaviour) || !b.gameObject.activeInHierarchy)
+			if (!b.awoken || b.destroyed || !b.gameObject.activeInHierarchy)
 				return;
-			Send(b, b.enabled ? "OnEnable" : "OnDisable");
+			if (!(b is MonoBehaviour))
+				b.EngineEnabledChanged(b.enabled);
+			else
+				Send(b, b.enabled ? "OnEnable" : "OnDisable");
 		}
 
 		// The GameObjects of a subtree that are active now, to compare after a change.
@@ -368,6 +373,8 @@ namespace UnityEngine
 						}
 						else if (c is MonoBehaviour && ((Behaviour)c).enabled)
 							Send(c, "OnEnable");
+						else if (!(c is MonoBehaviour) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+							c.EngineEnabledChanged(true);
 					}
 					else if (c.awoken && c is MonoBehaviour)
 					{
@@ -376,6 +383,8 @@ namespace UnityEngine
 						// Deactivating a GameObject stops its coroutines.
 						((MonoBehaviour)c).StopAllCoroutines();
 					}
+					else if (c.awoken && (!(c is Behaviour) || ((Behaviour)c).enabled))
+						c.EngineEnabledChanged(false);
 				}
 			}
 		}
