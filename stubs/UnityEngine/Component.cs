@@ -106,6 +106,12 @@ namespace UnityEngine
 		internal virtual void EngineTick(float deltaTime)
 		{
 		}
+
+		// Engine behaviours that act when they come into play enabled (an Animation that plays
+		// automatically, an Animator that restarts) override this; it comes where OnEnable would.
+		internal virtual void EngineOnEnable()
+		{
+		}
 	}
 
 	public class Behaviour : Component

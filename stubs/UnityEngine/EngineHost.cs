@@ -311,12 +311,20 @@ namespace UnityEngine
 				if (b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
 					Send(c, "OnEnable");
 			}
+			else if (c is Behaviour && ((Behaviour)c).enabled)
+				c.EngineOnEnable();
 		}
 
 		internal static void EnabledChanged(Behaviour b)
 		{
-			if (!b.awoken || b.destroyed || !(b is MonoBehaviour) || !b.gameObject.activeInHierarchy)
+			if (!b.awoken || b.destroyed || !b.gameObject.activeInHierarchy)
 				return;
+			if (!(b is MonoBehaviour))
+			{
+				if (b.enabled)
+					b.EngineOnEnable();
+				return;
+			}
 			Send(b, b.enabled ? "OnEnable" : "OnDisable");
 		}
 
@@ -368,6 +376,8 @@ namespace UnityEngine
 						}
 						else if (c is MonoBehaviour && ((Behaviour)c).enabled)
 							Send(c, "OnEnable");
+						else if (c is Behaviour && ((Behaviour)c).enabled)
+							c.EngineOnEnable();
 					}
 					else if (c.awoken && c is MonoBehaviour)
 					{
