@@ -90,12 +90,6 @@ namespace UnityEngine
 		}
 
 		// Stopping rewinds.
-		public void Stop()
-		{
-			foreach (AnimationState s in states)
-				s.Stop();
-		}
-
 		public void Stop(string name)
 		{
 			AnimationState s = this[name];
