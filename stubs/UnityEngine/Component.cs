@@ -107,9 +107,10 @@ namespace UnityEngine
 		{
 		}
 
-		// Engine behaviours that act when they come into play enabled (an Animation that plays
-		// automatically, an Animator that restarts) override this; it comes where OnEnable would.
-		internal virtual void EngineOnEnable()
+		// Engine components that act when they come into play or leave it (an AudioSource that plays
+		// on awake and stops when disabled, a ParticleSystem) override this; the host calls it where
+		// it sends OnEnable and OnDisable to a script.
+		internal virtual void EngineEnabledChanged(bool enabled)
 		{
 		}
 	}

@@ -105,9 +105,9 @@ namespace UnityEngine
 			return s;
 		}
 
-		internal override void EngineOnEnable()
+		internal override void EngineEnabledChanged(bool on)
 		{
-			if (playAutomatically && clipValue != null)
+			if (on && playAutomatically && clipValue != null)
 				Play();
 		}
 

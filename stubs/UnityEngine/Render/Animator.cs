@@ -99,9 +99,9 @@ namespace UnityEngine
 			return stateLengths.TryGetValue(stateName, out len) ? len : 1f;
 		}
 
-		internal override void EngineOnEnable()
+		internal override void EngineEnabledChanged(bool on)
 		{
-			if (firstState != null)
+			if (on && firstState != null)
 				Play(firstState);
 		}
 
