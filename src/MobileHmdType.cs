@@ -1,0 +1,6 @@
+public enum MobileHmdType
+{
+	Unknown,
+	GearVr,
+	OculusGo
+}

@@ -1,0 +1,6 @@
+public enum PlatformType
+{
+	Standalone,
+	Mobile,
+	PlayStation
+}

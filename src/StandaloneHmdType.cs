@@ -1,0 +1,5 @@
+public enum StandaloneHmdType
+{
+	Oculus,
+	Vive
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which message a script initialises in.
+/// </summary>
+public enum StartingFunction
+{
+	Awake,
+	Start
+}

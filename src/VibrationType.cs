@@ -1,0 +1,8 @@
+/// <summary>
+/// A controller vibration pattern.
+/// </summary>
+public enum VibrationType
+{
+	None,
+	Rumble
+}
