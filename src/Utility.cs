@@ -75,12 +75,6 @@ namespace Gnog
 		// VR_STATE_PLACEHOLDER
 
 		/// <summary>
-		/// Makes the interpolator drive the clip on the widget's object: an
-		/// InterpolatorControlledAnimation there sets the clip's time from the interpolator's value.
-		/// </summary>
-		// ICA_PLACEHOLDER
-
-		/// <summary>
 		/// The scene that holds a level: the level's name in camel case with "-final", except the
 		/// title and level select scenes, which are named by screen and variant.
 		/// </summary>

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests : EngineTest
+{
+	// A dial as a level holds one: a widget on the grabbed collider object, its interpolator, and
+	// the snap script, which registers for the grab and release events in Awake.
+	static T Dial<T>(float value, out Interpolator interp, out GameObject handle, System.Action<T> setUp = null) where T : MonoBehaviour
+	{
+		T snap = null;
+		Interpolator i = null;
+		GameObject h = null;
+		EngineHost.Build(() =>
+		{
+			h = new GameObject("handle");
+			GameObject dial = new GameObject("dial");
+			dial.AddComponent<Widget>().colliderObject = h;
+			i = dial.AddComponent<Interpolator>();
+			i.Value = value;
+			snap = dial.AddComponent<T>();
+			EngineHost.SetField(snap, "interpolator", i);
+			if (null != setUp)
+				setUp(snap);
+		});
+		interp = i;
+		handle = h;
+		return snap;
+	}
+
+	static void Grab(GameObject handle)
+	{
+		EventManager.Push(Events.EvtGrabbedWidget.ToString(), new object[] { handle });
+	}
+
+	static void Release()
+	{
+		EventManager.Push(Events.EvtReleasedWidget.ToString(), new object[] { null, SendMessageOptions.DontRequireReceiver });
+	}
+
+	[Fact]
+	public void DialReleasedNearOneSnapsToOne()
+	{
+		Dial<AdjustInterpolatorZeroOne>(0.5f, out Interpolator interp, out GameObject handle);
+		Grab(handle);
+		interp.Value = 0.97f;
+		Release();
+		EngineHost.RunFrames(200);
+
+		Assert.Equal(1f, interp.Value);
+		Assert.False(interp.Interpolating);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void DialWithFiveTicksSettlesOnTheNearestTick()
+	{
+		Dial<AdjustInterpolatorToTicks>(0f, out Interpolator interp, out GameObject handle, s => EngineHost.SetField(s, "numTicks", 5));
+		EngineHost.RunFrame();
+		Grab(handle);
+		interp.Value = 0.68f;
+		Release();
+		EngineHost.RunFrames(200);
+
+		Assert.Equal(0.75f, interp.Value);
+	}
+
+	[Fact]
+	public void RelayReachesHandlersWithAndWithoutPayloadButNotThroughADisabledListener()
+	{
+		Dial<AdjustInterpolatorZeroOne>(0.5f, out Interpolator interp, out GameObject handle);
+		GameObject dial = interp.gameObject;
+		SendMessageOnEvent[] listeners = dial.GetComponents<SendMessageOnEvent>();
+		Assert.Equal(new[] { "MsgGrabbedWidget", "MsgReleasedWidget" }, System.Array.ConvertAll(listeners, l => l.message));
+
+		// The grab carries the handle; the release, pushed with no payload at all, reaches the
+		// handler that takes none, which starts the snap.
+		Grab(handle);
+		interp.Value = 0.02f;
+		EventManager.Push(Events.EvtReleasedWidget.ToString(), null);
+		Assert.True(interp.Interpolating);
+		EngineHost.RunFrames(200);
+		Assert.Equal(0f, interp.Value);
+
+		// With the grab listener disabled the grab never arrives, so a release snaps nothing.
+		listeners[0].enabled = false;
+		Grab(handle);
+		interp.Value = 0.98f;
+		Release();
+		Assert.False(interp.Interpolating);
+		Assert.Equal(0.98f, interp.Value);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void InterpolatorEasesSettlesJumpsAndStops()
+	{
+		Interpolator interp = new GameObject("i").AddComponent<Interpolator>();
+		interp.GoTo(new SmoothingData(1f, 0.5f), Smoothing.LowPass);
+		EngineHost.RunFrame();
+		Assert.Equal(0.5f, interp.Value);
+		EngineHost.RunFrame();
+		Assert.Equal(0.75f, interp.Value);
+		Assert.True(interp.Interpolating);
+		EngineHost.RunFrames(30);
+		Assert.Equal(1f, interp.Value);
+		Assert.False(interp.Interpolating);
+
+		// A lerp of 1 arrives in one step.
+		interp.GoTo(new SmoothingData(-3f, 1f, 0f), Smoothing.LowPass);
+		EngineHost.RunFrame();
+		Assert.Equal(-3f, interp.Value);
+		Assert.False(interp.Interpolating);
+
+		// ForceStop leaves the value where the ease had got to.
+		interp.GoTo(new SmoothingData(1f, 0.5f), Smoothing.LowPass);
+		EngineHost.RunFrame();
+		interp.ForceStop();
+		EngineHost.RunFrames(5);
+		Assert.Equal(-1f, interp.Value);
+		Assert.False(interp.Interpolating);
+	}
+
+	[Fact]
+	public void ShuffleKeepsEveryItem()
+	{
+		List<int> items = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8 };
+		Gnog.TypedUtility<int>.FisherYatesShuffle(items);
+		items.Sort();
+		Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6, 7, 8 }, items);
+	}
+
+	[Fact]
+	public void LevelNamesFollowTheScenes()
+	{
+		Assert.Equal("introGarage-final", Gnog.Utility.GameLevelToLevelName(GameLevel.IntroGarage));
+		Assert.Equal("nightBedroom-final", Gnog.Utility.GameLevelToLevelName(GameLevel.NightBedroom));
+	}
+}
