@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.XR;
 
 namespace Gnog
 {
@@ -72,7 +73,28 @@ namespace Gnog
 			return PlatformType.PlayStation == GetPlatformType();
 		}
 
-		// VR_STATE_PLACEHOLDER
+		// Whether a headset is connected.
+		public static bool GetVrPresent()
+		{
+			return XRDevice.isPresent;
+		}
+
+		// Whether the game runs in VR.
+		public static bool GetVrEnabled()
+		{
+			return XRSettings.enabled;
+		}
+
+		public static void SetVrEnabled(bool vrEnabled)
+		{
+			XRSettings.enabled = vrEnabled;
+		}
+
+		// The connected headset's model name.
+		public static string GetVrModel()
+		{
+			return XRDevice.model;
+		}
 
 		/// <summary>
 		/// The scene that holds a level: the level's name in camel case with "-final", except the
