@@ -66,6 +66,41 @@ public class CoreTests : EngineTest
 	}
 
 	[Fact]
+	public void LoopingDialWrapsOnReleaseSnapsAndStopsItsSpeedDrive()
+	{
+		Interpolator speed = null;
+		AdjustInterpolatorCustom snap = Dial<AdjustInterpolatorCustom>(0f, out Interpolator interp, out GameObject handle, s =>
+		{
+			AdjustInterpolatorCustom.SnapPoint point = new AdjustInterpolatorCustom.SnapPoint { value = 0.25f, threshold = 0.1f, lerp = 0.5f };
+			EngineHost.SetField(s, "snapPoints", new[] { point });
+			EngineHost.SetField(s, "shutDownDriveInterpSpeed", true);
+			speed = s.gameObject.AddComponent<Interpolator>();
+			DriveInterpolatorSpeed drive = s.gameObject.AddComponent<DriveInterpolatorSpeed>();
+			drive.watched = s.interpolator;
+			drive.driven = speed;
+			drive.lerp = 1f;
+			drive.enabled = false;
+		});
+		DriveInterpolatorSpeed driver = snap.GetComponent<DriveInterpolatorSpeed>();
+
+		// Turning the dial while held drives the speed interpolator.
+		Grab(handle);
+		Assert.True(driver.enabled);
+		interp.Value = 0.6f;
+		EngineHost.RunFrame(0.5f);
+		interp.Value = 1.2f;
+		EngineHost.RunFrame(0.5f);
+		Assert.Equal(1.2f, speed.Value, 4);
+
+		// Released past a full turn at 1.2, it wraps to 0.2 and snaps to the point at 0.25.
+		Release();
+		Assert.False(driver.enabled);
+		EngineHost.RunFrames(60);
+		Assert.Equal(0.25f, interp.Value);
+		Assert.Equal(0f, speed.Value);
+	}
+
+	[Fact]
 	public void RelayReachesHandlersWithAndWithoutPayloadButNotThroughADisabledListener()
 	{
 		Dial<AdjustInterpolatorZeroOne>(0.5f, out Interpolator interp, out GameObject handle);
