@@ -168,6 +168,8 @@ public class SaveGameSystem : SingletonMonoBehaviour<SaveGameSystem>
 						saveSystem = gameObject.AddComponent<SaveSystemImplIos>();
 					else
 						saveSystem = gameObject.AddComponent<SaveSystemImplDefaultLocal>();
+					if (Utility.IsIos())
+						Social.Active = new GnogSocialPlatformIos();
 					break;
 
 				case PlatformType.PlayStation:
@@ -185,10 +187,12 @@ public class SaveGameSystem : SingletonMonoBehaviour<SaveGameSystem>
 						{
 							case PcBuildType.Gog:
 								saveSystem = gameObject.AddComponent<SaveSystemImplGog>();
+								Social.Active = new GnogSocialPlatformGog();
 								break;
 
 							case PcBuildType.Oculus:
 								saveSystem = gameObject.AddComponent<SaveSystemImplOculus>();
+								Social.Active = new GnogSocialPlatformOculus();
 								break;
 
 							case PcBuildType.Standalone:
@@ -197,6 +201,7 @@ public class SaveGameSystem : SingletonMonoBehaviour<SaveGameSystem>
 
 							case PcBuildType.Steam:
 								saveSystem = gameObject.AddComponent<SaveSystemImplSteam>();
+								Social.Active = new GnogSocialPlatformSteam();
 								break;
 
 							default:

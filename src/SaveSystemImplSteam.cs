@@ -133,5 +133,6 @@ public class SaveSystemImplSteam : MonoBehaviour, gnog.ISaveSystemImpl
 	// ----------------------------------------------------------------------
 	private void OnEnable()
 	{
+		saveFilePathAndName = Application.persistentDataPath + "/" + STEAM_SAVE_FILE_NAME;
 	}
 }

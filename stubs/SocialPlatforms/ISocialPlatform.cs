@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.SocialPlatforms interfaces, with the members the
-// game's platform adapters implement. IUserProfile.image (a Texture2D) is left out until the
-// engine stand-in has Texture2D.
+// game's platform adapters implement.
 using System;
 
 namespace UnityEngine.SocialPlatforms
@@ -21,6 +20,7 @@ namespace UnityEngine.SocialPlatforms
 		string id { get; }
 		bool isFriend { get; }
 		UserState state { get; }
+		Texture2D image { get; }
 	}
 
 	public interface ILocalUser : IUserProfile

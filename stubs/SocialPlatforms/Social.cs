@@ -37,6 +37,7 @@ namespace UnityEngine
 			public string id { get { return "0"; } }
 			public bool isFriend { get { return false; } }
 			public UserState state { get { return UserState.Offline; } }
+			public Texture2D image { get { return null; } }
 			public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 			public bool authenticated { get { return false; } }
 			public bool underage { get { return false; } }
