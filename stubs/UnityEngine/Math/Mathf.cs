@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
+		public static float Log10(float f) { return (float)System.Math.Log10(f); }
 		public static float Acos(float f) { return (float)System.Math.Acos(f); }
 		public static float Floor(float f) { return (float)System.Math.Floor(f); }
 		public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
