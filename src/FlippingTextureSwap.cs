@@ -148,9 +148,9 @@ public class FlippingTextureSwap : MonoBehaviour
         // skip an amount equivalent to the initial value of the interpolator
         if (0f != driveInterpolator.Value)
         {
-            // With drive value 5 and 3 textures, skips 5 % 3 + 2 = 4 entries, which would be more
-            // than the bucket holds.
-            int skipCount = ((int)driveInterpolator.Value % incorrectTextures.Length) + 2;
+            // The entries taken on the way up from 0: with drive value 6 and 3 textures, 6 % 4 - 1 = 1,
+            // and the texture taken next is the bucket's second.
+            int skipCount = ((int)driveInterpolator.Value % (incorrectTextures.Length + 1)) - 1;
             for (int i = 0; i < skipCount; ++i)
             {
                 textureBucket.RemoveAt(0);

@@ -93,6 +93,20 @@ public class ForestGnah : MonoBehaviour
 
    void ProcessTap( TKTapRecognizer r )
    {
+      Ray ray = Camera.main.ScreenPointToRay( r.touchLocation() );
+      RaycastHit hit;
+
+      // The player's own objects (eyes and plugs) come first; any other hit is the avatar's to sort
+      // by layer, and a tap on nothing is a walk.
+      if( Physics.Raycast( ray, out hit, Mathf.Infinity, playerInteractableMask ) ) {
+         ProcessTapOnFrontObject( r, hit );
+      }
+      else if( Physics.Raycast( ray, out hit ) ) {
+         avatar.ProcessTapOnObject( r, hit );
+      }
+      else {
+         avatar.ProcessTapOnNothing( r );
+      }
    }
 
    void ProcessTapOnFrontObject( TKTapRecognizer r, RaycastHit hit )
@@ -190,8 +204,17 @@ public class ForestGnah : MonoBehaviour
 
    //--------------------------------------------------------------------------
 
+   /// <summary>
+   /// A long press on the basket, until it is eaten, makes it follow the finger (see Update).
+   /// </summary>
    void TryBasketPickup( TKLongPressRecognizer r )
    {
+      RaycastHit hit;
+      if( !basketEaten
+          && Physics.Raycast( Camera.main.ScreenPointToRay( r.touchLocation() ), out hit, Mathf.Infinity, avatarPickupMask )
+          && basketObj == hit.transform.gameObject ) {
+         movingBasket = true;
+      }
    }
 
    void DropBasket()

@@ -102,10 +102,9 @@ public class LoungePainting : MonoBehaviour
    // Use this for initialization
    void Start()
    {
-      // Runs before baseScale is stored, while the painting is still at its scene scale.
-      CheckIfFalling();
-
       baseScale = transform.localScale;
+
+      CheckIfFalling();
    }
 	
    // Update is called once per frame

@@ -30,7 +30,7 @@ public class WoodrowClouds : MonoBehaviour {
 						Vector3.right;
 		float lifetime = Random.Range(4.0f, 8.0f);
 		float size = 10;
-		cloudSys.Emit(Vector3.zero, velo, lifetime, size, Color.white);
+		cloudSys.Emit(Vector3.zero, velo, size, lifetime, Color.white);
 
 		// The next cloud comes 3 to 8 seconds after this one.
 		nextEmitTime = Time.time + Random.Range(minEmitTime, maxEmitTime);

@@ -48,6 +48,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		// Without a mask: every layer but the engine's "Ignore Raycast" (layer 2), at any distance.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			return Raycast(ray, out hitInfo, Mathf.Infinity, ~(1 << 2));
+		}
+
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
