@@ -1,0 +1,565 @@
+using UnityEngine;
+using Xunit;
+
+public class Levels2Tests : EngineTest
+{
+	// Stands for a forest object's own script: counts the avatar's interactions.
+	class Recorder : MonoBehaviour
+	{
+		public int got;
+		void AvatarInteracts() { got++; }
+	}
+
+	static T New<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return AudioClip.Create(name, 100, 1, 1000, false);
+	}
+
+	static ParticleSystem Quiet(ParticleSystem p)
+	{
+		ParticleSystem.MainModule main = p.main;
+		main.playOnAwake = false;
+		return p;
+	}
+
+	// An orthographic main camera over a 200 x 100 screen: pixel (x, y) looks at world (x - 100, y - 50).
+	static Camera Cam()
+	{
+		EngineHost.SetScreenSize(200, 100);
+		Camera cam = New<Camera>("Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 0f, -500f);
+		cam.orthographic = true;
+		cam.orthographicSize = 50f;
+		return cam;
+	}
+
+	static GameObject Box(string name, float x, float y, float z, int layer = 0, float size = 10f)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, z);
+		go.layer = layer;
+		go.AddComponent<BoxCollider>().size = size * Vector3.one;
+		return go;
+	}
+
+	static void Press(float x, float y, bool down)
+	{
+		EngineHost.SetMouse(new Vector3(x, y, 0f));
+		EngineHost.SetMouseButton(0, down);
+		EngineHost.RunFrame();
+	}
+
+	static void Tap(float x, float y)
+	{
+		Press(x, y, true);
+		Press(x, y, false);
+	}
+
+	static void Swipe(float x, float y0, float y1)
+	{
+		Press(x, y0, true);
+		Press(x, y1, true);
+		Press(x, y1, false);
+	}
+
+	static Material Mat(string name)
+	{
+		return new Material((Shader)null) { name = name };
+	}
+
+	static void At(float x, float y, float z, Component c)
+	{
+		Assert.True(Vector3.Distance(new Vector3(x, y, z), c.transform.position) < 0.001f, c.name);
+	}
+
+	// Layers: 8 the avatar's interactables, 9 its pickups, 10 the rope, 11 the player's own objects.
+	class Forest
+	{
+		public ForestGnah gnah;
+		public ForestAvatar avatar;
+		public WellWheel wheel;
+		public GameObject root, pot, basket, rope, ropeRoot;
+		public Recorder computer;
+		public Material up = Mat("up"), down = Mat("down");
+	}
+
+	static Forest BuildForest()
+	{
+		Forest f = new Forest();
+		EngineHost.Build(() =>
+		{
+			Cam();
+			f.root = new GameObject("Gnah");
+			f.pot = new GameObject("Pot");
+			f.basket = Box("Basket", -60f, 0f, 10f, 9);
+			f.rope = Box("Rope", 80f, 0f, 10f, 10);
+			f.rope.AddComponent<MeshRenderer>().material = f.up;
+			f.ropeRoot = new GameObject("RopeRoot");
+			f.computer = Box("Computer", 60f, 0f, 10f, 8).AddComponent<Recorder>();
+			f.wheel = New<WellWheel>("Wheel");
+			f.wheel.ropeRootObj = f.ropeRoot;
+			f.wheel.ropeObj = f.rope;
+			f.wheel.basket = f.basket;
+			f.wheel.basketDropoff = Box("Dropoff", -60f, -40f, 10f, 2);
+			f.wheel.upMaterial = f.up;
+			f.wheel.downMaterial = f.down;
+
+			ForestAvatar a = f.avatar = Box("Avatar", 0f, 0f, 0f).AddComponent<ForestAvatar>();
+			a.gnahRootObj = f.root;
+			a.basketObj = f.basket;
+			a.ropeObj = f.rope;
+			a.wheelObj = f.wheel.gameObject;
+			a.plantTop = Box("PlantTop", 30f, 40f, 10f, 2);
+			a.plantClimbingTrigger = Box("Climb", 30f, 0f, 10f, 8);
+			a.avatarInteractableMask = 1 << 8;
+			a.avatarPickupMask = 1 << 9;
+			a.walkSpeed = 200f;
+			a.pushSpeed = 100f;
+
+			ForestGnah g = f.gnah = f.root.AddComponent<ForestGnah>();
+			g.playerInteractableMask = 1 << 11;
+			g.avatarPickupMask = 1 << 9;
+			g.avatar = a;
+			g.startBasketOnShelf = false;
+			g.trapOpenTime = 1f;
+			g.clockSound = Clip("clock");
+			g.plantPotObj = f.pot;
+			g.leftEyeTrigger = Box("LeftEye", -40f, 40f, -50f, 11);
+			g.rightEyeTrigger = Box("RightEye", 40f, 40f, -50f, 11);
+			g.leftEyeTrigger.AddComponent<EyeTrigger>();
+			g.rightEyeTrigger.AddComponent<EyeTrigger>();
+			g.basketObj = f.basket;
+			g.mouthOpenTriggerObj = Box("Mouth", 0f, 40f, -100f, 2, 20f);
+		});
+		EngineHost.RunFrame();
+		return f;
+	}
+
+	[Fact]
+	public void TapOnAForestObjectWalksTheAvatarThereAndItInteracts()
+	{
+		Forest f = BuildForest();
+		Tap(160f, 50f);
+		EngineHost.RunSeconds(0.5f);
+		At(60f, 0f, 0f, f.avatar);
+		Assert.Equal(1, f.computer.got);
+	}
+
+	[Fact]
+	public void EyeTrapsLowerThePlantPotWhileTheClockTicks()
+	{
+		Forest f = BuildForest();
+		Tap(60f, 90f);
+		Assert.Equal(84.9f, f.pot.transform.localPosition.y);
+		Assert.True(GameObject.Find("clock audio").GetComponent<AudioSource>().isPlaying);
+		Tap(140f, 90f);
+		Assert.Equal(36.65042f, f.pot.transform.localPosition.y);
+		EngineHost.RunSeconds(0.5f);
+		Assert.NotNull(GameObject.Find("clock audio"));
+		// Once both traps have closed, the clock goes.
+		EngineHost.RunSeconds(0.6f);
+		Assert.Null(GameObject.Find("clock audio"));
+	}
+
+	[Fact]
+	public void LongPressOnTheBasketDragsItIntoTheMouth()
+	{
+		Forest f = BuildForest();
+		Press(40f, 50f, true);
+		EngineHost.RunFrames(20);
+		Press(70f, 70f, true);
+		At(-30f, 20f, -100f, f.basket.transform);
+		Press(100f, 90f, true);
+		// Eaten: it stays in the mouth, and a new long press no longer takes it.
+		Press(150f, 90f, false);
+		Press(100f, 90f, true);
+		EngineHost.RunFrames(20);
+		Press(150f, 90f, false);
+		At(0f, 40f, -100f, f.basket.transform);
+		Assert.True((bool)EngineHost.GetField(f.gnah, "basketEaten"));
+	}
+
+	[Fact]
+	public void AvatarCarriesTheBasketToTheWellAndClimbsThePlant()
+	{
+		Forest f = BuildForest();
+		Tap(40f, 50f);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Same(f.avatar.transform, f.basket.transform.parent);
+		Tap(180f, 50f);
+		EngineHost.RunSeconds(1.6f);
+		Assert.Same(f.root.transform, f.basket.transform.parent);
+		Assert.True((bool)EngineHost.GetField(f.wheel, "isBasketAttached"));
+		Assert.Equal(80f, f.basket.transform.position.x);
+
+		Tap(130f, 50f);
+		EngineHost.RunSeconds(1.3f);
+		Assert.InRange(f.avatar.transform.position.y, 15f, 25f);
+		EngineHost.RunSeconds(1.5f);
+		At(30f, 40f, 0f, f.avatar);
+	}
+
+	[Fact]
+	public void WellRopeDropsOnADownSwipeAndRisesOnAnUpSwipe()
+	{
+		Forest f = BuildForest();
+		// Nothing in src subscribes the wheel's swipe handler: the test does it as the scene's setup would.
+		TKSwipeRecognizer swipe = new TKSwipeRecognizer(TKSwipeDirection.Vertical);
+		swipe.gestureRecognizedEvent += r => f.wheel.gameObject.SendMessage("ReactToSwipe", r);
+		TouchKit.addGestureRecognizer(swipe);
+		f.basket.transform.position = new Vector3(-60f, -40f, 10f);
+		Swipe(100f, 90f, 60f);
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(32f, f.ropeRoot.transform.localScale.y, 3);
+		Assert.Same(f.down, f.rope.GetComponent<Renderer>().sharedMaterial);
+		// The basket waiting at the drop-off is tied on.
+		Assert.Same(f.ropeRoot.transform, f.basket.transform.parent);
+		Assert.Equal(Vector3.zero, f.basket.transform.localPosition);
+
+		Swipe(100f, 60f, 90f);
+		EngineHost.RunSeconds(0.4f);
+		Assert.Equal(1f, f.ropeRoot.transform.localScale.y, 3);
+		Assert.Same(f.up, f.rope.GetComponent<Renderer>().sharedMaterial);
+	}
+
+	// ProcessTap: the player's objects first, then the avatar's by layer, else a walk; TryBasketPickup
+	// takes only the basket; the traps' order; a carried object is put down by a tap on the avatar.
+	[Fact]
+	public void ForestTapsAndPressesGoWhereTheyLand()
+	{
+		Forest f = BuildForest();
+		// A tap on nothing walks sideways; a mostly upward one does not.
+		Tap(150f, 55f);
+		EngineHost.RunSeconds(0.5f);
+		At(50f, 0f, 0f, f.avatar);
+		Tap(150f, 95f);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(50f, f.avatar.transform.position.x);
+
+		// A long press on anything but the basket drags nothing; a release drops the basket.
+		Press(160f, 50f, true);
+		EngineHost.RunFrames(20);
+		Press(100f, 90f, false);
+		At(-60f, 0f, 10f, f.basket.transform);
+		Press(40f, 50f, true);
+		EngineHost.RunFrames(20);
+		Press(60f, 50f, false);
+		Press(10f, 10f, false);
+		At(-40f, 0f, -100f, f.basket.transform);
+		Assert.False((bool)EngineHost.GetField(f.gnah, "basketEaten"));
+
+		// While carrying, a tap on another object is only a walk; a tap on the avatar puts it down.
+		f.basket.transform.position = new Vector3(-60f, 0f, 10f);
+		Tap(40f, 50f);
+		EngineHost.RunSeconds(1f);
+		Tap(160f, 50f);
+		EngineHost.RunSeconds(1.5f);
+		Assert.Equal(0, f.computer.got);
+		Tap(160f, 50f);
+		Assert.Null(f.basket.transform.parent);
+
+		// The bottom trap alone leaves the pot at the top; the top one then drops it to the bottom.
+		Tap(140f, 90f);
+		Assert.Equal(Vector3.zero, f.pot.transform.localPosition);
+		Tap(60f, 90f);
+		Assert.Equal(36.65042f, f.pot.transform.localPosition.y);
+	}
+
+	[Fact]
+	public void PlantPotGrowsAndShrinksItsPlantOnce()
+	{
+		GameObject plant = null, pot = null;
+		EngineHost.Build(() => (pot = new GameObject("Pot")).AddComponent<PlantPot>().plantObj = plant = new GameObject("Plant"));
+		pot.SendMessage("GrowPlant");
+		EngineHost.RunSeconds(0.5f);
+		pot.SendMessage("GrowPlant");
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(1.2f * Vector3.one, plant.transform.localScale);
+		Assert.Null(plant.GetComponent<iTween>());
+		pot.SendMessage("ShrinkPlant");
+		EngineHost.RunSeconds(0.25f);
+		Assert.Equal(Vector3.zero, plant.transform.localScale);
+	}
+
+	static LoungePainting Painting(float inFrameY, float noFrameY, float scale)
+	{
+		LoungePainting p = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("Painting");
+			go.transform.position = new Vector3(0f, 10f, 0f);
+			go.transform.localScale = scale * Vector3.one;
+			p = go.AddComponent<LoungePainting>();
+			p.inFrame = new GameObject("InFrame").transform;
+			p.inFrame.position = new Vector3(0f, inFrameY, 0f);
+			p.noFrame = new GameObject("NoFrame").transform;
+			p.noFrame.position = new Vector3(0f, noFrameY, 0f);
+			p.squishWhenOut = true;
+		});
+		return p;
+	}
+
+	[Fact]
+	public void LoungePaintingFallsOutOfTheFrameAndSquishes()
+	{
+		LoungePainting p = Painting(10f, 0f, 2f);
+		EngineHost.RunFrames(20);
+		Assert.InRange(p.transform.position.y, 5f, 9f);
+		EngineHost.RunFrames(20);
+		Assert.Equal(p.noFrame.position, p.transform.position);
+		Assert.Equal(Vector3.one, p.transform.localScale);
+	}
+
+	[Fact]
+	public void MushroomTappedIsPunchedAndSporulatesThenTurnsIntoAFlower()
+	{
+		GameObject point = null, flower = null, mushroom = null;
+		ParticleSystem spores = null;
+		AudioClip squish = Clip("squish");
+		EngineHost.Build(() =>
+		{
+			Camera cam = Cam();
+			point = Box("TreePoint", 0f, 0f, 0f, 8);
+			point.AddComponent<AudioSource>();
+			flower = new GameObject("TreeFlower");
+			flower.transform.parent = point.transform;
+			flower.transform.localScale = 2f * Vector3.one;
+			mushroom = new GameObject("TreeMushroom");
+			mushroom.transform.parent = point.transform;
+			WoodrowPlant plant = point.AddComponent<WoodrowPlant>();
+			plant.flowerParticles = Quiet(New<ParticleSystem>("FlowerSpores"));
+			plant.flowerParticles.gameObject.SetActive(false);
+			plant.gnahCam = cam;
+			plant.playerInteractableMask = 1 << 8;
+			plant.sndMushroomSquish = squish;
+			plant.mushroomParticles = spores = Quiet(New<ParticleSystem>("Spores"));
+		});
+		EngineHost.RunFrame();
+		point.SendMessage("GrowMushroom");
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(Vector3.one, mushroom.transform.localScale);
+
+		Tap(100f, 50f);
+		Assert.Single(point.GetComponent<AudioSource>().OneShots, s => s.clip == squish);
+		Assert.Equal(32, spores.particleCount);
+		Assert.NotNull(mushroom.GetComponent<iTween>());
+
+		EngineHost.RunSeconds(0.6f);
+		EngineHost.SetKey(KeyCode.Return, true);
+		EngineHost.RunFrame();
+		EngineHost.SetKey(KeyCode.Return, false);
+		EngineHost.RunSeconds(1.2f);
+		Assert.False(mushroom.activeSelf);
+		Assert.Equal(2f * Vector3.one, flower.transform.localScale);
+		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.particleCount == 15);
+		// A flower takes no taps.
+		Tap(100f, 50f);
+		Assert.Single(point.GetComponent<AudioSource>().OneShots);
+	}
+
+	static ParticleSystem Clouds(float every)
+	{
+		ParticleSystem sys = null;
+		EngineHost.Build(() =>
+		{
+			sys = Quiet(New<ParticleSystem>("Clouds"));
+			sys.transform.position = new Vector3(0f, 5f, 0f);
+			WoodrowClouds clouds = New<WoodrowClouds>("Sky");
+			clouds.cloudSystems = new[] { sys };
+			clouds.minEmitTime = clouds.maxEmitTime = every;
+		});
+		EngineHost.RunFrame();
+		return sys;
+	}
+
+	[Fact]
+	public void CloudsDriftOutOneAtATime()
+	{
+		ParticleSystem sys = Clouds(3f);
+		Assert.Equal(1, sys.particleCount);
+		Assert.InRange(sys.transform.position.y, 3f, 7f);
+		EngineHost.RunSeconds(2.9f);
+		Assert.Equal(1, sys.particleCount);
+		EngineHost.RunSeconds(0.2f);
+		Assert.Equal(2, sys.particleCount);
+	}
+
+	[Fact]
+	public void DeerPrancesOnlyAfterTheGnahStopsSnapping()
+	{
+		Animator anim = null;
+		WoodrowDeer deer = null;
+		EngineHost.Build(() =>
+		{
+			deer = New<WoodrowDeer>("Deer");
+			deer.deerAnimator = anim = deer.gameObject.AddComponent<Animator>();
+			deer.pranceDelta = 0f;
+			deer.deerSpeed = 90f;
+			deer.pranceMinTime = deer.pranceMaxTime = 0.5f;
+		});
+		EngineHost.RunSeconds(1f);
+		deer.gameObject.SendMessage("EvtGnahStopSnapping");
+		EngineHost.RunFrame();
+		Assert.False(anim.GetBool("idle"));
+		EngineHost.RunSeconds(0.6f);
+		Assert.True(anim.GetBool("idle"));
+		Assert.InRange(deer.transform.eulerAngles.y, 44f, 48f);
+	}
+
+	[Fact]
+	public void WoodpeckerPecksSixTimesUntilTheLevelIsComplete()
+	{
+		Woodpecker bird = null;
+		AudioClip peck = Clip("peck");
+		EngineHost.Build(() =>
+		{
+			bird = New<Woodpecker>("Bird");
+			bird.gameObject.AddComponent<AudioSource>();
+			bird.woodpeckerSound = peck;
+			bird.doOccasionalPecking = true;
+		});
+		EngineHost.RunFrame();
+		bird.gameObject.SendMessage("EvtIntermittentAction");
+		int pecks = 0;
+		float prev = 0f;
+		for (int i = 0; i < 60; i++, EngineHost.RunFrame())
+		{
+			float y = bird.transform.localEulerAngles.y;
+			pecks += (y > 1f && prev < 1f) ? 1 : 0;
+			prev = y;
+		}
+		Assert.Equal(6, pecks);
+		Assert.Equal(0f, prev, 3);
+		bird.gameObject.SendMessage("EvtGnogLevelComplete");
+		bird.gameObject.SendMessage("EvtIntermittentAction");
+		Assert.Single(bird.GetComponent<AudioSource>().OneShots, s => s.clip == peck);
+	}
+
+	[Fact]
+	public void PlanetMaterialsBecomeCopiesOfTheTemplate()
+	{
+		Material template = Mat("template");
+		template.color = Color.black;
+		Material rock = Mat("rock");
+		rock.mainTexture = T[0];
+		rock.color = Color.red;
+		Material rim = Mat("rim");
+		rim.SetColor("_RimColor", Color.blue);
+		Renderer a = null, b = null;
+		EngineHost.Build(() =>
+		{
+			GameObject planet = new GameObject("Planet");
+			planet.AddComponent<WoodrowPlanetMaterial>().matTemplate = template;
+			a = planet.AddComponent<MeshRenderer>();
+			a.sharedMaterials = new[] { rock, rim };
+			GameObject child = new GameObject("Tree");
+			child.transform.parent = planet.transform;
+			b = child.AddComponent<MeshRenderer>();
+			b.sharedMaterial = rock;
+		});
+		Material copy = a.sharedMaterials[0];
+		Assert.Same(copy, b.sharedMaterial);
+		Assert.EndsWith(" in planet", copy.name);
+		Assert.Same(T[0], copy.mainTexture);
+		Assert.Equal(Color.red, copy.color);
+		Assert.Equal(Color.white, a.sharedMaterials[1].color);
+	}
+
+	[Fact]
+	public void TrackballTurnsWithTheDragsAndSoundsWithTheSpin()
+	{
+		Interpolator x = null, y = null;
+		WoodrowTrackballObserver ball = null;
+		EngineHost.Build(() =>
+		{
+			ball = New<WoodrowTrackballObserver>("Planet");
+			AudioSource src = ball.gameObject.AddComponent<AudioSource>();
+			src.clip = Clip("rumble");
+			src.loop = true;
+			src.volume = 0.8f;
+			ball.xDragInterpolator = x = New<Interpolator>("X");
+			ball.yDragInterpolator = y = New<Interpolator>("Y");
+			ball.spinMult = new Vector3(20f, 20f, 1f);
+		});
+		EngineHost.RunFrame();
+		AudioSource audio = ball.GetComponent<AudioSource>();
+		x.Value = 0.5f;
+		EngineHost.RunFrame();
+		Assert.Equal(10f, ball.transform.eulerAngles.y, 3);
+		Assert.Equal(0.2f, audio.volume, 3);
+		EngineHost.RunFrame();
+		Assert.Equal(0f, audio.volume);
+	}
+
+	static readonly Texture[] T = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+
+	// A picture whose drive starts at `start`: T[3] is the correct texture, T[0..2] the incorrect ones.
+	static FlippingTextureSwap Puzzle(float start)
+	{
+		FlippingTextureSwap swap = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("Picture");
+			go.AddComponent<MeshRenderer>().sharedMaterial = Mat("canvas");
+			go.GetComponent<Renderer>().material.mainTexture = T[3];
+			swap = go.AddComponent<FlippingTextureSwap>();
+			swap.paintingSurfaces = new[] { go };
+			swap.correctTexture = T[3];
+			swap.incorrectTextures = new[] { T[0], T[1], T[2] };
+			swap.driveInterpolator = go.AddComponent<Interpolator>();
+			swap.driveInterpolator.Value = start;
+			swap.resultInterpolator = New<Interpolator>("Result");
+		});
+		EngineHost.RunFrame();
+		return swap;
+	}
+
+	static Texture Step(FlippingTextureSwap swap, float drive)
+	{
+		swap.driveInterpolator.Value = drive;
+		EngineHost.RunFrame();
+		return swap.GetComponent<Renderer>().material.mainTexture;
+	}
+
+	[Fact]
+	public void PicturePuzzleShowsTheCorrectTextureOnTargetOnly()
+	{
+		FlippingTextureSwap swap = Puzzle(0f);
+		Assert.Equal(1f, swap.resultInterpolator.Value);
+		Assert.Same(T[0], Step(swap, 1.2f));
+		Assert.Equal(0f, swap.resultInterpolator.Value);
+		Assert.Same(T[1], Step(swap, 2f));
+		Assert.Same(T[3], Step(swap, 4f));
+		Assert.Equal(1f, swap.resultInterpolator.Value);
+	}
+
+	// The mends: a cloud lives 4 to 8 s (size and lifetime were swapped); a painting falling back into
+	// its frame keeps its scale (it was read before stored); a puzzle starting off 0 skips only the
+	// textures passed on the way up (it skipped past the bucket's end).
+	[Fact]
+	public void MendedRules()
+	{
+		ParticleSystem sys = Clouds(100f);
+		EngineHost.RunSeconds(3.9f);
+		Assert.Equal(1, sys.particleCount);
+		EngineHost.RunSeconds(4.2f);
+		Assert.Equal(0, sys.particleCount);
+
+		LoungePainting p = Painting(0f, 10f, 2f);
+		EngineHost.RunFrames(40);
+		Assert.Equal(p.inFrame.position, p.transform.position);
+		Assert.Equal(2f * Vector3.one, p.transform.localScale);
+
+		FlippingTextureSwap swap = Puzzle(2f);
+		Assert.Empty(EngineHost.Errors);
+		Assert.Same(T[1], swap.GetComponent<Renderer>().material.mainTexture);
+		Assert.Same(T[2], Step(swap, 3f));
+		Assert.Same(T[0], Step(swap, 5f));
+	}
+}
