@@ -97,6 +97,18 @@ namespace Gnog
 		}
 
 		/// <summary>
+		/// Makes the interpolator drive the clip from the widget's object: an
+		/// InterpolatorControlledAnimation added there sets the clip's time from the value, on the
+		/// Animation at or above the widget.
+		/// </summary>
+		public static void ConnectWidgetToIca(Widget widget, Interpolator interpolator, AnimationClip clip)
+		{
+			InterpolatorControlledAnimation ica = widget.gameObject.AddComponent<InterpolatorControlledAnimation>();
+			ica.interpolator = interpolator;
+			ica.animClip = clip;
+		}
+
+		/// <summary>
 		/// The scene that holds a level: the level's name in camel case with "-final", except the
 		/// title and level select scenes, which are named by screen and variant.
 		/// </summary>
