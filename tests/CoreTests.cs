@@ -157,6 +157,24 @@ public class CoreTests : EngineTest
 	}
 
 	[Fact]
+	public void WidgetJoinedToAnAnimationPosesTheClipFromTheValue()
+	{
+		AnimationClip clip = AnimationClip.Create("lampTurn", 2f);
+		Animation anim = new GameObject("lamp").AddComponent<Animation>();
+		GameObject switchObj = new GameObject("switch");
+		switchObj.transform.SetParent(anim.transform);
+		Interpolator interp = switchObj.AddComponent<Interpolator>();
+		Gnog.Utility.ConnectWidgetToIca(switchObj.AddComponent<Widget>(), interp, clip);
+
+		interp.GoTo(new SmoothingData(0.5f, 1f), Smoothing.LowPass);
+		EngineHost.RunFrames(3);
+		Assert.Equal(1f, anim["lampTurn"].time);
+		interp.Value = 0.25f;
+		EngineHost.RunFrame();
+		Assert.Equal(0.5f, anim["lampTurn"].time);
+	}
+
+	[Fact]
 	public void ShuffleKeepsEveryItem()
 	{
 		List<int> items = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8 };
