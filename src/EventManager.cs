@@ -9,13 +9,13 @@ public static class EventManager
 {
 	static readonly List<SendMessageOnEvent> listeners = new List<SendMessageOnEvent>();
 
-	public static void Register(SendMessageOnEvent listener)
+	internal static void Register(SendMessageOnEvent listener)
 	{
 		if (!listeners.Contains(listener))
 			listeners.Add(listener);
 	}
 
-	public static void Unregister(SendMessageOnEvent listener)
+	internal static void Unregister(SendMessageOnEvent listener)
 	{
 		listeners.Remove(listener);
 	}

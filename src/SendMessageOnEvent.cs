@@ -10,7 +10,7 @@ public class SendMessageOnEvent : MonoBehaviour
 	// The message sent, normally "Msg" and the event's name less "Evt" (EvtPause sends MsgPause).
 	public string message;
 
-	public string EventName
+	internal string EventName
 	{
 		get { return evt.ToString(); }
 	}
@@ -24,7 +24,7 @@ public class SendMessageOnEvent : MonoBehaviour
 	/// Sends the message with the event's payload: none, a value, or a value and its
 	/// SendMessageOptions.
 	/// </summary>
-	public void Deliver(object[] args)
+	internal void Deliver(object[] args)
 	{
 		if (null == args || 0 == args.Length)
 			gameObject.SendMessage(message);
