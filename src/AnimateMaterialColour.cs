@@ -18,9 +18,8 @@ public class AnimateMaterialColour : MonoBehaviour
     {
         if (render)
         {
-            // Assigning through material is meant to give this renderer its own copy instead of
-            // editing the shared asset.
-            render.material = render.sharedMaterial;
+            // Gives this renderer its own copy, so the shared asset is not edited.
+            render.material = new Material(render.sharedMaterial);
         }
     }
 

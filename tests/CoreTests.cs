@@ -174,6 +174,271 @@ public class CoreTests : EngineTest
 		Assert.Equal(0.5f, anim["lampTurn"].time);
 	}
 
+	// An object an animation drives: a renderer on the shared material asset, and the script.
+	static T Animated<T>(Material asset, System.Action<T> setUp = null) where T : MonoBehaviour
+	{
+		T script = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject(typeof(T).Name);
+			go.AddComponent<MeshRenderer>().sharedMaterial = asset;
+			script = go.AddComponent<T>();
+			if (null != setUp)
+				setUp(script);
+		});
+		return script;
+	}
+
+	static Material Mat(Component c)
+	{
+		return c.GetComponent<Renderer>().sharedMaterial;
+	}
+
+	[Fact]
+	public void AnimatedMaterialValuesReachTheirOwnCopyOrTheSharedAsset()
+	{
+		Material asset = new Material(Shader.Find("Blend")) { renderQueue = 3100 };
+		Color red = new Color(1f, 0f, 0f, 1f), blue = new Color(0f, 0f, 1f, 0.5f);
+		Vector2 off = new Vector2(0.25f, 0.5f);
+		AnimateMaterialColour colour = Animated<AnimateMaterialColour>(asset, s => s.propertyName = "_Tint");
+		AnimateMaterialProperty prop = Animated<AnimateMaterialProperty>(asset);
+		AnimateMaterialProperties props = Animated<AnimateMaterialProperties>(asset);
+		AnimateMultiTexBlend blend = Animated<AnimateMultiTexBlend>(asset);
+		AnimateMultiTexBlend20 blend20 = Animated<AnimateMultiTexBlend20>(asset);
+		AnimateMultiTexBlendFlex flex = Animated<AnimateMultiTexBlendFlex>(asset);
+		EngineHost.RunFrame();
+
+		// The animation writes the fields; a frame later each renderer's own copy holds them.
+		colour.colour = red;
+		prop.value = 0.7f;
+		props.value = 0.3f;
+		props.baseColour = blue;
+		props.offset = off;
+		blend.tex03 = red;
+		blend20.tex20 = blue;
+		flex.colour5 = red;
+		flex.offset2 = off;
+		EngineHost.RunFrame();
+		Assert.Equal(red, Mat(colour).GetColor("_Tint"));
+		Assert.Equal(0.7f, Mat(prop).GetFloat("_Value"));
+		Assert.Equal(0.3f, Mat(props).GetFloat("_Value"));
+		Assert.Equal(blue, Mat(props).color);
+		Assert.Equal(off, Mat(props).GetTextureOffset("_MainTex"));
+		Assert.Equal(red, Mat(blend).GetColor("_Value3"));
+		Assert.Equal(blue, Mat(blend20).GetColor("_Value20"));
+		Assert.Equal(red, Mat(flex).GetColor("_Value5"));
+		Assert.Equal(off, Mat(flex).GetTextureOffset("_Tex2"));
+		Assert.Equal(3100, Mat(blend20).renderQueue);
+		Assert.False(asset.HasProperty("_Tint") || asset.HasProperty("_Value") || asset.HasProperty("_Value3"));
+
+		// A change below the threshold is not written.
+		prop.value = 0.70001f;
+		EngineHost.RunFrame();
+		Assert.Equal(0.7f, Mat(prop).GetFloat("_Value"));
+
+		// Destroyed, a copying script hands its renderer back the asset.
+		Renderer propRenderer = prop.GetComponent<Renderer>();
+		Object.Destroy(prop);
+		EngineHost.RunFrame();
+		Assert.Same(asset, propRenderer.sharedMaterial);
+
+		// The shared writers (and Blend20 in Shared mode) write the asset itself, so every renderer
+		// on it changes with them.
+		AnimateSharedMaterialColour shared = Animated<AnimateSharedMaterialColour>(asset);
+		Material other = new Material(asset);
+		AnimateSharedMultiTexBlend sharedBlend = Animated<AnimateSharedMultiTexBlend>(other);
+		AnimateSharedMultiTexBlendFlex sharedFlex = Animated<AnimateSharedMultiTexBlendFlex>(asset);
+		AnimateMultiTexBlend20 shared20 = Animated<AnimateMultiTexBlend20>(asset, s => EngineHost.SetField(s, "animatedMaterial", AnimatedMaterialType.Shared));
+		shared.colour = blue;
+		sharedBlend.tex07 = red;
+		sharedFlex.offset4 = off;
+		shared20.tex11 = red;
+		EngineHost.RunFrame();
+		Assert.Same(asset, Mat(shared20));
+		Assert.Equal(blue, asset.color);
+		Assert.Equal(red, other.GetColor("_Value7"));
+		Assert.Equal(red, asset.GetColor("_Value11"));
+		Assert.Equal(off, asset.GetTextureOffset("_Tex4"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AnimatedColoursReachTextCameraAndIconAndTheCameraNumberPicksTheCamera()
+	{
+		Color teal = new Color(0f, 0.5f, 0.5f, 1f);
+		AnimateTextMeshColour text = null;
+		AnimateCameraBackground sky = null;
+		AnimateLoadingIcon icon = null;
+		AnimateThroughCameras cycle = null;
+		Camera[] cams = new Camera[3];
+		EngineHost.Build(() =>
+		{
+			GameObject label = new GameObject("label");
+			label.AddComponent<TextMesh>().color = new Color(1f, 1f, 1f, 0.25f);
+			text = label.AddComponent<AnimateTextMeshColour>();
+			for (int i = 0; i < 3; i++)
+				cams[i] = new GameObject("cam" + i).AddComponent<Camera>();
+			sky = cams[0].gameObject.AddComponent<AnimateCameraBackground>();
+			GameObject loading = new GameObject("loading");
+			loading.AddComponent<UnityEngine.UI.Image>().material = new Material(Shader.Find("UI/Default"));
+			icon = loading.AddComponent<AnimateLoadingIcon>();
+			EngineHost.SetField(icon, "colour", teal);
+			cycle = new GameObject("cycle").AddComponent<AnimateThroughCameras>();
+			cycle.cameraNumber = 1.6f;
+			EngineHost.SetField(cycle, "cameraList", new List<Camera>(cams));
+		});
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(cams, c => c.enabled));
+
+		text.colour = teal;
+		sky.colour = teal;
+		cycle.cameraNumber = 2.1f;
+		EngineHost.RunFrame();
+		// Without controlAlpha the text keeps its own alpha.
+		Assert.Equal(new Color(0f, 0.5f, 0.5f, 0.25f), text.GetComponent<TextMesh>().color);
+		Assert.Equal(teal, cams[0].backgroundColor);
+		Assert.Equal(teal, icon.GetComponent<UnityEngine.UI.Image>().material.color);
+		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(cams, c => c.enabled));
+
+		EngineHost.SetField(text, "controlAlpha", true);
+		EngineHost.RunFrame();
+		Assert.Equal(teal, text.GetComponent<TextMesh>().color);
+	}
+
+	[Fact]
+	public void AnimatedRateVelocitiesAndMixerValueReachTheParticlesAndTheMixer()
+	{
+		UnityEngine.Audio.AudioMixer mixer = new UnityEngine.Audio.AudioMixer("level").Expose("HumVol", 0f);
+		AnimateParticleRate rate = null;
+		AnimateParticleVelocitiesConstant vel = null;
+		AnimateAudioMixerFloat hum = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("sparks");
+			ParticleSystem ps = go.AddComponent<ParticleSystem>();
+			rate = go.AddComponent<AnimateParticleRate>();
+			rate.particleSys = ps;
+			vel = go.AddComponent<AnimateParticleVelocitiesConstant>();
+			vel.pSys = ps;
+			hum = go.AddComponent<AnimateAudioMixerFloat>();
+			hum.amxMixer = mixer;
+			hum.valueName = "HumVol";
+			hum.value = -20f;
+		});
+		float vol;
+		mixer.GetFloat("HumVol", out vol);
+		Assert.Equal(-20f, vol);
+
+		rate.particleRate = 30f;
+		vel.velocityMin = new Vector3(-1f, 2f, 0f);
+		vel.velocityMax = new Vector3(1f, 4f, 0.5f);
+		hum.value = -6f;
+		EngineHost.RunSeconds(1f, 0.125f);
+		ParticleSystem sys = rate.particleSys;
+		Assert.Equal(30, sys.particleCount);
+		ParticleSystem.VelocityOverLifetimeModule v = sys.velocityOverLifetime;
+		Assert.True(v.enabled);
+		Assert.Equal(ParticleSystemCurveMode.TwoConstants, v.y.mode);
+		Assert.Equal(new[] { -1f, 2f, 0f, 1f, 4f, 0.5f }, new[] { v.x.constantMin, v.y.constantMin, v.z.constantMin, v.x.constantMax, v.y.constantMax, v.z.constantMax });
+		mixer.GetFloat("HumVol", out vol);
+		Assert.Equal(-6f, vol);
+	}
+
+	static AnimationEvent Evt(float time, string function, Object obj = null, string text = "", float f = 0f)
+	{
+		return new AnimationEvent { time = time, functionName = function, objectReferenceParameter = obj, stringParameter = text, floatParameter = f };
+	}
+
+	[Fact]
+	public void AnimationEventsDestroyPlayActivateAndTheSceneHookReparents()
+	{
+		AudioClip creak = AudioClip.Create("creak", 4410, 1, 44100, false);
+		AudioClip bell = AudioClip.Create("bell", 4410, 1, 44100, false);
+		AnimationClip clip = AnimationClip.Create("open", 1f);
+		GameObject victim = new GameObject("victim");
+		clip.AddEvent(Evt(0.1f, "DestroyObject", victim));
+		clip.AddEvent(Evt(0.2f, "PlayAudioClip", creak));
+		clip.AddEvent(Evt(0.3f, "PlayAudioOneShot", bell, "bell", 0.5f));
+		clip.AddEvent(Evt(0.4f, "ActivateObject"));
+		GameObject animated = null, door = null, leaf = null;
+		AudioSource bellSource = null, otherSource = null;
+		EngineHost.Build(() =>
+		{
+			animated = new GameObject("animated");
+			animated.AddComponent<Animation>().clip = clip;
+			animated.AddComponent<AnimationDestroyObject>();
+			animated.AddComponent<FireAudioClipFromAnimation>();
+			animated.AddComponent<PlayAudioFromAnimation>().doOnce = true;
+			ActivateGameObject activate = animated.AddComponent<ActivateGameObject>();
+			door = new GameObject("door");
+			door.SetActive(false);
+			EngineHost.SetField(activate, "_theObject", door);
+			EngineHost.SetField(activate, "disableThis", true);
+			bellSource = new GameObject("bell").AddComponent<AudioSource>();
+			bellSource.gameObject.AddComponent<PlayAudioOnMessage>().msgName = "bell";
+			otherSource = new GameObject("other").AddComponent<AudioSource>();
+			otherSource.gameObject.AddComponent<PlayAudioOnMessage>().msgName = "gong";
+			leaf = new GameObject("leaf");
+			leaf.transform.position = new Vector3(1f, 2f, 3f);
+			GameObject root = new GameObject("root");
+			root.transform.position = new Vector3(5f, 0f, 0f);
+			root.AddComponent<BecomeParentOfTransforms>().transforms = new[] { leaf.transform };
+		});
+		EngineHost.RunFrame();
+		Assert.Equal("root", leaf.transform.parent.name);
+		Assert.Equal(new Vector3(1f, 2f, 3f), leaf.transform.position);
+
+		EngineHost.RunSeconds(0.35f);
+		Assert.True(null == victim);
+		Assert.Equal(creak, animated.GetComponent<AudioSource>().OneShots[0].clip);
+		Assert.Equal(bell, bellSource.OneShots[0].clip);
+		Assert.Equal(0.5f, bellSource.OneShots[0].volumeScale);
+		Assert.Empty(otherSource.OneShots);
+		Assert.Null(animated.GetComponent<PlayAudioFromAnimation>());
+
+		// The door shows; the animated object turns itself off a frame later.
+		EngineHost.RunSeconds(0.1f);
+		Assert.True(door.activeSelf);
+		Assert.False(animated.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void GrabbedEmitterEmitsAtItsHeldRateAndGoesBackToIdleOnRelease()
+	{
+		ActorEmitParticlesWhileHeld actor = null;
+		GameObject handle = null;
+		EngineHost.Build(() =>
+		{
+			handle = new GameObject("handle");
+			GameObject go = new GameObject("chimney");
+			go.AddComponent<Widget>().colliderObject = handle;
+			actor = go.AddComponent<ActorEmitParticlesWhileHeld>();
+			actor.particleSys = go.AddComponent<ParticleSystem>();
+			ParticleSystem.MainModule main = actor.particleSys.main;
+			main.startLifetime = 0.5f;
+			actor.rateWhileHeld = 20f;
+			actor.rateWhileIdle = 0f;
+		});
+		ParticleSystem ps = actor.particleSys;
+		EngineHost.RunSeconds(1f, 0.125f);
+		Assert.Equal(0, ps.particleCount);
+
+		// A grab of another object leaves it idle; a grab of its own handle starts it.
+		Grab(new GameObject("elsewhere"));
+		EngineHost.RunSeconds(0.5f, 0.125f);
+		Assert.Equal(0, ps.particleCount);
+		Grab(handle);
+		EngineHost.RunSeconds(0.5f, 0.125f);
+		Assert.Equal(10, ps.particleCount);
+
+		Release();
+		EngineHost.RunSeconds(1f, 0.125f);
+		Assert.Equal(0, ps.particleCount);
+		Assert.Equal(0f, ps.emission.rateOverTime.constantMax);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void ShuffleKeepsEveryItem()
 	{
