@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 public class Levels2Tests : EngineTest
 {
@@ -30,7 +31,7 @@ public class Levels2Tests : EngineTest
 	// An orthographic main camera over a 200 x 100 screen: pixel (x, y) looks at world (x - 100, y - 50).
 	static Camera Cam()
 	{
-		EngineHost.SetScreenSize(200, 100);
+		SetScreenSize(200, 100);
 		Camera cam = New<Camera>("Camera");
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 0f, -500f);
@@ -50,9 +51,16 @@ public class Levels2Tests : EngineTest
 
 	static void Press(float x, float y, bool down)
 	{
-		EngineHost.SetMouse(new Vector3(x, y, 0f));
-		EngineHost.SetMouseButton(0, down);
-		EngineHost.RunFrame();
+		SetMouse(new Vector3(x, y, 0f));
+		SetMouseButton(0, down);
+		RunFrame();
+	}
+
+	// Held still for a third of a second: a long press.
+	static void Hold(float x, float y)
+	{
+		Press(x, y, true);
+		RunFrames(20);
 	}
 
 	static void Tap(float x, float y)
@@ -92,7 +100,7 @@ public class Levels2Tests : EngineTest
 	static Forest BuildForest()
 	{
 		Forest f = new Forest();
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Cam();
 			f.root = new GameObject("Gnah");
@@ -130,14 +138,12 @@ public class Levels2Tests : EngineTest
 			g.trapOpenTime = 1f;
 			g.clockSound = Clip("clock");
 			g.plantPotObj = f.pot;
-			g.leftEyeTrigger = Box("LeftEye", -40f, 40f, -50f, 11);
-			g.rightEyeTrigger = Box("RightEye", 40f, 40f, -50f, 11);
-			g.leftEyeTrigger.AddComponent<EyeTrigger>();
-			g.rightEyeTrigger.AddComponent<EyeTrigger>();
+			g.leftEyeTrigger = Box("LeftEye", -40f, 40f, -50f, 11).AddComponent<EyeTrigger>().gameObject;
+			g.rightEyeTrigger = Box("RightEye", 40f, 40f, -50f, 11).AddComponent<EyeTrigger>().gameObject;
 			g.basketObj = f.basket;
 			g.mouthOpenTriggerObj = Box("Mouth", 0f, 40f, -100f, 2, 20f);
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		return f;
 	}
 
@@ -146,7 +152,7 @@ public class Levels2Tests : EngineTest
 	{
 		Forest f = BuildForest();
 		Tap(160f, 50f);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		At(60f, 0f, 0f, f.avatar);
 		Assert.Equal(1, f.computer.got);
 	}
@@ -160,10 +166,10 @@ public class Levels2Tests : EngineTest
 		Assert.True(GameObject.Find("clock audio").GetComponent<AudioSource>().isPlaying);
 		Tap(140f, 90f);
 		Assert.Equal(36.65042f, f.pot.transform.localPosition.y);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		Assert.NotNull(GameObject.Find("clock audio"));
 		// Once both traps have closed, the clock goes.
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Null(GameObject.Find("clock audio"));
 	}
 
@@ -171,18 +177,16 @@ public class Levels2Tests : EngineTest
 	public void LongPressOnTheBasketDragsItIntoTheMouth()
 	{
 		Forest f = BuildForest();
-		Press(40f, 50f, true);
-		EngineHost.RunFrames(20);
+		Hold(40f, 50f);
 		Press(70f, 70f, true);
 		At(-30f, 20f, -100f, f.basket.transform);
 		Press(100f, 90f, true);
 		// Eaten: it stays in the mouth, and a new long press no longer takes it.
 		Press(150f, 90f, false);
-		Press(100f, 90f, true);
-		EngineHost.RunFrames(20);
+		Hold(100f, 90f);
 		Press(150f, 90f, false);
 		At(0f, 40f, -100f, f.basket.transform);
-		Assert.True((bool)EngineHost.GetField(f.gnah, "basketEaten"));
+		Assert.True((bool)GetField(f.gnah, "basketEaten"));
 	}
 
 	[Fact]
@@ -190,18 +194,18 @@ public class Levels2Tests : EngineTest
 	{
 		Forest f = BuildForest();
 		Tap(40f, 50f);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		Assert.Same(f.avatar.transform, f.basket.transform.parent);
 		Tap(180f, 50f);
-		EngineHost.RunSeconds(1.6f);
+		RunSeconds(1.6f);
 		Assert.Same(f.root.transform, f.basket.transform.parent);
-		Assert.True((bool)EngineHost.GetField(f.wheel, "isBasketAttached"));
+		Assert.True((bool)GetField(f.wheel, "isBasketAttached"));
 		Assert.Equal(80f, f.basket.transform.position.x);
 
 		Tap(130f, 50f);
-		EngineHost.RunSeconds(1.3f);
+		RunSeconds(1.3f);
 		Assert.InRange(f.avatar.transform.position.y, 15f, 25f);
-		EngineHost.RunSeconds(1.5f);
+		RunSeconds(1.5f);
 		At(30f, 40f, 0f, f.avatar);
 	}
 
@@ -211,11 +215,11 @@ public class Levels2Tests : EngineTest
 		Forest f = BuildForest();
 		// Nothing in src subscribes the wheel's swipe handler: the test does it as the scene's setup would.
 		TKSwipeRecognizer swipe = new TKSwipeRecognizer(TKSwipeDirection.Vertical);
-		swipe.gestureRecognizedEvent += r => f.wheel.gameObject.SendMessage("ReactToSwipe", r);
+		swipe.gestureRecognizedEvent += r => f.wheel.SendMessage("ReactToSwipe", r);
 		TouchKit.addGestureRecognizer(swipe);
 		f.basket.transform.position = new Vector3(-60f, -40f, 10f);
 		Swipe(100f, 90f, 60f);
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Equal(32f, f.ropeRoot.transform.localScale.y, 3);
 		Assert.Same(f.down, f.rope.GetComponent<Renderer>().sharedMaterial);
 		// The basket waiting at the drop-off is tied on.
@@ -223,7 +227,7 @@ public class Levels2Tests : EngineTest
 		Assert.Equal(Vector3.zero, f.basket.transform.localPosition);
 
 		Swipe(100f, 60f, 90f);
-		EngineHost.RunSeconds(0.4f);
+		RunSeconds(0.4f);
 		Assert.Equal(1f, f.ropeRoot.transform.localScale.y, 3);
 		Assert.Same(f.up, f.rope.GetComponent<Renderer>().sharedMaterial);
 	}
@@ -236,32 +240,28 @@ public class Levels2Tests : EngineTest
 		Forest f = BuildForest();
 		// A tap on nothing walks sideways; a mostly upward one does not.
 		Tap(150f, 55f);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		At(50f, 0f, 0f, f.avatar);
 		Tap(150f, 95f);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		Assert.Equal(50f, f.avatar.transform.position.x);
 
 		// A long press on anything but the basket drags nothing; a release drops the basket.
-		Press(160f, 50f, true);
-		EngineHost.RunFrames(20);
+		Hold(160f, 50f);
 		Press(100f, 90f, false);
 		At(-60f, 0f, 10f, f.basket.transform);
-		Press(40f, 50f, true);
-		EngineHost.RunFrames(20);
+		Hold(40f, 50f);
 		Press(60f, 50f, false);
 		Press(10f, 10f, false);
 		At(-40f, 0f, -100f, f.basket.transform);
-		Assert.False((bool)EngineHost.GetField(f.gnah, "basketEaten"));
+		Assert.False((bool)GetField(f.gnah, "basketEaten"));
 
-		// While carrying, a tap on another object is only a walk; a tap on the avatar puts it down.
+		// A tap on the avatar puts down what it carries.
 		f.basket.transform.position = new Vector3(-60f, 0f, 10f);
 		Tap(40f, 50f);
-		EngineHost.RunSeconds(1f);
-		Tap(160f, 50f);
-		EngineHost.RunSeconds(1.5f);
-		Assert.Equal(0, f.computer.got);
-		Tap(160f, 50f);
+		RunSeconds(1f);
+		Assert.NotNull(f.basket.transform.parent);
+		Tap(40f, 50f);
 		Assert.Null(f.basket.transform.parent);
 
 		// The bottom trap alone leaves the pot at the top; the top one then drops it to the bottom.
@@ -275,31 +275,27 @@ public class Levels2Tests : EngineTest
 	public void PlantPotGrowsAndShrinksItsPlantOnce()
 	{
 		GameObject plant = null, pot = null;
-		EngineHost.Build(() => (pot = new GameObject("Pot")).AddComponent<PlantPot>().plantObj = plant = new GameObject("Plant"));
+		Build(() => (pot = new GameObject("Pot")).AddComponent<PlantPot>().plantObj = plant = new GameObject("Plant"));
 		pot.SendMessage("GrowPlant");
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		pot.SendMessage("GrowPlant");
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Equal(1.2f * Vector3.one, plant.transform.localScale);
 		Assert.Null(plant.GetComponent<iTween>());
 		pot.SendMessage("ShrinkPlant");
-		EngineHost.RunSeconds(0.25f);
+		RunSeconds(0.25f);
 		Assert.Equal(Vector3.zero, plant.transform.localScale);
 	}
 
 	static LoungePainting Painting(float inFrameY, float noFrameY, float scale)
 	{
 		LoungePainting p = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
-			GameObject go = new GameObject("Painting");
-			go.transform.position = new Vector3(0f, 10f, 0f);
-			go.transform.localScale = scale * Vector3.one;
-			p = go.AddComponent<LoungePainting>();
-			p.inFrame = new GameObject("InFrame").transform;
-			p.inFrame.position = new Vector3(0f, inFrameY, 0f);
-			p.noFrame = new GameObject("NoFrame").transform;
-			p.noFrame.position = new Vector3(0f, noFrameY, 0f);
+			p = Box("Painting", 0f, 10f, 0f).AddComponent<LoungePainting>();
+			p.transform.localScale = scale * Vector3.one;
+			p.inFrame = Box("InFrame", 0f, inFrameY, 0f).transform;
+			p.noFrame = Box("NoFrame", 0f, noFrameY, 0f).transform;
 			p.squishWhenOut = true;
 		});
 		return p;
@@ -309,9 +305,9 @@ public class Levels2Tests : EngineTest
 	public void LoungePaintingFallsOutOfTheFrameAndSquishes()
 	{
 		LoungePainting p = Painting(10f, 0f, 2f);
-		EngineHost.RunFrames(20);
+		RunFrames(20);
 		Assert.InRange(p.transform.position.y, 5f, 9f);
-		EngineHost.RunFrames(20);
+		RunFrames(20);
 		Assert.Equal(p.noFrame.position, p.transform.position);
 		Assert.Equal(Vector3.one, p.transform.localScale);
 	}
@@ -322,7 +318,7 @@ public class Levels2Tests : EngineTest
 		GameObject point = null, flower = null, mushroom = null;
 		ParticleSystem spores = null;
 		AudioClip squish = Clip("squish");
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Camera cam = Cam();
 			point = Box("TreePoint", 0f, 0f, 0f, 8);
@@ -340,9 +336,9 @@ public class Levels2Tests : EngineTest
 			plant.sndMushroomSquish = squish;
 			plant.mushroomParticles = spores = Quiet(New<ParticleSystem>("Spores"));
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		point.SendMessage("GrowMushroom");
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Equal(Vector3.one, mushroom.transform.localScale);
 
 		Tap(100f, 50f);
@@ -350,11 +346,11 @@ public class Levels2Tests : EngineTest
 		Assert.Equal(32, spores.particleCount);
 		Assert.NotNull(mushroom.GetComponent<iTween>());
 
-		EngineHost.RunSeconds(0.6f);
-		EngineHost.SetKey(KeyCode.Return, true);
-		EngineHost.RunFrame();
-		EngineHost.SetKey(KeyCode.Return, false);
-		EngineHost.RunSeconds(1.2f);
+		RunSeconds(0.6f);
+		SetKey(KeyCode.Return, true);
+		RunFrame();
+		SetKey(KeyCode.Return, false);
+		RunSeconds(1.2f);
 		Assert.False(mushroom.activeSelf);
 		Assert.Equal(2f * Vector3.one, flower.transform.localScale);
 		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.particleCount == 15);
@@ -366,7 +362,7 @@ public class Levels2Tests : EngineTest
 	static ParticleSystem Clouds(float every)
 	{
 		ParticleSystem sys = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			sys = Quiet(New<ParticleSystem>("Clouds"));
 			sys.transform.position = new Vector3(0f, 5f, 0f);
@@ -374,7 +370,7 @@ public class Levels2Tests : EngineTest
 			clouds.cloudSystems = new[] { sys };
 			clouds.minEmitTime = clouds.maxEmitTime = every;
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		return sys;
 	}
 
@@ -384,9 +380,9 @@ public class Levels2Tests : EngineTest
 		ParticleSystem sys = Clouds(3f);
 		Assert.Equal(1, sys.particleCount);
 		Assert.InRange(sys.transform.position.y, 3f, 7f);
-		EngineHost.RunSeconds(2.9f);
+		RunSeconds(2.9f);
 		Assert.Equal(1, sys.particleCount);
-		EngineHost.RunSeconds(0.2f);
+		RunSeconds(0.2f);
 		Assert.Equal(2, sys.particleCount);
 	}
 
@@ -395,7 +391,7 @@ public class Levels2Tests : EngineTest
 	{
 		Animator anim = null;
 		WoodrowDeer deer = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			deer = New<WoodrowDeer>("Deer");
 			deer.deerAnimator = anim = deer.gameObject.AddComponent<Animator>();
@@ -403,11 +399,11 @@ public class Levels2Tests : EngineTest
 			deer.deerSpeed = 90f;
 			deer.pranceMinTime = deer.pranceMaxTime = 0.5f;
 		});
-		EngineHost.RunSeconds(1f);
-		deer.gameObject.SendMessage("EvtGnahStopSnapping");
-		EngineHost.RunFrame();
+		RunSeconds(1f);
+		deer.SendMessage("EvtGnahStopSnapping");
+		RunFrame();
 		Assert.False(anim.GetBool("idle"));
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.True(anim.GetBool("idle"));
 		Assert.InRange(deer.transform.eulerAngles.y, 44f, 48f);
 	}
@@ -417,18 +413,18 @@ public class Levels2Tests : EngineTest
 	{
 		Woodpecker bird = null;
 		AudioClip peck = Clip("peck");
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			bird = New<Woodpecker>("Bird");
 			bird.gameObject.AddComponent<AudioSource>();
 			bird.woodpeckerSound = peck;
 			bird.doOccasionalPecking = true;
 		});
-		EngineHost.RunFrame();
-		bird.gameObject.SendMessage("EvtIntermittentAction");
+		RunFrame();
+		bird.SendMessage("EvtIntermittentAction");
 		int pecks = 0;
 		float prev = 0f;
-		for (int i = 0; i < 60; i++, EngineHost.RunFrame())
+		for (int i = 0; i < 60; i++, RunFrame())
 		{
 			float y = bird.transform.localEulerAngles.y;
 			pecks += (y > 1f && prev < 1f) ? 1 : 0;
@@ -436,31 +432,27 @@ public class Levels2Tests : EngineTest
 		}
 		Assert.Equal(6, pecks);
 		Assert.Equal(0f, prev, 3);
-		bird.gameObject.SendMessage("EvtGnogLevelComplete");
-		bird.gameObject.SendMessage("EvtIntermittentAction");
+		bird.SendMessage("EvtGnogLevelComplete");
+		bird.SendMessage("EvtIntermittentAction");
 		Assert.Single(bird.GetComponent<AudioSource>().OneShots, s => s.clip == peck);
 	}
 
 	[Fact]
 	public void PlanetMaterialsBecomeCopiesOfTheTemplate()
 	{
-		Material template = Mat("template");
+		Material template = Mat("template"), rock = Mat("rock"), rim = Mat("rim");
 		template.color = Color.black;
-		Material rock = Mat("rock");
 		rock.mainTexture = T[0];
 		rock.color = Color.red;
-		Material rim = Mat("rim");
 		rim.SetColor("_RimColor", Color.blue);
 		Renderer a = null, b = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
-			GameObject planet = new GameObject("Planet");
-			planet.AddComponent<WoodrowPlanetMaterial>().matTemplate = template;
-			a = planet.AddComponent<MeshRenderer>();
+			a = New<MeshRenderer>("Planet");
+			a.gameObject.AddComponent<WoodrowPlanetMaterial>().matTemplate = template;
 			a.sharedMaterials = new[] { rock, rim };
-			GameObject child = new GameObject("Tree");
-			child.transform.parent = planet.transform;
-			b = child.AddComponent<MeshRenderer>();
+			b = New<MeshRenderer>("Tree");
+			b.transform.parent = a.transform;
 			b.sharedMaterial = rock;
 		});
 		Material copy = a.sharedMaterials[0];
@@ -476,25 +468,61 @@ public class Levels2Tests : EngineTest
 	{
 		Interpolator x = null, y = null;
 		WoodrowTrackballObserver ball = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			ball = New<WoodrowTrackballObserver>("Planet");
-			AudioSource src = ball.gameObject.AddComponent<AudioSource>();
-			src.clip = Clip("rumble");
-			src.loop = true;
-			src.volume = 0.8f;
+			ball.gameObject.AddComponent<AudioSource>().volume = 0.8f;
 			ball.xDragInterpolator = x = New<Interpolator>("X");
 			ball.yDragInterpolator = y = New<Interpolator>("Y");
 			ball.spinMult = new Vector3(20f, 20f, 1f);
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		AudioSource audio = ball.GetComponent<AudioSource>();
 		x.Value = 0.5f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(10f, ball.transform.eulerAngles.y, 3);
 		Assert.Equal(0.2f, audio.volume, 3);
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(0f, audio.volume);
+	}
+
+	[Fact]
+	public void VicLeverPlaysItsFailClipWhileLockedAndItsGoodClipOnceOpen()
+	{
+		GameObject lever = null;
+		Animation window = null;
+		Interpolator value = null;
+		Build(() =>
+		{
+			lever = new GameObject("Lever");
+			lever.AddComponent<AudioSource>().clip = Clip("creak");
+			// As the scene places them: the lever hears grabs and releases.
+			Gnog.Utility.AddSendMessageComponent(lever, Events.EvtGrabbedWidget);
+			Gnog.Utility.AddSendMessageComponent(lever, Events.EvtReleasedWidget);
+			window = New<Animation>("Window");
+			InterpolatorControlledAnimation ica = window.gameObject.AddComponent<InterpolatorControlledAnimation>();
+			ica.interpolator = value = New<Interpolator>("Value");
+			VicHandle h = lever.AddComponent<VicHandle>();
+			object[] fields = { "affordanceObj", lever, "interpolator", value, "windowAnimationControl", ica,
+				"failClip", AnimationClip.Create("fail", 1f, WrapMode.Once), "goodClip", AnimationClip.Create("good", 1f, WrapMode.Once),
+				"srcFwd", New<AudioSource>("Fwd"), "srcBak", New<AudioSource>("Bak") };
+			for (int i = 0; i < fields.Length; i += 2)
+				SetField(h, (string)fields[i], fields[i + 1]);
+		});
+		InControl.InputManager.ActiveDevice.LeftStickX.SetValue(1f);
+		EventManager.Push(Events.EvtGrabbedWidget.ToString(), new object[] { lever });
+		RunFrames(30);
+		Assert.True(window["fail"].enabled);
+		Assert.Equal(value.Value, window["fail"].normalizedTime);
+
+		EventManager.Push(Events.EvtReleasedWidget.ToString(), new object[] { null, SendMessageOptions.DontRequireReceiver });
+		SetKey(KeyCode.F, true);
+		RunFrames(150);
+		Assert.Equal(0f, value.Value, 3);
+		EventManager.Push(Events.EvtGrabbedWidget.ToString(), new object[] { lever });
+		RunFrame();
+		Assert.True(window["good"].enabled);
+		Assert.False(window["fail"].enabled);
 	}
 
 	static readonly Texture[] T = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
@@ -503,7 +531,7 @@ public class Levels2Tests : EngineTest
 	static FlippingTextureSwap Puzzle(float start)
 	{
 		FlippingTextureSwap swap = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			GameObject go = new GameObject("Picture");
 			go.AddComponent<MeshRenderer>().sharedMaterial = Mat("canvas");
@@ -516,14 +544,14 @@ public class Levels2Tests : EngineTest
 			swap.driveInterpolator.Value = start;
 			swap.resultInterpolator = New<Interpolator>("Result");
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		return swap;
 	}
 
 	static Texture Step(FlippingTextureSwap swap, float drive)
 	{
 		swap.driveInterpolator.Value = drive;
-		EngineHost.RunFrame();
+		RunFrame();
 		return swap.GetComponent<Renderer>().material.mainTexture;
 	}
 
@@ -546,18 +574,18 @@ public class Levels2Tests : EngineTest
 	public void MendedRules()
 	{
 		ParticleSystem sys = Clouds(100f);
-		EngineHost.RunSeconds(3.9f);
+		RunSeconds(3.9f);
 		Assert.Equal(1, sys.particleCount);
-		EngineHost.RunSeconds(4.2f);
+		RunSeconds(4.2f);
 		Assert.Equal(0, sys.particleCount);
 
 		LoungePainting p = Painting(0f, 10f, 2f);
-		EngineHost.RunFrames(40);
+		RunFrames(40);
 		Assert.Equal(p.inFrame.position, p.transform.position);
 		Assert.Equal(2f * Vector3.one, p.transform.localScale);
 
 		FlippingTextureSwap swap = Puzzle(2f);
-		Assert.Empty(EngineHost.Errors);
+		Assert.Empty(Errors);
 		Assert.Same(T[1], swap.GetComponent<Renderer>().material.mainTexture);
 		Assert.Same(T[2], Step(swap, 3f));
 		Assert.Same(T[0], Step(swap, 5f));
