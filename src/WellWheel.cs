@@ -129,6 +129,9 @@ public class WellWheel : MonoBehaviour
    // Use this for initialization
    void Start()
    {
+      recogniser = new TKSwipeRecognizer( TKSwipeDirection.Vertical );
+      recogniser.gestureRecognizedEvent += ReactToSwipe;
+      TouchKit.addGestureRecognizer( recogniser );
    }
 
    // Update is called once per frame

@@ -213,10 +213,6 @@ public class Levels2Tests : EngineTest
 	public void WellRopeDropsOnADownSwipeAndRisesOnAnUpSwipe()
 	{
 		Forest f = BuildForest();
-		// Nothing in src subscribes the wheel's swipe handler: the test does it as the scene's setup would.
-		TKSwipeRecognizer swipe = new TKSwipeRecognizer(TKSwipeDirection.Vertical);
-		swipe.gestureRecognizedEvent += r => f.wheel.SendMessage("ReactToSwipe", r);
-		TouchKit.addGestureRecognizer(swipe);
 		f.basket.transform.position = new Vector3(-60f, -40f, 10f);
 		Swipe(100f, 90f, 60f);
 		RunSeconds(0.6f);
