@@ -998,7 +998,7 @@ public class CursorControls : MonoBehaviour
 		}
 
 		cursorAnimator.SetBool("doIntro", true);
-		while (Animator.StringToHash("Intro") == cursorAnimator.GetCurrentAnimatorStateInfo(0).shortNameHash &&
+		while (Animator.StringToHash("Intro") == cursorAnimator.GetCurrentAnimatorStateInfo(0).shortNameHash ||
 			Animator.StringToHash("IntroMobile") == cursorAnimator.GetCurrentAnimatorStateInfo(0).shortNameHash)
 		{
 			yield return null;

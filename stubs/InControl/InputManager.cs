@@ -27,9 +27,18 @@ namespace InControl
 			get { return Command.WasPressed; }
 		}
 
+		// How hard the gamepad's motors run (0 still, 1 full), as the game last set it.
+		public float VibrationIntensity { get; private set; }
+
+		public void Vibrate(float intensity)
+		{
+			VibrationIntensity = intensity;
+		}
+
 		// Back to rest: every control at 0 with no history.
 		internal void Clear()
 		{
+			VibrationIntensity = 0f;
 			foreach (FieldInfo f in typeof(InputDevice).GetFields())
 				((OneAxisInputControl)f.GetValue(this)).Clear();
 		}

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's script attributes. SerializeField and RequireComponent are
-// honoured (by Instantiate's copy and by AddComponent); the rest only mark the scripts.
+// Stand-in for the Unity engine's script attributes. SerializeField, RequireComponent and
+// DefaultExecutionOrder are honoured (by Instantiate's copy, by AddComponent, by the player loop);
+// the rest only mark the scripts.
 namespace UnityEngine
 {
 	[System.AttributeUsage(System.AttributeTargets.Field)]
@@ -46,6 +47,19 @@ namespace UnityEngine
 		{
 			m_Type0 = requiredComponent;
 			m_Type1 = requiredComponent2;
+		}
+	}
+
+	// Where a script's messages come in each frame: lower first, 0 for scripts without it (the
+	// project's script execution order).
+	[System.AttributeUsage(System.AttributeTargets.Class)]
+	public sealed class DefaultExecutionOrder : System.Attribute
+	{
+		public readonly int order;
+
+		public DefaultExecutionOrder(int order)
+		{
+			this.order = order;
 		}
 	}
 }

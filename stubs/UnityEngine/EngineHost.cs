@@ -1,8 +1,9 @@
 // Part of the stand-in for the Unity engine: the host's entry and the engine's player loop.
 // The host (the example, or a test) registers scenes and resources, sets serialized fields and
 // input, and runs frames; the loop sends Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnGUI, OnDisable and OnDestroy by name, runs coroutines and invokes, and applies Destroy at the
-// end of a frame. Nothing is drawn or heard.
+// OnGUI, OnDisable and OnDestroy by name (Start and the frame's messages in the scripts'
+// DefaultExecutionOrder), runs coroutines and invokes, and applies Destroy at the end of a frame.
+// Nothing is drawn or heard.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -36,6 +37,7 @@ namespace UnityEngine
 		static readonly List<Component> deferredAwake = new List<Component>();
 		static readonly List<System.Action> resetHooks = new List<System.Action>();
 		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<System.Type, int> executionOrders = new Dictionary<System.Type, int>();
 		static int deferDepth;
 		static bool buildingAsset;
 		static Scene? buildingScene;
@@ -552,13 +554,31 @@ namespace UnityEngine
 			}
 		}
 
+		// The live scripts in their DefaultExecutionOrder, lowest first; the same order keeps the
+		// order they came in.
+		static List<MonoBehaviour> ScriptsInOrder()
+		{
+			return new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(LiveScripts(), ExecutionOrder));
+		}
+
+		static int ExecutionOrder(MonoBehaviour mb)
+		{
+			int order;
+			if (!executionOrders.TryGetValue(mb.GetType(), out order))
+			{
+				DefaultExecutionOrder a = (DefaultExecutionOrder)System.Attribute.GetCustomAttribute(mb.GetType(), typeof(DefaultExecutionOrder));
+				order = executionOrders[mb.GetType()] = a == null ? 0 : a.order;
+			}
+			return order;
+		}
+
 		static void RunStarts()
 		{
 			bool any = true;
 			while (any)
 			{
 				any = false;
-				foreach (MonoBehaviour mb in new List<MonoBehaviour>(LiveScripts()))
+				foreach (MonoBehaviour mb in ScriptsInOrder())
 				{
 					if (mb.started || !mb.enabled || mb.destroyed || !mb.gameObject.activeInHierarchy)
 						continue;
@@ -571,7 +591,7 @@ namespace UnityEngine
 
 		static void SendToAll(string message)
 		{
-			foreach (MonoBehaviour mb in new List<MonoBehaviour>(LiveScripts()))
+			foreach (MonoBehaviour mb in ScriptsInOrder())
 			{
 				if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
 					Send(mb, message);
