@@ -54,14 +54,15 @@ public class CursorSynth : MonoBehaviour
      
     void Start() 
     {
-        // This flag is never set to true, so the component always destroys itself after starting
-        // the clip.
+        // Without the level's synth clip there is nothing to play, so the component removes
+        // itself.
         bool haveAllComponents = false;
         var levelMaster = FindObjectOfType<LevelMaster>();
         if (levelMaster && levelMaster.cursorSynthClip)
         {
             srcAudio.clip = levelMaster.cursorSynthClip;
             srcAudio.Play();
+            haveAllComponents = true;
         }
 
         if (!haveAllComponents) 
