@@ -25,4 +25,18 @@ public class GameSettings : MonoBehaviour
 		}
 		return Mathf.Max(MinDecibels, 20f * Mathf.Log10(vol));
 	}
+
+	// The volumes the menus saved (SaveGameSystem's keys), when there are any, replace the defaults.
+	void Start()
+	{
+		SaveGameSystem save = SaveGameSystem.Instance;
+		if (save && save.HasData(SaveGameSystem.DATA_SAVED_MUSIC_VOL_SETTING))
+		{
+			settingMusicVolLevel = save.GetFloat(SaveGameSystem.DATA_SAVED_MUSIC_VOL_SETTING);
+		}
+		if (save && save.HasData(SaveGameSystem.DATA_SAVED_SFX_VOL_SETTING))
+		{
+			settingSfxVolLevel = save.GetFloat(SaveGameSystem.DATA_SAVED_SFX_VOL_SETTING);
+		}
+	}
 }

@@ -333,6 +333,7 @@ public class PauseMenuBase : MonoBehaviour {
 		// get + initialize our interpolator
 		levelVolumeInterpolator = gameObject.AddComponent<Interpolator>();
 		levelVolumeInterpolator.description = "Level volume fade";
+		objMobilePause = mobileCanvas; // the mobile pause page (PauseMenuMobile) is the mobile canvas
 
 		// iOS/Andtoid AR kit show hide
 		bool bAr = false;

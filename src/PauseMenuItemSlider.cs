@@ -125,7 +125,7 @@ public class PauseMenuItemSlider : ISettingItem {
 	void UpdateContinuous() {
 		float x = InputManager.ActiveDevice.LeftStickX.Value * continuousOptions.stickMult;
 
-		isDirty = ( 0.01f > Mathf.Abs( x ) );
+		isDirty = ( 0.01f < Mathf.Abs( x ) );
 		
 		// Stick input is added every frame without deltaTime scaling, then clamped to
 		// minVal..maxVal.
@@ -180,7 +180,7 @@ public class PauseMenuItemSlider : ISettingItem {
 			// Starts with a large distance so the first candidate always wins.
 			float cur = 9999.0f;
 			for( int i = 0; i < discreteOptions.numSettings; i++ ) {
-				Vector3 step = ( xfmMaxPos.position - xfmMinPos.position ) / (float)(discreteOptions.numSettings + 1);
+				Vector3 step = ( xfmMaxPos.position - xfmMinPos.position ) / (float)(discreteOptions.numSettings - 1);
 				float posX = ( xfmMinPos.position + (float)i * step ).x;
 
 				if( Mathf.Abs( mouseX - posX ) < cur ) {
@@ -189,7 +189,7 @@ public class PauseMenuItemSlider : ISettingItem {
 				}
 			}
 
-			float newVal = nDiscrete * discreteOffsets;
+			float newVal = minVal + nDiscrete * discreteOffsets;
 			// Moves at most one step per frame, so a long drag walks over several frames.
 			if( currentValue > newVal ) {
 				// go left
@@ -259,7 +259,7 @@ public class PauseMenuItemSlider : ISettingItem {
 	            for( int i = 0; i < discreteOptions.numSettings; i++ ) {
 	                Vector3 val = xfmMinPos.position + (float)i * 
 	                    ( xfmMaxPos.position - xfmMinPos.position ) / 
-	                    (float)(discreteOptions.numSettings + 1);
+	                    (float)(discreteOptions.numSettings - 1);
 
 					float dist = Mathf.Abs( hitPoint.x - val.x );
 					if( dist < cur ) {
@@ -268,7 +268,7 @@ public class PauseMenuItemSlider : ISettingItem {
 					}
 	            }
 			
-				float newVal = nDiscrete * discreteOffsets; 
+				float newVal = minVal + nDiscrete * discreteOffsets; 
 	            if( currentValue > newVal ) {
 	                // go left
 	                DoClick( true );
@@ -340,8 +340,8 @@ public class PauseMenuItemSlider : ISettingItem {
             }
         }
 
-        // With a step of 0.25, level 3 gives 0.75.
-        currentValue = discreteOffsets * discreteLevel;
+        // With minVal 0 and a step of 0.25, level 3 gives 0.75.
+        currentValue = minVal + discreteOffsets * discreteLevel;
 
         // sfx!!
         if( menuSounds.srcAudio ) {

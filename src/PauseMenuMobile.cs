@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The mobile pause page. PressResume is its resume button: the level's sound comes back up and
-/// play goes on (EvtUnpause, EvtControlsEnabled). So far only what the cursor's build needs.
+/// The mobile pause page, on PauseMenuBase's mobile canvas (mobile loads no pause scene).
+/// PressResume is its resume button: the level's sound comes back up and play goes on
+/// (EvtUnpause, EvtControlsEnabled).
 /// </summary>
 public class PauseMenuMobile : MonoBehaviour
 {
