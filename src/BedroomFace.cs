@@ -122,5 +122,6 @@ public class BedroomFace : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
+		if(grabbed) UpdateGrabbed();
 	}
 }

@@ -41,7 +41,7 @@ public class Boatilda : MonoBehaviour
 	void Finished () {
 		finished = true;
 		// RotateBy takes fractions of a full turn, so 0.25 is a quarter turn (90 degrees) about y.
-		iTween.RotateBy(trapObj,iTween.Hash("y",0.25f,"time",trapTime,"ease",trapEase));
+		iTween.RotateBy(trapObj,iTween.Hash("y",0.25f,"time",trapTime,"easetype",trapEase));
 		GetComponent<AudioSource>().PlayOneShot(sndLatch);
 	}
 
