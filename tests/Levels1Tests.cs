@@ -205,4 +205,280 @@ public class Levels1Tests : EngineTest
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(Vector3.one, nose.transform.localScale);
 	}
+
+	[Fact]
+	public void LitZitsFireGrowingBurstsOfShootingStarsUntilTheStorm()
+	{
+		BedroomZit zit = null;
+		Renderer face = null, side = null;
+		Interpolator facing = null;
+		AudioSource sky = null;
+		Inbox gnah = null;
+		Material on = new Material((Shader)null);
+		EngineHost.Build(() =>
+		{
+			gnah = Add<Inbox>("gnah");
+			BedroomZitRemedy r = Add<BedroomZitRemedy>("constellations");
+			sky = r.gameObject.AddComponent<AudioSource>();
+			r.gnahObj = gnah.gameObject;
+			r.stars = new[] { new GameObject("star0"), new GameObject("star1") };
+			r.zitSounds = new AudioClip[5];
+			for (int i = 0; i < 5; i++)
+				r.zitSounds[i] = Clip("zit" + i);
+			r.zitsBeforeStorm = 3;
+			r.sndClimax = Clip("climax", 4f);
+			r.sndDenyClickZit = Clip("deny");
+			r.shootingStarTemplate = Add<Rigidbody>("shootingStar").gameObject;
+			r.shootingStarTemplate.SetActive(false);
+			r.minForce = r.maxForce = 2f;
+			zit = Add<BedroomZit>("zit");
+			zit.gameObject.AddComponent<SphereCollider>();
+			face = zit.gameObject.AddComponent<MeshRenderer>();
+			side = Add<MeshRenderer>("side");
+			side.transform.parent = zit.transform;
+			zit.constellations = r.gameObject;
+			zit.onFaceMaterial = on;
+			zit.onSideMaterial = zit.offFaceMaterial = zit.offSideMaterial = new Material((Shader)null);
+			facing = Interp();
+			Set(zit, "gnahFacingInterpolator", facing);
+			Relay(zit.gameObject, Events.EvtGrabbedWidget);
+		});
+		EngineHost.RunFrame();
+		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Assert.Equal(new[] { "deny" }, Shots(sky));
+
+		zit.SendMessage("MsgEnableZit");
+		EngineHost.RunSeconds(2f);
+		Assert.NotSame(on, face.sharedMaterial);
+		facing.Value = 2.1f;
+		EngineHost.RunSeconds(1.6f);
+		Assert.Same(on, face.sharedMaterial);
+		Assert.Same(zit.onSideMaterial, side.sharedMaterial);
+
+		// The first tap fires one star, the second two, the third starts the storm.
+		System.Func<int> stars = () => Object.FindObjectsOfType<Rigidbody>().Length;
+		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Assert.Equal(1, stars());
+		Assert.Equal(2f, Mathf.Abs(Object.FindObjectOfType<Rigidbody>().velocity.x));
+		Assert.Equal(0.33f, zit.transform.localPosition.y);
+		EngineHost.RunSeconds(0.2f);
+		Assert.Equal(0f, zit.transform.localPosition.y);
+		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Assert.Equal(3, stars());
+		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Assert.Equal(new[] { "deny", "zit1", "zit2", "zit3", "climax" }, Shots(sky));
+		EngineHost.RunSeconds(2f);
+		Assert.InRange(stars(), 13, 20);
+		Assert.NotNull(gnah.GetComponent<iTween>());
+		Assert.Empty(gnah.got);
+		EngineHost.RunSeconds(2.5f);
+		Assert.Equal(new[] { "storm" }, gnah.got);
+		Assert.Equal(Vector3.zero, gnah.transform.localPosition);
+		EngineHost.RunSeconds(5.5f);
+		Assert.Equal(0, stars());
+	}
+
+	[Fact]
+	public void TheHonkAndTheFishInPlaceOpenTheBoatsTrap()
+	{
+		Boatilda boat = null;
+		Inbox track = null;
+		EngineHost.Build(() =>
+		{
+			boat = Add<Boatilda>("boat");
+			boat.gameObject.AddComponent<AudioSource>();
+			boat.trapObj = new GameObject("trap");
+			boat.trapEase = iTween.EaseType.linear;
+			boat.trapTime = 1f;
+			boat.sndHorn = Clip("horn");
+			boat.sndLatch = Clip("latch");
+			track = Add<Inbox>("track");
+			boat.backingTrackObj = track.gameObject;
+		});
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { "fadeIn" }, track.got);
+
+		boat.SendMessage("MsgHornHonked");
+		EngineHost.RunFrames(5);
+		Assert.Null(boat.trapObj.GetComponent<iTween>());
+		boat.SendMessage("MsgFishHeadInPlace");
+		EngineHost.RunSeconds(0.5f);
+		// The trap's own easing: linear is half way at half the time.
+		Assert.InRange(boat.trapObj.transform.localEulerAngles.y, 43f, 47f);
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(90f, boat.trapObj.transform.localEulerAngles.y, 2);
+		boat.SendMessage("MsgHornHonked");
+		Assert.Equal(new[] { "horn", "latch", "horn" }, Shots(boat.GetComponent<AudioSource>()));
+	}
+
+	[Fact]
+	public void TheFrontFaceCountsEachKidOnceWhenItsValueReachesOne()
+	{
+		CandyFrontFaceEvolution evo = null;
+		Interpolator[] kids = new Interpolator[5], done = new Interpolator[3];
+		EngineHost.Build(() =>
+		{
+			for (int i = 0; i < 5; i++)
+				kids[i] = Interp();
+			for (int i = 0; i < 3; i++)
+				done[i] = Interp();
+			evo = Add<CandyFrontFaceEvolution>("face");
+			Set(evo, "cottonKidInterpolators", new List<Interpolator> { kids[0], kids[1] },
+				"chocoKidInterpolators", new List<Interpolator> { kids[2], kids[3] }, "gumboKidInterpolator", kids[4],
+				"kidsFinished1", done[0], "kidsFinished2", done[1], "kidsFinished3", done[2]);
+		});
+		kids[3].Value = 1f;
+		kids[4].GoTo(new SmoothingData(1f, 0.2f), Smoothing.LowPass);
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { 1f, 0f, 0f }, System.Array.ConvertAll(done, d => d.Value));
+		kids[2].Value = 1f;
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(done, d => d.Value));
+		kids[0].Value = kids[1].Value = 0.99f;
+		EngineHost.RunFrame();
+		Assert.Equal(0f, done[2].Value);
+		kids[1].Value = 1f;
+		EngineHost.RunFrame();
+		Assert.Equal(1f, done[2].Value);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheEyeSwingsWithTheBoatAndSpunAtOneEndTurnsTheHornAndTheFishIntoPlace()
+	{
+		Transform boat = null, pivot = null, horn = null, fish = null;
+		BoatildaEyeball eye = null;
+		EngineHost.Build(() =>
+		{
+			boat = new GameObject("boat").transform;
+			Transform reference = new GameObject("reference").transform;
+			reference.parent = boat;
+			pivot = new GameObject("eyePivot").transform;
+			pivot.parent = boat;
+			eye = Add<BoatildaEyeball>("eye");
+			eye.eyePivot = pivot;
+			eye.eyePivotReference = reference;
+			eye.gravity = 0.05f;
+			eye.srcEffects = eye.gameObject.AddComponent<AudioSource>();
+			eye.srcCranking = Add<AudioSource>("crank");
+			eye.srcCranking.volume = 0.8f;
+			eye.sndGrab = Clip("grab");
+			BoatildaHorn h = Add<BoatildaHorn>("horn");
+			horn = h.transform;
+			horn.localRotation = Quaternion.Euler(0f, 270f, 0f);
+			BoatildaMountedFish f = Add<BoatildaMountedFish>("fish");
+			fish = f.transform;
+			f.axis = Vector3.forward;
+			h.eyePivot = f.eyePivot = pivot;
+			h.eyeball = f.eyeball = eye;
+			h.sndClickIntoPlace = f.sndClickIntoPlace = Clip("click");
+			h.gameObject.AddComponent<AudioSource>();
+			f.gameObject.AddComponent<AudioSource>();
+		});
+		Assert.Same(pivot, eye.transform.parent);
+		Assert.Equal(180f, fish.localEulerAngles.z, 2);
+		// Tilted, the boat swings the eye to hang straight down.
+		boat.rotation = Quaternion.Euler(0f, 0f, 20f);
+		EngineHost.RunSeconds(6f);
+		Assert.Equal(340f, pivot.localEulerAngles.z, 0);
+		Assert.Equal(0f, eye.srcCranking.volume);
+		boat.rotation = Quaternion.Euler(0f, 0f, 40f);
+		EngineHost.RunSeconds(6f);
+		Assert.InRange(pivot.localEulerAngles.z, 324.5f, 325.5f);
+		Assert.Equal(270f, horn.localEulerAngles.y, 2);
+		// Spun (nothing in src starts the spin: the scene's hook does) while over at the end of its
+		// swing, the eye turns the horn and the fish.
+		eye.SendMessage("StartSpinning");
+		EngineHost.SetAxis("mouse x", 3f);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0.72f, eye.srcCranking.volume, 3);
+		Assert.Equal(0f, horn.localEulerAngles.y);
+		Assert.Equal(270f, fish.localEulerAngles.z, 2);
+		Assert.Equal(new[] { "click" }, Shots(horn.GetComponent<AudioSource>()));
+		Assert.Equal(new[] { "click" }, Shots(fish.GetComponent<AudioSource>()));
+		// Let go, the spin runs down and the eye swings again.
+		EngineHost.SetAxis("mouse x", 0f);
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		boat.rotation = Quaternion.Euler(0f, 0f, 20f);
+		EngineHost.RunSeconds(6f);
+		Assert.Equal(0f, eye.SpinSpeed());
+		Assert.Equal(340f, pivot.localEulerAngles.z, 0);
+	}
+
+	[Fact]
+	public void ABackgroundFishLeapsHalfATurnAboutThePivotThenHides()
+	{
+		BoatildaBackgroundFish sea = null;
+		GameObject big = null, little = null;
+		EngineHost.Build(() =>
+		{
+			sea = Add<BoatildaBackgroundFish>("sea");
+			sea.bigFish = new[] { big = new GameObject("big") };
+			sea.littleFish = new[] { little = new GameObject("little") };
+		});
+		Assert.False(big.activeSelf || little.activeSelf);
+		sea.SendMessage("MsgDoFish");
+		EngineHost.RunSeconds(1f);
+		GameObject leaper = big.activeSelf ? big : little;
+		Assert.True(leaper.activeSelf);
+		Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, 20f), leaper.transform.parent.position), 0f, 1f);
+		EngineHost.RunSeconds(1.1f);
+		Assert.False(leaper.activeSelf);
+		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.transform.parent.position), 0f, 1f);
+		Assert.Same(sea.transform, leaper.transform.parent.parent);
+	}
+
+	[Fact]
+	public void TheChestSwingsWithTheBoatsTiltAndTheSailAndWheelSoundWithTheirSpin()
+	{
+		BoatildaChestPivot chest = null;
+		Transform boat = null;
+		Interpolator chestSpin = null, sailSpin = null, wheelSpin = null;
+		BoatildaSail sail = null;
+		BoatildaWheel wheel = null;
+		EngineHost.Build(() =>
+		{
+			boat = new GameObject("boat").transform;
+			chest = Add<BoatildaChestPivot>("pivot");
+			chest.chest = new GameObject("chest").transform;
+			chest.chestPivotReference = new GameObject("reference").transform;
+			chest.chestPivotReference.parent = boat;
+			chest.interpolator = chestSpin = Interp(0.5f);
+			sail = Add<BoatildaSail>("sail");
+			sail.gameObject.AddComponent<AudioSource>().clip = Clip("flap");
+			sail.srcEffects = Add<AudioSource>("fx");
+			sail.sndGrab = Clip("grab");
+			sail.spinInterpolator = sailSpin = Interp();
+			wheel = Add<BoatildaWheel>("wheel");
+			wheel.srcTurning = Add<AudioSource>("turning");
+			wheel.srcEffects = Add<AudioSource>("creak");
+			wheel.srcEffects.clip = Clip("creak");
+			wheel.spinInterpolator = wheelSpin = Interp();
+		});
+		Assert.Same(chest.transform, chest.chest.parent);
+		EngineHost.RunFrames(10);
+		Assert.Equal(0.5f, chestSpin.Value);
+		boat.rotation = Quaternion.Euler(0f, 0f, 17f);
+		EngineHost.RunSeconds(8f);
+		Assert.InRange(chestSpin.Value, 0.99f, 1f);
+
+		sail.SendMessage("MsgStartDragging");
+		wheel.SendMessage("MsgStartDragging");
+		Assert.True(sail.GetComponent<AudioSource>().isPlaying && wheel.srcEffects.isPlaying);
+		Assert.Equal(new[] { "grab" }, Shots(sail.srcEffects));
+		sailSpin.Value = wheelSpin.Value = 0.4f;
+		EngineHost.RunFrame();
+		Assert.Equal(0.2f, sail.GetComponent<AudioSource>().volume, 4);
+		Assert.Equal(0.2f, wheel.srcTurning.volume, 4);
+		EngineHost.RunFrame();
+		Assert.Equal(0f, sail.GetComponent<AudioSource>().volume);
+		Assert.Equal(0f, wheel.srcTurning.volume);
+	}
 }
