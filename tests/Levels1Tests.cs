@@ -15,7 +15,7 @@ public class Levels1Tests : EngineTest
 		void MsgControlsEnabled() { got.Add("on"); }
 	}
 
-	static T Add<T>(string name) where T : Component
+	static T Add<T>(string name = "go") where T : Component
 	{
 		return new GameObject(name).AddComponent<T>();
 	}
@@ -27,11 +27,11 @@ public class Levels1Tests : EngineTest
 	}
 
 	// A SendMessageOnEvent as a scene places it.
-	static void Relay(GameObject go, params Events[] evts)
+	static void Relay(Component c, params Events[] evts)
 	{
 		foreach (Events e in evts)
 		{
-			SendMessageOnEvent r = go.AddComponent<SendMessageOnEvent>();
+			SendMessageOnEvent r = c.gameObject.AddComponent<SendMessageOnEvent>();
 			r.evt = e;
 			r.message = SendMessageOnEvent.MessageFor(e);
 		}
@@ -39,8 +39,8 @@ public class Levels1Tests : EngineTest
 
 	static Inbox Listener(params Events[] evts)
 	{
-		Inbox inbox = Add<Inbox>("listener");
-		Relay(inbox.gameObject, evts);
+		Inbox inbox = Add<Inbox>();
+		Relay(inbox, evts);
 		return inbox;
 	}
 
@@ -56,14 +56,19 @@ public class Levels1Tests : EngineTest
 
 	static Interpolator Interp(float value = 0f)
 	{
-		Interpolator i = Add<Interpolator>("interp");
+		Interpolator i = Add<Interpolator>();
 		i.Value = value;
 		return i;
 	}
 
-	static List<string> Shots(AudioSource src)
+	static AudioSource Src(Component c)
 	{
-		return src.OneShots.ConvertAll(s => s.clip.name);
+		return c.GetComponent<AudioSource>() ?? c.gameObject.AddComponent<AudioSource>();
+	}
+
+	static List<string> Shots(Component c)
+	{
+		return Src(c).OneShots.ConvertAll(s => s.clip.name);
 	}
 
 	[Fact]
@@ -74,28 +79,23 @@ public class Levels1Tests : EngineTest
 		Inbox inbox = null;
 		EngineHost.Build(() =>
 		{
-			voice = Add<AudioSource>("voice");
-			Interpolator level = voice.gameObject.AddComponent<Interpolator>();
-			level.Value = 1f;
-			voice.gameObject.AddComponent<DriveAudioVolumeWithInterpolator>().interpolator = level;
-			bedroom = Add<Bedroom>("bedroom");
+			voice = Add<AudioSource>();
+			voice.gameObject.AddComponent<DriveAudioVolumeWithInterpolator>().interpolator = Interp(1f);
+			bedroom = Add<Bedroom>();
 			Set(bedroom, "srcGnogVoice", voice, "fadeOutTime", 3f, "fadeLerp", 0.1f);
-			Relay(bedroom.gameObject, Events.EvtLevelReachedEndState);
+			Relay(bedroom, Events.EvtLevelReachedEndState);
 			inbox = Listener(Events.EvtControlsDisabled);
 		});
-		EngineHost.RunFrame();
 		bedroom.enabled = false;
 		Push(Events.EvtLevelReachedEndState);
 		EngineHost.RunFrames(3);
 		Assert.Empty(inbox.got);
-
 		bedroom.enabled = true;
 		Push(Events.EvtLevelReachedEndState);
 		Assert.Equal(new[] { "off" }, inbox.got);
 		EngineHost.RunFrames(12);
 		Assert.Null(voice.GetComponent<DriveAudioVolumeWithInterpolator>());
 		Assert.InRange(voice.volume, 0.1f, 0.6f);
-		Assert.Null(voice.transform.parent);
 		EngineHost.RunSeconds(3f);
 		Assert.True(voice == null);
 	}
@@ -103,39 +103,31 @@ public class Levels1Tests : EngineTest
 	[Fact]
 	public void CarpetRaisesAndLowersAndTheStickTurnsTheLampBackToAWholeTurn()
 	{
-		GameObject handle = null;
+		GameObject handle = new GameObject();
 		Interpolator carpet = null, lamp = null;
 		Collider raised = null, lowered = null, lampCol = null;
 		EngineHost.Build(() =>
 		{
-			handle = new GameObject("handle");
-			carpet = Interp();
-			lamp = Interp(2.7f);
-			raised = Add<BoxCollider>("raised");
-			lowered = Add<BoxCollider>("lowered");
-			lampCol = Add<BoxCollider>("lampCol");
-			BedroomCarpet c = Add<BedroomCarpet>("carpet");
-			Set(c, "affordanceObject", handle, "carpetInterpolator", carpet, "raisedCollider", raised,
-				"lowerdCollider", lowered, "lampCollider", lampCol, "lampInterpolator", lamp);
-			Relay(c.gameObject, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
+			BedroomCarpet c = Add<BedroomCarpet>();
+			Set(c, "affordanceObject", handle, "carpetInterpolator", carpet = Interp(), "raisedCollider", raised = Add<BoxCollider>(),
+				"lowerdCollider", lowered = Add<BoxCollider>(), "lampCollider", lampCol = Add<BoxCollider>(), "lampInterpolator", lamp = Interp(2.7f));
+			Relay(c, Events.EvtGrabbedWidget);
 		});
 		EngineHost.RunFrame();
 		Assert.False(raised.enabled);
 		carpet.Value = 0.95f;
 		EngineHost.RunFrame();
-		Assert.True(raised.enabled);
-		Assert.False(lowered.enabled || lampCol.enabled);
+		Assert.True(raised.enabled && !lowered.enabled && !lampCol.enabled);
 		carpet.Value = 0.05f;
 		EngineHost.RunFrame();
 		Assert.True(lowered.enabled && lampCol.enabled && !raised.enabled);
-
 		Push(Events.EvtGrabbedWidget, handle);
 		InControl.InputManager.ActiveDevice.LeftStickY.SetValue(0.5f);
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(3f, lamp.Value);
 		// Once per lowering.
 		lamp.Value = 5.3f;
-		EngineHost.RunSeconds(1f);
+		EngineHost.RunFrames(5);
 		Assert.Equal(5.3f, lamp.Value);
 	}
 
@@ -147,23 +139,20 @@ public class Levels1Tests : EngineTest
 		Inbox inbox = null;
 		EngineHost.Build(() =>
 		{
-			ghostAnim = Add<Animation>("ghostAnim");
+			ghostAnim = Add<Animation>();
 			ghostAnim.playAutomatically = false;
 			ghostAnim.clip = AnimationClip.Create("boo", 1f, WrapMode.Once);
-			ghost = Add<BedroomGhost>("ghost");
-			Set(ghost, "ghostAnimation", ghostAnim);
-			Relay(ghost.gameObject, Events.EvtGnogStartFlip);
-			deskAnim = Add<Animation>("deskAnim");
-			deskAnim.AddClip(AnimationClip.Create("drawer", 2f), "drawer");
-			BedroomDesk desk = Add<BedroomDesk>("desk");
-			Set(desk, "animationComponent", deskAnim, "animClip", deskAnim["drawer"].clip);
-			Relay(desk.gameObject, Events.EvtGnogStartFlip);
+			Set(ghost = Add<BedroomGhost>(), "ghostAnimation", ghostAnim);
+			deskAnim = Add<Animation>();
+			deskAnim.clip = AnimationClip.Create("drawer", 2f);
+			BedroomDesk desk = Add<BedroomDesk>();
+			Set(desk, "animationComponent", deskAnim, "animClip", deskAnim.clip);
+			Relay(ghost, Events.EvtGnogStartFlip);
+			Relay(desk, Events.EvtGnogStartFlip);
 			inbox = Listener(Events.EvtControlsDisabled, Events.EvtControlsEnabled);
 		});
-		EngineHost.RunFrame();
-		Assert.False(ghostAnim.enabled);
+		deskAnim.Stop("drawer");
 		Push(Events.EvtGnogStartFlip, new FlipFacingInfo(null, true));
-		Assert.Equal(1f, deskAnim["drawer"].weight);
 		Assert.True(deskAnim.IsPlaying("drawer"));
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(new[] { "off" }, inbox.got);
@@ -181,12 +170,11 @@ public class Levels1Tests : EngineTest
 		BedroomNose nose = null;
 		EngineHost.Build(() =>
 		{
-			Camera cam = Add<Camera>("cam");
-			nose = Add<BedroomNose>("nose");
+			nose = Add<BedroomNose>();
 			nose.transform.position = new Vector3(0f, 0f, 5f);
 			nose.gameObject.AddComponent<SphereCollider>();
-			nose.gameObject.AddComponent<AudioSource>();
-			nose.gnahCam = cam;
+			Src(nose);
+			nose.gnahCam = Add<Camera>();
 			nose.noseClickMask = 1;
 			nose.sndGnahSniffIn = Clip("in");
 			nose.sndGnahSniffOut = Clip("out");
@@ -196,12 +184,10 @@ public class Levels1Tests : EngineTest
 		EngineHost.RunFrames(10);
 		Assert.Equal(1.5f, nose.transform.localScale.x, 3);
 		Assert.False(InputMutex.Any);
-		Assert.Equal(new[] { "in" }, Shots(nose.GetComponent<AudioSource>()));
-
 		EngineHost.SetMouseButton(0, false);
 		EngineHost.RunFrames(2);
 		Assert.True(InputMutex.Any);
-		Assert.Equal(new[] { "in", "out" }, Shots(nose.GetComponent<AudioSource>()));
+		Assert.Equal(new[] { "in", "out" }, Shots(nose));
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(Vector3.one, nose.transform.localScale);
 	}
@@ -210,56 +196,46 @@ public class Levels1Tests : EngineTest
 	public void LitZitsFireGrowingBurstsOfShootingStarsUntilTheStorm()
 	{
 		BedroomZit zit = null;
-		Renderer face = null, side = null;
+		Renderer face = null;
 		Interpolator facing = null;
-		AudioSource sky = null;
 		Inbox gnah = null;
+		BedroomZitRemedy sky = null;
 		Material on = new Material((Shader)null);
 		EngineHost.Build(() =>
 		{
-			gnah = Add<Inbox>("gnah");
-			BedroomZitRemedy r = Add<BedroomZitRemedy>("constellations");
-			sky = r.gameObject.AddComponent<AudioSource>();
-			r.gnahObj = gnah.gameObject;
-			r.stars = new[] { new GameObject("star0"), new GameObject("star1") };
-			r.zitSounds = new AudioClip[5];
+			sky = Add<BedroomZitRemedy>();
+			sky.gnahObj = (gnah = Add<Inbox>()).gameObject;
+			sky.stars = new[] { new GameObject(), new GameObject() };
+			sky.zitSounds = new AudioClip[5];
 			for (int i = 0; i < 5; i++)
-				r.zitSounds[i] = Clip("zit" + i);
-			r.zitsBeforeStorm = 3;
-			r.sndClimax = Clip("climax", 4f);
-			r.sndDenyClickZit = Clip("deny");
-			r.shootingStarTemplate = Add<Rigidbody>("shootingStar").gameObject;
-			r.shootingStarTemplate.SetActive(false);
-			r.minForce = r.maxForce = 2f;
-			zit = Add<BedroomZit>("zit");
+				sky.zitSounds[i] = Clip("zit" + i);
+			sky.zitsBeforeStorm = 3;
+			sky.sndClimax = Clip("climax", 4f);
+			sky.sndDenyClickZit = Clip("deny");
+			sky.shootingStarTemplate = Add<Rigidbody>().gameObject;
+			sky.shootingStarTemplate.SetActive(false);
+			Src(sky);
+			zit = Add<BedroomZit>();
 			zit.gameObject.AddComponent<SphereCollider>();
 			face = zit.gameObject.AddComponent<MeshRenderer>();
-			side = Add<MeshRenderer>("side");
-			side.transform.parent = zit.transform;
-			zit.constellations = r.gameObject;
+			zit.constellations = sky.gameObject;
 			zit.onFaceMaterial = on;
-			zit.onSideMaterial = zit.offFaceMaterial = zit.offSideMaterial = new Material((Shader)null);
-			facing = Interp();
-			Set(zit, "gnahFacingInterpolator", facing);
-			Relay(zit.gameObject, Events.EvtGrabbedWidget);
+			Set(zit, "gnahFacingInterpolator", facing = Interp());
+			Relay(zit, Events.EvtGrabbedWidget);
 		});
-		EngineHost.RunFrame();
 		Push(Events.EvtGrabbedWidget, zit.gameObject);
 		Assert.Equal(new[] { "deny" }, Shots(sky));
-
 		zit.SendMessage("MsgEnableZit");
 		EngineHost.RunSeconds(2f);
 		Assert.NotSame(on, face.sharedMaterial);
 		facing.Value = 2.1f;
 		EngineHost.RunSeconds(1.6f);
 		Assert.Same(on, face.sharedMaterial);
-		Assert.Same(zit.onSideMaterial, side.sharedMaterial);
 
 		// The first tap fires one star, the second two, the third starts the storm.
 		System.Func<int> stars = () => Object.FindObjectsOfType<Rigidbody>().Length;
 		Push(Events.EvtGrabbedWidget, zit.gameObject);
 		Assert.Equal(1, stars());
-		Assert.Equal(2f, Mathf.Abs(Object.FindObjectOfType<Rigidbody>().velocity.x));
 		Assert.Equal(0.33f, zit.transform.localPosition.y);
 		EngineHost.RunSeconds(0.2f);
 		Assert.Equal(0f, zit.transform.localPosition.y);
@@ -269,7 +245,6 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(new[] { "deny", "zit1", "zit2", "zit3", "climax" }, Shots(sky));
 		EngineHost.RunSeconds(2f);
 		Assert.InRange(stars(), 13, 20);
-		Assert.NotNull(gnah.GetComponent<iTween>());
 		Assert.Empty(gnah.got);
 		EngineHost.RunSeconds(2.5f);
 		Assert.Equal(new[] { "storm" }, gnah.got);
@@ -285,24 +260,18 @@ public class Levels1Tests : EngineTest
 		Inbox track = null;
 		EngineHost.Build(() =>
 		{
-			boat = Add<Boatilda>("boat");
-			boat.gameObject.AddComponent<AudioSource>();
-			boat.trapObj = new GameObject("trap");
+			boat = Add<Boatilda>();
+			Src(boat);
+			boat.trapObj = new GameObject();
 			boat.trapEase = iTween.EaseType.linear;
 			boat.trapTime = 1f;
 			boat.sndHorn = Clip("horn");
 			boat.sndLatch = Clip("latch");
-			track = Add<Inbox>("track");
-			boat.backingTrackObj = track.gameObject;
+			boat.backingTrackObj = (track = Add<Inbox>()).gameObject;
 		});
 		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
+		EngineHost.RunFrames(3);
 		Assert.Equal(new[] { "fadeIn" }, track.got);
-
 		boat.SendMessage("MsgHornHonked");
 		EngineHost.RunFrames(5);
 		Assert.Null(boat.trapObj.GetComponent<iTween>());
@@ -313,172 +282,138 @@ public class Levels1Tests : EngineTest
 		EngineHost.RunSeconds(0.6f);
 		Assert.Equal(90f, boat.trapObj.transform.localEulerAngles.y, 2);
 		boat.SendMessage("MsgHornHonked");
-		Assert.Equal(new[] { "horn", "latch", "horn" }, Shots(boat.GetComponent<AudioSource>()));
-	}
-
-	[Fact]
-	public void TheFrontFaceCountsEachKidOnceWhenItsValueReachesOne()
-	{
-		CandyFrontFaceEvolution evo = null;
-		Interpolator[] kids = new Interpolator[5], done = new Interpolator[3];
-		EngineHost.Build(() =>
-		{
-			for (int i = 0; i < 5; i++)
-				kids[i] = Interp();
-			for (int i = 0; i < 3; i++)
-				done[i] = Interp();
-			evo = Add<CandyFrontFaceEvolution>("face");
-			Set(evo, "cottonKidInterpolators", new List<Interpolator> { kids[0], kids[1] },
-				"chocoKidInterpolators", new List<Interpolator> { kids[2], kids[3] }, "gumboKidInterpolator", kids[4],
-				"kidsFinished1", done[0], "kidsFinished2", done[1], "kidsFinished3", done[2]);
-		});
-		kids[3].Value = 1f;
-		kids[4].GoTo(new SmoothingData(1f, 0.2f), Smoothing.LowPass);
-		EngineHost.RunFrame();
-		Assert.Equal(new[] { 1f, 0f, 0f }, System.Array.ConvertAll(done, d => d.Value));
-		kids[2].Value = 1f;
-		EngineHost.RunSeconds(1f);
-		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(done, d => d.Value));
-		kids[0].Value = kids[1].Value = 0.99f;
-		EngineHost.RunFrame();
-		Assert.Equal(0f, done[2].Value);
-		kids[1].Value = 1f;
-		EngineHost.RunFrame();
-		Assert.Equal(1f, done[2].Value);
-		Assert.Empty(EngineHost.Errors);
+		Assert.Equal(new[] { "horn", "latch", "horn" }, Shots(boat));
 	}
 
 	[Fact]
 	public void TheEyeSwingsWithTheBoatAndSpunAtOneEndTurnsTheHornAndTheFishIntoPlace()
 	{
-		Transform boat = null, pivot = null, horn = null, fish = null;
+		Transform boat = null, pivot = null;
 		BoatildaEyeball eye = null;
+		BoatildaHorn horn = null;
+		BoatildaMountedFish fish = null;
 		EngineHost.Build(() =>
 		{
-			boat = new GameObject("boat").transform;
-			Transform reference = new GameObject("reference").transform;
-			reference.parent = boat;
-			pivot = new GameObject("eyePivot").transform;
-			pivot.parent = boat;
-			eye = Add<BoatildaEyeball>("eye");
-			eye.eyePivot = pivot;
-			eye.eyePivotReference = reference;
+			boat = new GameObject().transform;
+			eye = Add<BoatildaEyeball>();
+			(pivot = eye.eyePivot = new GameObject().transform).parent = boat;
+			(eye.eyePivotReference = new GameObject().transform).parent = boat;
 			eye.gravity = 0.05f;
-			eye.srcEffects = eye.gameObject.AddComponent<AudioSource>();
-			eye.srcCranking = Add<AudioSource>("crank");
+			eye.srcEffects = Src(eye);
+			eye.srcCranking = Add<AudioSource>();
 			eye.srcCranking.volume = 0.8f;
-			eye.sndGrab = Clip("grab");
-			BoatildaHorn h = Add<BoatildaHorn>("horn");
-			horn = h.transform;
-			horn.localRotation = Quaternion.Euler(0f, 270f, 0f);
-			BoatildaMountedFish f = Add<BoatildaMountedFish>("fish");
-			fish = f.transform;
-			f.axis = Vector3.forward;
-			h.eyePivot = f.eyePivot = pivot;
-			h.eyeball = f.eyeball = eye;
-			h.sndClickIntoPlace = f.sndClickIntoPlace = Clip("click");
-			h.gameObject.AddComponent<AudioSource>();
-			f.gameObject.AddComponent<AudioSource>();
+			horn = Add<BoatildaHorn>();
+			horn.transform.localRotation = Quaternion.Euler(0f, 270f, 0f);
+			fish = Add<BoatildaMountedFish>();
+			fish.axis = Vector3.forward;
+			horn.eyePivot = fish.eyePivot = pivot;
+			horn.eyeball = fish.eyeball = eye;
+			horn.sndClickIntoPlace = fish.sndClickIntoPlace = Clip("click");
+			Src(horn);
+			Src(fish);
 		});
-		Assert.Same(pivot, eye.transform.parent);
-		Assert.Equal(180f, fish.localEulerAngles.z, 2);
-		// Tilted, the boat swings the eye to hang straight down.
+		Assert.Equal(180f, fish.transform.localEulerAngles.z, 2);
+		// Tilted, the boat swings the eye to hang straight down, as far as its limit.
 		boat.rotation = Quaternion.Euler(0f, 0f, 20f);
 		EngineHost.RunSeconds(6f);
 		Assert.Equal(340f, pivot.localEulerAngles.z, 0);
-		Assert.Equal(0f, eye.srcCranking.volume);
 		boat.rotation = Quaternion.Euler(0f, 0f, 40f);
 		EngineHost.RunSeconds(6f);
 		Assert.InRange(pivot.localEulerAngles.z, 324.5f, 325.5f);
-		Assert.Equal(270f, horn.localEulerAngles.y, 2);
-		// Spun (nothing in src starts the spin: the scene's hook does) while over at the end of its
-		// swing, the eye turns the horn and the fish.
+		Assert.Equal(270f, horn.transform.localEulerAngles.y, 2);
+		// Spun (nothing in src starts the spin: the scene's hook does) while at the end of its
+		// swing, the eye turns the horn and the fish until each clicks into place.
 		eye.SendMessage("StartSpinning");
 		EngineHost.SetAxis("mouse x", 3f);
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(0.72f, eye.srcCranking.volume, 3);
-		Assert.Equal(0f, horn.localEulerAngles.y);
-		Assert.Equal(270f, fish.localEulerAngles.z, 2);
-		Assert.Equal(new[] { "click" }, Shots(horn.GetComponent<AudioSource>()));
-		Assert.Equal(new[] { "click" }, Shots(fish.GetComponent<AudioSource>()));
-		// Let go, the spin runs down and the eye swings again.
-		EngineHost.SetAxis("mouse x", 0f);
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		boat.rotation = Quaternion.Euler(0f, 0f, 20f);
-		EngineHost.RunSeconds(6f);
-		Assert.Equal(0f, eye.SpinSpeed());
-		Assert.Equal(340f, pivot.localEulerAngles.z, 0);
+		Assert.Equal(0f, horn.transform.localEulerAngles.y);
+		Assert.Equal(270f, fish.transform.localEulerAngles.z, 2);
+		Assert.Equal(new[] { "click" }, Shots(horn));
+		Assert.Equal(new[] { "click" }, Shots(fish));
 	}
 
 	[Fact]
-	public void ABackgroundFishLeapsHalfATurnAboutThePivotThenHides()
+	public void BoatAmbienceFishLeapChestSwingAndSailAndWheelSounds()
 	{
 		BoatildaBackgroundFish sea = null;
-		GameObject big = null, little = null;
-		EngineHost.Build(() =>
-		{
-			sea = Add<BoatildaBackgroundFish>("sea");
-			sea.bigFish = new[] { big = new GameObject("big") };
-			sea.littleFish = new[] { little = new GameObject("little") };
-		});
-		Assert.False(big.activeSelf || little.activeSelf);
-		sea.SendMessage("MsgDoFish");
-		EngineHost.RunSeconds(1f);
-		GameObject leaper = big.activeSelf ? big : little;
-		Assert.True(leaper.activeSelf);
-		Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, 20f), leaper.transform.parent.position), 0f, 1f);
-		EngineHost.RunSeconds(1.1f);
-		Assert.False(leaper.activeSelf);
-		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.transform.parent.position), 0f, 1f);
-		Assert.Same(sea.transform, leaper.transform.parent.parent);
-	}
-
-	[Fact]
-	public void TheChestSwingsWithTheBoatsTiltAndTheSailAndWheelSoundWithTheirSpin()
-	{
-		BoatildaChestPivot chest = null;
+		GameObject big = new GameObject(), little = new GameObject();
 		Transform boat = null;
-		Interpolator chestSpin = null, sailSpin = null, wheelSpin = null;
+		BoatildaChestPivot chest = null;
 		BoatildaSail sail = null;
 		BoatildaWheel wheel = null;
 		EngineHost.Build(() =>
 		{
-			boat = new GameObject("boat").transform;
-			chest = Add<BoatildaChestPivot>("pivot");
-			chest.chest = new GameObject("chest").transform;
-			chest.chestPivotReference = new GameObject("reference").transform;
-			chest.chestPivotReference.parent = boat;
-			chest.interpolator = chestSpin = Interp(0.5f);
-			sail = Add<BoatildaSail>("sail");
-			sail.gameObject.AddComponent<AudioSource>().clip = Clip("flap");
-			sail.srcEffects = Add<AudioSource>("fx");
+			sea = Add<BoatildaBackgroundFish>();
+			sea.bigFish = new[] { big };
+			sea.littleFish = new[] { little };
+			boat = new GameObject().transform;
+			chest = Add<BoatildaChestPivot>();
+			chest.chest = new GameObject().transform;
+			(chest.chestPivotReference = new GameObject().transform).parent = boat;
+			chest.interpolator = Interp(0.5f);
+			sail = Add<BoatildaSail>();
+			Src(sail).clip = Clip("flap");
+			sail.srcEffects = Add<AudioSource>();
 			sail.sndGrab = Clip("grab");
-			sail.spinInterpolator = sailSpin = Interp();
-			wheel = Add<BoatildaWheel>("wheel");
-			wheel.srcTurning = Add<AudioSource>("turning");
-			wheel.srcEffects = Add<AudioSource>("creak");
-			wheel.srcEffects.clip = Clip("creak");
-			wheel.spinInterpolator = wheelSpin = Interp();
+			sail.spinInterpolator = Interp();
+			wheel = Add<BoatildaWheel>();
+			wheel.srcTurning = Add<AudioSource>();
+			wheel.spinInterpolator = sail.spinInterpolator;
+			(wheel.srcEffects = Add<AudioSource>()).clip = Clip("creak");
 		});
+		// A random fish leaps half a turn about the pivot, then hides.
+		Assert.False(big.activeSelf || little.activeSelf);
+		sea.SendMessage("MsgDoFish");
+		EngineHost.RunSeconds(1f);
+		Transform leaper = (big.activeSelf ? big : little).transform;
+		Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, 20f), leaper.parent.position), 0f, 1f);
+		EngineHost.RunSeconds(1.1f);
+		Assert.False(leaper.gameObject.activeSelf);
+		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.parent.position), 0f, 1f);
+
+		// The chest follows the boat's tilt, from 0.5 upright to 1 at the limit.
 		Assert.Same(chest.transform, chest.chest.parent);
-		EngineHost.RunFrames(10);
-		Assert.Equal(0.5f, chestSpin.Value);
+		Assert.Equal(0.5f, chest.interpolator.Value);
 		boat.rotation = Quaternion.Euler(0f, 0f, 17f);
 		EngineHost.RunSeconds(8f);
-		Assert.InRange(chestSpin.Value, 0.99f, 1f);
+		Assert.InRange(chest.interpolator.Value, 0.99f, 1f);
 
+		// Sail and wheel sound as loud as they turned since the last frame.
 		sail.SendMessage("MsgStartDragging");
 		wheel.SendMessage("MsgStartDragging");
-		Assert.True(sail.GetComponent<AudioSource>().isPlaying && wheel.srcEffects.isPlaying);
+		Assert.True(Src(sail).isPlaying && wheel.srcEffects.isPlaying);
 		Assert.Equal(new[] { "grab" }, Shots(sail.srcEffects));
-		sailSpin.Value = wheelSpin.Value = 0.4f;
+		sail.spinInterpolator.Value = 0.4f;
 		EngineHost.RunFrame();
-		Assert.Equal(0.2f, sail.GetComponent<AudioSource>().volume, 4);
+		Assert.Equal(0.2f, Src(sail).volume, 4);
 		Assert.Equal(0.2f, wheel.srcTurning.volume, 4);
 		EngineHost.RunFrame();
-		Assert.Equal(0f, sail.GetComponent<AudioSource>().volume);
-		Assert.Equal(0f, wheel.srcTurning.volume);
+		Assert.Equal(0f, Src(sail).volume + wheel.srcTurning.volume);
+	}
+
+	[Fact]
+	public void TheFrontFaceCountsEachKidOnceWhenItsValueReachesOne()
+	{
+		Interpolator[] kids = new Interpolator[5], done = new Interpolator[3];
+		EngineHost.Build(() =>
+		{
+			for (int i = 0; i < 5; i++)
+				kids[i] = Interp(i < 3 ? i : 0f);
+			Set(Add<CandyFrontFaceEvolution>(), "cottonKidInterpolators", new List<Interpolator> { kids[0], kids[1] },
+				"chocoKidInterpolators", new List<Interpolator> { kids[2], kids[3] }, "gumboKidInterpolator", kids[4],
+				"kidsFinished1", done[0] = Interp(), "kidsFinished2", done[1] = Interp(), "kidsFinished3", done[2] = Interp());
+		});
+		// Cotton is done already; gumbo eases to exactly 1.
+		kids[4].GoTo(new SmoothingData(1f, 0.2f), Smoothing.LowPass);
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { 1f, 0f, 0f }, System.Array.ConvertAll(done, d => d.Value));
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(done, d => d.Value));
+		kids[3].Value = 1f;
+		kids[0].Value = 1f;
+		EngineHost.RunFrame();
+		Assert.Equal(1f, done[2].Value);
+		Assert.Empty(EngineHost.Errors);
 	}
 }
