@@ -416,4 +416,79 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(1f, done[2].Value);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void GrabbingTheWartHandsItToTheStickWhichSpinsItByTurns()
+	{
+		Collider wart = null;
+		Interpolator pose = null, swish = null;
+		InterpolatorControlledAnimation flourish = null, control = null;
+		EngineHost.Build(() =>
+		{
+			BedroomFace face = Add<BedroomFace>();
+			Set(face, "interpolator", pose = Interp(1f), "wartCollider", wart = Add<SphereCollider>(),
+				"flourishAnimControl", flourish = Add<InterpolatorControlledAnimation>(),
+				"controlAnimControl", control = Add<InterpolatorControlledAnimation>(), "wartSwishInterpolator", swish = Interp());
+			control.enabled = false;
+			Relay(face, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
+		});
+		Assert.False(wart.enabled);
+		Push(Events.EvtGrabbedWidget, wart.gameObject);
+		Assert.True(0f == pose.Value && control.enabled && !flourish.enabled);
+		// A clockwise turn of the stick from straight up, a quarter at a time; a small push counts not.
+		InControl.InputDevice pad = InControl.InputManager.ActiveDevice;
+		foreach (Vector3 v in new[] { new Vector3(0.5f, 0f), Vector3.right, Vector3.down, Vector3.left, Vector3.up })
+		{
+			pad.LeftStickX.SetValue(v.x);
+			pad.LeftStickY.SetValue(v.y);
+			EngineHost.RunFrame();
+		}
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(1f, swish.Value);
+		Push(Events.EvtReleasedWidget);
+		Assert.True(1f == pose.Value && !control.enabled && flourish.enabled);
+	}
+
+	[Fact]
+	public void AGyroscopeDroppingBelowATenthSavesTheNoseValueAndRestoresItWhenItRises()
+	{
+		CandyGyroscopes gyros = null;
+		Interpolator nose = null, gyro = null;
+		GameObject noseCol = new GameObject(), cotton = new GameObject();
+		ConnectAnimationToInterpolator picture = null;
+		Animation spin = null;
+		EngineHost.Build(() =>
+		{
+			nose = Interp();
+			nose.gameObject.AddComponent<Widget>().colliderObject = noseCol;
+			(spin = Add<Animation>()).clip = AnimationClip.Create("spin", 10f, WrapMode.Loop);
+			ConnectAnimationSpeedToInterpolator speed = spin.gameObject.AddComponent<ConnectAnimationSpeedToInterpolator>();
+			gyros = Add<CandyGyroscopes>();
+			Set(gyros, "cottonObj", cotton, "noseInterpolator", nose, "gyroActive1", gyro = Interp(1f), "gyroActive2", Interp(),
+				"pictureMovement1", picture = Add<ConnectAnimationToInterpolator>(), "pictureMovement2", Add<ConnectAnimationToInterpolator>(),
+				"spinningGyro1", speed, "spinningGyro2", speed, "restoreSfxString", "restore");
+			Set(gyros.gameObject.AddComponent<PlayOneSoundRandom>(), "audioTag", "restore", "sounds", new[] { Clip("whir") }, "srcAudio", Src(gyros));
+			cotton.SetActive(false);
+		});
+		EngineHost.RunFrame();
+		nose.GoTo(new SmoothingData(0.7f, 1f), Smoothing.LowPass);
+		gyro.Value = 0.05f;
+		EngineHost.RunFrame();
+		Assert.False(picture.enabled);
+		nose.GoTo(new SmoothingData(0.2f, 1f), Smoothing.LowPass);
+		gyro.Value = 1f;
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0.7f, nose.Value, 4);
+		Assert.Equal(new[] { "whir", "whir" }, Shots(gyros));
+		// The pictures join the nose again at its next grab.
+		Push(Events.EvtGrabbedWidget, new GameObject());
+		Assert.False(picture.enabled);
+		Push(Events.EvtGrabbedWidget, noseCol);
+		Assert.True(picture.enabled);
+		// The cotton coming in restarts the spinning gyroscopes.
+		Assert.InRange(spin["spin"].time, 2f, 3f);
+		cotton.SetActive(true);
+		EngineHost.RunFrame();
+		Assert.InRange(spin["spin"].time, 0f, 0.02f);
+	}
 }
