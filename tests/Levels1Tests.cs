@@ -476,4 +476,121 @@ public class Levels1Tests : EngineTest
 		EngineHost.RunFrame();
 		Assert.InRange(spin["spin"].time, 0f, 0.02f);
 	}
+
+	[Fact]
+	public void LampSwitchesFollowTheMouseHumWhileMovingAndSnapOnRelease()
+	{
+		GameObject dresserKnob = new GameObject(), cord = new GameObject();
+		Interpolator dresser = null, hanging = null;
+		AudioSource dresserHum = null;
+		EngineHost.Build(() =>
+		{
+			BedroomDresserLamp d = Add<BedroomDresserLamp>();
+			Set(d, "affordanceObj", dresserKnob, "interpolator", dresser = Interp(), "dresserOnInterpolator", Interp(),
+				"volInterpolator", Interp(), "snapLerp", 0.2f, "moveLerp", 0.5f);
+			BedroomHangingLamp h = Add<BedroomHangingLamp>();
+			Set(h, "affordanceObj", cord, "interpolator", hanging = Interp(), "volInterpolator", Interp(), "moveLerp", 0.5f);
+			h.lampOnInterpolator = Interp();
+			foreach (Component c in new Component[] { d, h })
+			{
+				c.gameObject.AddComponent<Widget>();
+				Src(c).clip = Clip("hum", 60f);
+				Relay(c, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
+			}
+			dresserHum = Src(d);
+		});
+		// The dresser switch, moved most of the way on, hums and snaps on when let go.
+		Push(Events.EvtGrabbedWidget, dresserKnob);
+		EngineHost.SetAxis("mouse x", 0.1f);
+		EngineHost.RunFrames(10);
+		Assert.True(dresserHum.isPlaying);
+		Assert.InRange(dresserHum.volume, 0.2f, 0.5f);
+		EngineHost.RunFrames(8);
+		Push(Events.EvtReleasedWidget);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(1f, dresser.Value);
+		Assert.Equal(0f, dresserHum.volume);
+		// The hanging lamp starts on; pulled all the way it snaps off, pulled half way it goes back.
+		Assert.Equal(1f, hanging.Value);
+		Push(Events.EvtGrabbedWidget, cord);
+		EngineHost.SetAxis("mouse x", -0.1f);
+		EngineHost.RunFrames(12);
+		Push(Events.EvtReleasedWidget);
+		EngineHost.SetAxis("mouse x", 0.1f);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0f, hanging.Value);
+		Push(Events.EvtGrabbedWidget, cord);
+		EngineHost.RunFrames(5);
+		Assert.InRange(hanging.Value, 0.3f, 0.6f);
+		Push(Events.EvtReleasedWidget);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0f, hanging.Value);
+	}
+
+	[Fact]
+	public void TheUnlockedMouthSingsOnceWhenGnogArrives()
+	{
+		BedroomMouth mouth = null;
+		GameObject lips = null, tooth = new GameObject();
+		Animation anim = null;
+		Interpolator open = null;
+		EngineHost.Build(() =>
+		{
+			Add<Vibration>();
+			mouth = Add<BedroomMouth>();
+			anim = mouth.gameObject.AddComponent<Animation>();
+			anim.AddClip(AnimationClip.Create("sing", 5f), "sing");
+			mouth.gameObject.AddComponent<Widget>().colliderObject = lips = Add<SphereCollider>().gameObject;
+			SimpleMouth m = mouth.gameObject.AddComponent<SimpleMouth>();
+			m.interpolator = open = Interp();
+			mouth.gameObject.AddComponent<WidgetHoverOneShot>();
+			Set(mouth, "mouthInterpolator", open, "animationComponent", anim, "startSingingClip", anim["sing"].clip,
+				"unlockedHoverClip", AnimationClip.Create("grin", 1f), "toothThings", new List<GameObject> { tooth }, "vibRumbleType", VibrationType.Rumble);
+			Src(mouth).clip = Clip("song", 60f);
+		});
+		EngineHost.RunFrame();
+		Assert.False(lips.GetComponent<Collider>().enabled);
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.False(anim.isPlaying);
+		mouth.Unlock();
+		Assert.True(lips.GetComponent<Collider>().enabled);
+		Assert.Equal("Interactive", lips.tag);
+		Assert.Equal("grin", mouth.GetComponent<WidgetHoverOneShot>().hoverClip.name);
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.True(anim.IsPlaying("sing") && !tooth.activeSelf);
+		anim.Stop("sing");
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.False(anim.isPlaying);
+		// The song is as loud as the mouth is open: held open it rises, let go short of open it falls.
+		Push(Events.EvtGrabbedWidget, lips);
+		EngineHost.RunFrames(10);
+		Assert.InRange(Src(mouth).volume, 0.2f, 0.9f);
+		Push(Events.EvtReleasedWidget);
+		EngineHost.RunSeconds(10f);
+		Assert.InRange(Src(mouth).volume, 0f, 0.01f);
+	}
+
+	[Fact]
+	public void HoldingTheLogNoseLongerThanItsDurationDrivesTheResultToOne()
+	{
+		GameObject nose = new GameObject();
+		FirePlaceLogNose log = null;
+		EngineHost.Build(() =>
+		{
+			SimpleHoldToLoop hold = Add<SimpleHoldToLoop>();
+			hold.gameObject.AddComponent<Widget>().colliderObject = nose;
+			(log = Add<FirePlaceLogNose>()).holdWidget = hold;
+		});
+		Interpolator result = log.resultInterpolator;
+		Push(Events.EvtGrabbedWidget, nose);
+		EngineHost.RunSeconds(1.5f);
+		Push(Events.EvtReleasedWidget);
+		EngineHost.RunFrame();
+		Push(Events.EvtGrabbedWidget, nose);
+		EngineHost.RunSeconds(1.5f);
+		Assert.Equal(0f, result.Value);
+		EngineHost.RunSeconds(0.6f);
+		Assert.Equal(1f, result.Value);
+		Assert.True(log == null);
+	}
 }
