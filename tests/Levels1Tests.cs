@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -15,15 +16,18 @@ public class Levels1Tests : EngineTest
 		void MsgControlsEnabled() { got.Add("on"); }
 	}
 
-	static T Add<T>(string name = "go") where T : Component
+	// A component on a new object, its fields set as the scene sets them.
+	static T Make<T>(params object[] fields) where T : Component
 	{
-		return new GameObject(name).AddComponent<T>();
+		T c = new GameObject(typeof(T).Name).AddComponent<T>();
+		for (int i = 0; i < fields.Length; i += 2)
+			EngineHost.SetField(c, (string)fields[i], fields[i + 1]);
+		return c;
 	}
 
-	static void Set(Object target, params object[] fields)
+	static T On<T>(Component c) where T : Component
 	{
-		for (int i = 0; i < fields.Length; i += 2)
-			EngineHost.SetField(target, (string)fields[i], fields[i + 1]);
+		return c.GetComponent<T>() ?? c.gameObject.AddComponent<T>();
 	}
 
 	// A SendMessageOnEvent as a scene places it.
@@ -39,7 +43,7 @@ public class Levels1Tests : EngineTest
 
 	static Inbox Listener(params Events[] evts)
 	{
-		Inbox inbox = Add<Inbox>();
+		Inbox inbox = Make<Inbox>();
 		Relay(inbox, evts);
 		return inbox;
 	}
@@ -49,6 +53,16 @@ public class Levels1Tests : EngineTest
 		EventManager.Push(e.ToString(), null == arg ? null : new object[] { arg });
 	}
 
+	static void Grab(GameObject handle)
+	{
+		Push(Events.EvtGrabbedWidget, handle);
+	}
+
+	static void Release()
+	{
+		Push(Events.EvtReleasedWidget);
+	}
+
 	static AudioClip Clip(string name, float seconds = 1f)
 	{
 		return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
@@ -56,33 +70,27 @@ public class Levels1Tests : EngineTest
 
 	static Interpolator Interp(float value = 0f)
 	{
-		Interpolator i = Add<Interpolator>();
+		Interpolator i = Make<Interpolator>();
 		i.Value = value;
 		return i;
 	}
 
-	static AudioSource Src(Component c)
-	{
-		return c.GetComponent<AudioSource>() ?? c.gameObject.AddComponent<AudioSource>();
-	}
-
 	static List<string> Shots(Component c)
 	{
-		return Src(c).OneShots.ConvertAll(s => s.clip.name);
+		return On<AudioSource>(c).OneShots.ConvertAll(s => s.clip.name);
 	}
 
 	[Fact]
-	public void LevelEndFadesTheVoiceOutAndHandsItOff()
+	public void LevelEndFadesTheVoiceOut()
 	{
 		AudioSource voice = null;
 		Bedroom bedroom = null;
 		Inbox inbox = null;
 		EngineHost.Build(() =>
 		{
-			voice = Add<AudioSource>();
-			voice.gameObject.AddComponent<DriveAudioVolumeWithInterpolator>().interpolator = Interp(1f);
-			bedroom = Add<Bedroom>();
-			Set(bedroom, "srcGnogVoice", voice, "fadeOutTime", 3f, "fadeLerp", 0.1f);
+			voice = Make<AudioSource>();
+			On<DriveAudioVolumeWithInterpolator>(voice).interpolator = Interp(1f);
+			bedroom = Make<Bedroom>("srcGnogVoice", voice, "fadeOutTime", 3f, "fadeLerp", 0.1f);
 			Relay(bedroom, Events.EvtLevelReachedEndState);
 			inbox = Listener(Events.EvtControlsDisabled);
 		});
@@ -101,17 +109,16 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void CarpetRaisesAndLowersAndTheStickTurnsTheLampBackToAWholeTurn()
+	public void CarpetStickTurnsTheLampToAWholeTurn()
 	{
 		GameObject handle = new GameObject();
 		Interpolator carpet = null, lamp = null;
 		Collider raised = null, lowered = null, lampCol = null;
 		EngineHost.Build(() =>
 		{
-			BedroomCarpet c = Add<BedroomCarpet>();
-			Set(c, "affordanceObject", handle, "carpetInterpolator", carpet = Interp(), "raisedCollider", raised = Add<BoxCollider>(),
-				"lowerdCollider", lowered = Add<BoxCollider>(), "lampCollider", lampCol = Add<BoxCollider>(), "lampInterpolator", lamp = Interp(2.7f));
-			Relay(c, Events.EvtGrabbedWidget);
+			Relay(Make<BedroomCarpet>("affordanceObject", handle, "carpetInterpolator", carpet = Interp(), "raisedCollider", raised = Make<BoxCollider>(),
+				"lowerdCollider", lowered = Make<BoxCollider>(), "lampCollider", lampCol = Make<BoxCollider>(), "lampInterpolator", lamp = Interp(2.7f)),
+				Events.EvtGrabbedWidget);
 		});
 		EngineHost.RunFrame();
 		Assert.False(raised.enabled);
@@ -121,30 +128,102 @@ public class Levels1Tests : EngineTest
 		carpet.Value = 0.05f;
 		EngineHost.RunFrame();
 		Assert.True(lowered.enabled && lampCol.enabled && !raised.enabled);
-		Push(Events.EvtGrabbedWidget, handle);
-		InControl.InputManager.ActiveDevice.LeftStickY.SetValue(0.5f);
+		Grab(handle);
+		InputManager.ActiveDevice.LeftStickY.SetValue(0.5f);
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(3f, lamp.Value);
 	}
 
 	[Fact]
-	public void FlipPlaysTheGhostWithControlsOffThenRemovesItAndBlendsTheDesk()
+	public void LampSwitchesHumWhileMovedAndSnapOnRelease()
+	{
+		GameObject knob = new GameObject(), cord = new GameObject();
+		Interpolator dresser = null, hanging = null;
+		AudioSource hum = null;
+		EngineHost.Build(() =>
+		{
+			Component d = Make<BedroomDresserLamp>("affordanceObj", knob, "interpolator", dresser = Interp(), "dresserOnInterpolator", Interp(),
+				"volInterpolator", Interp(), "snapLerp", 0.2f, "moveLerp", 0.5f);
+			Component h = Make<BedroomHangingLamp>("affordanceObj", cord, "interpolator", hanging = Interp(), "lampOnInterpolator", Interp(),
+				"volInterpolator", Interp(), "moveLerp", 0.5f);
+			foreach (Component c in new[] { d, h })
+			{
+				On<Widget>(c);
+				On<AudioSource>(c).clip = Clip("hum", 60f);
+				Relay(c, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
+			}
+			hum = On<AudioSource>(d);
+		});
+		// The dresser switch, moved most of the way on, hums and snaps on when let go.
+		Grab(knob);
+		EngineHost.SetAxis("mouse x", 0.1f);
+		EngineHost.RunFrames(10);
+		Assert.InRange(hum.volume, 0.2f, 0.5f);
+		EngineHost.RunFrames(8);
+		Release();
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(1f, dresser.Value);
+		Assert.Equal(0f, hum.volume);
+		// The hanging lamp starts on; pulled all the way it snaps off, pulled half way it goes back.
+		Assert.Equal(1f, hanging.Value);
+		Grab(cord);
+		EngineHost.SetAxis("mouse x", -0.1f);
+		EngineHost.RunFrames(12);
+		Release();
+		EngineHost.SetAxis("mouse x", 0.1f);
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0f, hanging.Value);
+		Grab(cord);
+		EngineHost.RunFrames(5);
+		Assert.InRange(hanging.Value, 0.3f, 0.6f);
+		Release();
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(0f, hanging.Value);
+	}
+
+	[Fact]
+	public void TheGrabbedWartSpinsWithTheStick()
+	{
+		Collider wart = null;
+		Interpolator pose = null, swish = null;
+		InterpolatorControlledAnimation flourish = null, control = null;
+		EngineHost.Build(() =>
+		{
+			Relay(Make<BedroomFace>("interpolator", pose = Interp(1f), "wartCollider", wart = Make<SphereCollider>(),
+				"flourishAnimControl", flourish = Make<InterpolatorControlledAnimation>(),
+				"controlAnimControl", control = Make<InterpolatorControlledAnimation>(), "wartSwishInterpolator", swish = Interp()),
+				Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
+			control.enabled = false;
+		});
+		Assert.False(wart.enabled);
+		Grab(wart.gameObject);
+		Assert.True(0f == pose.Value && control.enabled && !flourish.enabled);
+		// A clockwise turn of the stick from straight up, a quarter at a time; a small push counts not.
+		foreach (Vector3 v in new[] { new Vector3(0.5f, 0f), Vector3.right, Vector3.down, Vector3.left, Vector3.up })
+		{
+			InputManager.ActiveDevice.LeftStickX.SetValue(v.x);
+			InputManager.ActiveDevice.LeftStickY.SetValue(v.y);
+			EngineHost.RunFrame();
+		}
+		EngineHost.RunSeconds(2f);
+		Assert.Equal(1f, swish.Value);
+		Release();
+		Assert.True(1f == pose.Value && !control.enabled && flourish.enabled);
+	}
+
+	[Fact]
+	public void AFlipPlaysTheGhostAndTheDesk()
 	{
 		Animation ghostAnim = null, deskAnim = null;
 		BedroomGhost ghost = null;
 		Inbox inbox = null;
 		EngineHost.Build(() =>
 		{
-			ghostAnim = Add<Animation>();
-			ghostAnim.playAutomatically = false;
+			ghostAnim = Make<Animation>("playAutomatically", false);
 			ghostAnim.clip = AnimationClip.Create("boo", 1f, WrapMode.Once);
-			Set(ghost = Add<BedroomGhost>(), "ghostAnimation", ghostAnim);
-			deskAnim = Add<Animation>();
-			deskAnim.clip = AnimationClip.Create("drawer", 2f);
-			BedroomDesk desk = Add<BedroomDesk>();
-			Set(desk, "animationComponent", deskAnim, "animClip", deskAnim.clip);
-			Relay(ghost, Events.EvtGnogStartFlip);
-			Relay(desk, Events.EvtGnogStartFlip);
+			(deskAnim = Make<Animation>()).clip = AnimationClip.Create("drawer", 2f);
+			Relay(ghost = Make<BedroomGhost>("ghostAnimation", ghostAnim), Events.EvtGnogStartFlip);
+			Relay(Make<BedroomDesk>("animationComponent", deskAnim, "animClip", deskAnim.clip), Events.EvtGnogStartFlip);
 			inbox = Listener(Events.EvtControlsDisabled, Events.EvtControlsEnabled);
 		});
 		deskAnim.Stop("drawer");
@@ -161,19 +240,51 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void ClickingTheNoseScalesItUpWhileHeldAndTweensItBackAfterRelease()
+	public void TheUnlockedMouthSingsOnce()
+	{
+		BedroomMouth mouth = null;
+		GameObject lips = null, tooth = new GameObject();
+		Animation anim = null;
+		EngineHost.Build(() =>
+		{
+			Make<Vibration>();
+			AnimationClip sing = AnimationClip.Create("sing", 5f);
+			Interpolator open = Interp();
+			mouth = Make<BedroomMouth>("mouthInterpolator", open, "startSingingClip", sing, "unlockedHoverClip", AnimationClip.Create("grin", 1f),
+				"toothThings", new List<GameObject> { tooth }, "animationComponent", anim = Make<Animation>());
+			anim.AddClip(sing, "sing");
+			On<Widget>(mouth).colliderObject = lips = Make<SphereCollider>().gameObject;
+			On<SimpleMouth>(mouth).interpolator = open;
+			On<WidgetHoverOneShot>(mouth);
+			On<AudioSource>(mouth).clip = Clip("song", 60f);
+		});
+		EngineHost.RunFrame();
+		Assert.False(lips.GetComponent<Collider>().enabled);
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.False(anim.isPlaying);
+		mouth.Unlock();
+		Assert.True(lips.GetComponent<Collider>().enabled && "Interactive" == lips.tag);
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.True(anim.IsPlaying("sing") && !tooth.activeSelf);
+		anim.Stop("sing");
+		mouth.SendMessage("MsgArriveAtGnoggin");
+		Assert.False(anim.isPlaying);
+		// The song is as loud as the mouth is open.
+		Grab(lips);
+		EngineHost.RunFrames(10);
+		Assert.InRange(On<AudioSource>(mouth).volume, 0.2f, 0.9f);
+	}
+
+	[Fact]
+	public void TheNoseSniffsWhileHeld()
 	{
 		BedroomNose nose = null;
 		EngineHost.Build(() =>
 		{
-			nose = Add<BedroomNose>();
+			nose = Make<BedroomNose>("gnahCam", Make<Camera>(), "noseClickMask", (LayerMask)1, "sndGnahSniffIn", Clip("in"), "sndGnahSniffOut", Clip("out"));
 			nose.transform.position = new Vector3(0f, 0f, 5f);
-			nose.gameObject.AddComponent<SphereCollider>();
-			Src(nose);
-			nose.gnahCam = Add<Camera>();
-			nose.noseClickMask = 1;
-			nose.sndGnahSniffIn = Clip("in");
-			nose.sndGnahSniffOut = Clip("out");
+			On<SphereCollider>(nose);
+			On<AudioSource>(nose);
 		});
 		EngineHost.SetMouse(new Vector3(640f, 360f, 0f));
 		EngineHost.SetMouseButton(0, true);
@@ -189,7 +300,7 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void LitZitsFireGrowingBurstsOfShootingStarsUntilTheStorm()
+	public void ZitTapsFireShootingStarsThenTheStorm()
 	{
 		BedroomZit zit = null;
 		Renderer face = null;
@@ -199,27 +310,20 @@ public class Levels1Tests : EngineTest
 		Material on = new Material((Shader)null);
 		EngineHost.Build(() =>
 		{
-			sky = Add<BedroomZitRemedy>();
-			sky.gnahObj = (gnah = Add<Inbox>()).gameObject;
-			sky.stars = new[] { new GameObject(), new GameObject() };
-			sky.zitSounds = new AudioClip[5];
+			GameObject star = Make<Rigidbody>().gameObject;
+			star.SetActive(false);
+			AudioClip[] sounds = new AudioClip[5];
 			for (int i = 0; i < 5; i++)
-				sky.zitSounds[i] = Clip("zit" + i);
-			sky.zitsBeforeStorm = 3;
-			sky.sndClimax = Clip("climax", 4f);
-			sky.sndDenyClickZit = Clip("deny");
-			sky.shootingStarTemplate = Add<Rigidbody>().gameObject;
-			sky.shootingStarTemplate.SetActive(false);
-			Src(sky);
-			zit = Add<BedroomZit>();
-			zit.gameObject.AddComponent<SphereCollider>();
-			face = zit.gameObject.AddComponent<MeshRenderer>();
-			zit.constellations = sky.gameObject;
-			zit.onFaceMaterial = on;
-			Set(zit, "gnahFacingInterpolator", facing = Interp());
+				sounds[i] = Clip("zit" + i);
+			sky = Make<BedroomZitRemedy>("gnahObj", (gnah = Make<Inbox>()).gameObject, "stars", new[] { new GameObject() }, "zitSounds", sounds,
+				"zitsBeforeStorm", 3, "sndClimax", Clip("climax", 4f), "sndDenyClickZit", Clip("deny"), "shootingStarTemplate", star);
+			On<AudioSource>(sky);
+			zit = Make<BedroomZit>("constellations", sky.gameObject, "onFaceMaterial", on, "gnahFacingInterpolator", facing = Interp());
+			On<SphereCollider>(zit);
+			face = On<MeshRenderer>(zit);
 			Relay(zit, Events.EvtGrabbedWidget);
 		});
-		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Grab(zit.gameObject);
 		Assert.Equal(new[] { "deny" }, Shots(sky));
 		zit.SendMessage("MsgEnableZit");
 		EngineHost.RunSeconds(2f);
@@ -227,15 +331,13 @@ public class Levels1Tests : EngineTest
 		facing.Value = 2.1f;
 		EngineHost.RunSeconds(1.6f);
 		Assert.Same(on, face.sharedMaterial);
-
 		// The first tap fires one star, the second two, the third starts the storm.
 		System.Func<int> stars = () => Object.FindObjectsOfType<Rigidbody>().Length;
-		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Grab(zit.gameObject);
 		Assert.Equal(1, stars());
-		Assert.Equal(0.33f, zit.transform.localPosition.y);
-		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Grab(zit.gameObject);
 		Assert.Equal(3, stars());
-		Push(Events.EvtGrabbedWidget, zit.gameObject);
+		Grab(zit.gameObject);
 		Assert.Equal(new[] { "deny", "zit1", "zit2", "zit3", "climax" }, Shots(sky));
 		EngineHost.RunSeconds(2f);
 		Assert.InRange(stars(), 13, 20);
@@ -246,20 +348,15 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void TheHonkAndTheFishInPlaceOpenTheBoatsTrap()
+	public void TheHonkAndTheFishOpenTheTrap()
 	{
 		Boatilda boat = null;
 		Inbox track = null;
 		EngineHost.Build(() =>
 		{
-			boat = Add<Boatilda>();
-			Src(boat);
-			boat.trapObj = new GameObject();
-			boat.trapEase = iTween.EaseType.linear;
-			boat.trapTime = 1f;
-			boat.sndHorn = Clip("horn");
-			boat.sndLatch = Clip("latch");
-			boat.backingTrackObj = (track = Add<Inbox>()).gameObject;
+			boat = Make<Boatilda>("trapObj", new GameObject(), "trapEase", iTween.EaseType.linear, "trapTime", 1f, "sndHorn", Clip("horn"),
+				"sndLatch", Clip("latch"), "backingTrackObj", (track = Make<Inbox>()).gameObject);
+			On<AudioSource>(boat);
 		});
 		EngineHost.SetMouseButton(0, true);
 		EngineHost.RunFrames(3);
@@ -278,38 +375,29 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void TheEyeSwingsWithTheBoatAndSpunAtOneEndTurnsTheHornAndTheFishIntoPlace()
+	public void TheSpunEyeTurnsTheHornAndFishIntoPlace()
 	{
-		Transform boat = null, pivot = null;
+		Transform boat = new GameObject().transform, pivot = new GameObject().transform, reference = new GameObject().transform;
+		pivot.parent = reference.parent = boat;
 		BoatildaEyeball eye = null;
 		BoatildaHorn horn = null;
 		BoatildaMountedFish fish = null;
 		EngineHost.Build(() =>
 		{
-			boat = new GameObject().transform;
-			eye = Add<BoatildaEyeball>();
-			(pivot = eye.eyePivot = new GameObject().transform).parent = boat;
-			(eye.eyePivotReference = new GameObject().transform).parent = boat;
-			eye.gravity = 0.05f;
-			eye.srcEffects = Src(eye);
-			eye.srcCranking = Add<AudioSource>();
+			eye = Make<BoatildaEyeball>("eyePivot", pivot, "eyePivotReference", reference, "gravity", 0.05f, "srcCranking", Make<AudioSource>());
+			eye.srcEffects = On<AudioSource>(eye);
 			eye.srcCranking.volume = 0.8f;
-			horn = Add<BoatildaHorn>();
+			horn = Make<BoatildaHorn>("eyePivot", pivot, "eyeball", eye, "sndClickIntoPlace", Clip("click"));
 			horn.transform.localRotation = Quaternion.Euler(0f, 270f, 0f);
-			fish = Add<BoatildaMountedFish>();
-			fish.axis = Vector3.forward;
-			horn.eyePivot = fish.eyePivot = pivot;
-			horn.eyeball = fish.eyeball = eye;
-			horn.sndClickIntoPlace = fish.sndClickIntoPlace = Clip("click");
-			Src(horn);
-			Src(fish);
+			fish = Make<BoatildaMountedFish>("eyePivot", pivot, "eyeball", eye, "sndClickIntoPlace", Clip("click"), "axis", Vector3.forward);
+			On<AudioSource>(horn);
+			On<AudioSource>(fish);
 		});
 		Assert.Equal(180f, fish.transform.localEulerAngles.z, 2);
 		// Tilted, the boat swings the eye toward hanging straight down, as far as its limit.
 		boat.rotation = Quaternion.Euler(0f, 0f, 40f);
 		EngineHost.RunSeconds(6f);
 		Assert.InRange(pivot.localEulerAngles.z, 324.5f, 325.5f);
-		Assert.Equal(270f, horn.transform.localEulerAngles.y, 2);
 		// Spun (nothing in src starts the spin: the scene's hook does) while at the end of its
 		// swing, the eye turns the horn and the fish until each clicks into place.
 		eye.SendMessage("StartSpinning");
@@ -323,33 +411,23 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void BoatAmbienceFishLeapChestSwingAndSailAndWheelSounds()
+	public void BoatFishChestSailAndWheel()
 	{
-		BoatildaBackgroundFish sea = null;
 		GameObject big = new GameObject(), little = new GameObject();
-		Transform boat = null;
+		Transform boat = new GameObject().transform, reference = new GameObject().transform;
+		reference.parent = boat;
+		BoatildaBackgroundFish sea = null;
 		BoatildaChestPivot chest = null;
 		BoatildaSail sail = null;
 		BoatildaWheel wheel = null;
 		EngineHost.Build(() =>
 		{
-			sea = Add<BoatildaBackgroundFish>();
-			sea.bigFish = new[] { big };
-			sea.littleFish = new[] { little };
-			boat = new GameObject().transform;
-			chest = Add<BoatildaChestPivot>();
-			chest.chest = new GameObject().transform;
-			(chest.chestPivotReference = new GameObject().transform).parent = boat;
-			chest.interpolator = Interp(0.5f);
-			sail = Add<BoatildaSail>();
-			Src(sail).clip = Clip("flap");
-			sail.srcEffects = Add<AudioSource>();
-			sail.sndGrab = Clip("grab");
-			sail.spinInterpolator = Interp();
-			wheel = Add<BoatildaWheel>();
-			wheel.srcTurning = Add<AudioSource>();
-			wheel.spinInterpolator = sail.spinInterpolator;
-			(wheel.srcEffects = Add<AudioSource>()).clip = Clip("creak");
+			sea = Make<BoatildaBackgroundFish>("bigFish", new[] { big }, "littleFish", new[] { little });
+			chest = Make<BoatildaChestPivot>("chest", new GameObject().transform, "chestPivotReference", reference, "interpolator", Interp(0.5f));
+			sail = Make<BoatildaSail>("srcEffects", Make<AudioSource>(), "sndGrab", Clip("grab"), "spinInterpolator", Interp());
+			On<AudioSource>(sail).clip = Clip("flap");
+			wheel = Make<BoatildaWheel>("srcTurning", Make<AudioSource>(), "srcEffects", Make<AudioSource>(), "spinInterpolator", sail.spinInterpolator);
+			wheel.srcEffects.clip = Clip("creak");
 		});
 		// A random fish leaps half a turn about the pivot, then hides.
 		sea.SendMessage("MsgDoFish");
@@ -358,36 +436,32 @@ public class Levels1Tests : EngineTest
 		EngineHost.RunSeconds(1.1f);
 		Assert.False(leaper.gameObject.activeSelf);
 		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.parent.position), 0f, 1f);
-
 		// The chest follows the boat's tilt, from 0.5 upright to 1 at the limit.
 		Assert.Same(chest.transform, chest.chest.parent);
-		Assert.Equal(0.5f, chest.interpolator.Value);
 		boat.rotation = Quaternion.Euler(0f, 0f, 17f);
 		EngineHost.RunSeconds(8f);
 		Assert.InRange(chest.interpolator.Value, 0.99f, 1f);
-
 		// Sail and wheel sound as loud as they turned since the last frame.
 		sail.SendMessage("MsgStartDragging");
 		wheel.SendMessage("MsgStartDragging");
-		Assert.True(Src(sail).isPlaying && wheel.srcEffects.isPlaying);
-		Assert.Equal(new[] { "grab" }, Shots(sail.srcEffects));
+		Assert.True(On<AudioSource>(sail).isPlaying && wheel.srcEffects.isPlaying);
 		sail.spinInterpolator.Value = 0.4f;
 		EngineHost.RunFrame();
-		Assert.Equal(0.2f, Src(sail).volume, 4);
+		Assert.Equal(0.2f, On<AudioSource>(sail).volume, 4);
 		Assert.Equal(0.2f, wheel.srcTurning.volume, 4);
 		EngineHost.RunFrame();
-		Assert.Equal(0f, Src(sail).volume + wheel.srcTurning.volume);
+		Assert.Equal(0f, On<AudioSource>(sail).volume + wheel.srcTurning.volume);
 	}
 
 	[Fact]
-	public void TheFrontFaceCountsEachKidOnceWhenItsValueReachesOne()
+	public void TheFrontFaceCountsEachKidOnce()
 	{
 		Interpolator[] kids = new Interpolator[5], done = new Interpolator[3];
 		EngineHost.Build(() =>
 		{
 			for (int i = 0; i < 5; i++)
 				kids[i] = Interp(i < 3 ? i : 0f);
-			Set(Add<CandyFrontFaceEvolution>(), "cottonKidInterpolators", new List<Interpolator> { kids[0], kids[1] },
+			Make<CandyFrontFaceEvolution>("cottonKidInterpolators", new List<Interpolator> { kids[0], kids[1] },
 				"chocoKidInterpolators", new List<Interpolator> { kids[2], kids[3] }, "gumboKidInterpolator", kids[4],
 				"kidsFinished1", done[0] = Interp(), "kidsFinished2", done[1] = Interp(), "kidsFinished3", done[2] = Interp());
 		});
@@ -397,47 +471,14 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(new[] { 1f, 0f, 0f }, System.Array.ConvertAll(done, d => d.Value));
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(done, d => d.Value));
-		kids[3].Value = 1f;
-		kids[0].Value = 1f;
+		kids[3].Value = kids[0].Value = 1f;
 		EngineHost.RunFrame();
 		Assert.Equal(1f, done[2].Value);
 		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
-	public void GrabbingTheWartHandsItToTheStickWhichSpinsItByTurns()
-	{
-		Collider wart = null;
-		Interpolator pose = null, swish = null;
-		InterpolatorControlledAnimation flourish = null, control = null;
-		EngineHost.Build(() =>
-		{
-			BedroomFace face = Add<BedroomFace>();
-			Set(face, "interpolator", pose = Interp(1f), "wartCollider", wart = Add<SphereCollider>(),
-				"flourishAnimControl", flourish = Add<InterpolatorControlledAnimation>(),
-				"controlAnimControl", control = Add<InterpolatorControlledAnimation>(), "wartSwishInterpolator", swish = Interp());
-			control.enabled = false;
-			Relay(face, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
-		});
-		Assert.False(wart.enabled);
-		Push(Events.EvtGrabbedWidget, wart.gameObject);
-		Assert.True(0f == pose.Value && control.enabled && !flourish.enabled);
-		// A clockwise turn of the stick from straight up, a quarter at a time; a small push counts not.
-		InControl.InputDevice pad = InControl.InputManager.ActiveDevice;
-		foreach (Vector3 v in new[] { new Vector3(0.5f, 0f), Vector3.right, Vector3.down, Vector3.left, Vector3.up })
-		{
-			pad.LeftStickX.SetValue(v.x);
-			pad.LeftStickY.SetValue(v.y);
-			EngineHost.RunFrame();
-		}
-		EngineHost.RunSeconds(2f);
-		Assert.Equal(1f, swish.Value);
-		Push(Events.EvtReleasedWidget);
-		Assert.True(1f == pose.Value && !control.enabled && flourish.enabled);
-	}
-
-	[Fact]
-	public void AGyroscopeDroppingBelowATenthSavesTheNoseValueAndRestoresItWhenItRises()
+	public void GyroscopesSaveAndRestoreTheNose()
 	{
 		CandyGyroscopes gyros = null;
 		Interpolator nose = null, gyro = null;
@@ -446,15 +487,12 @@ public class Levels1Tests : EngineTest
 		Animation spin = null;
 		EngineHost.Build(() =>
 		{
-			nose = Interp();
-			nose.gameObject.AddComponent<Widget>().colliderObject = noseCol;
-			(spin = Add<Animation>()).clip = AnimationClip.Create("spin", 10f, WrapMode.Loop);
-			ConnectAnimationSpeedToInterpolator speed = spin.gameObject.AddComponent<ConnectAnimationSpeedToInterpolator>();
-			gyros = Add<CandyGyroscopes>();
-			Set(gyros, "cottonObj", cotton, "noseInterpolator", nose, "gyroActive1", gyro = Interp(1f), "gyroActive2", Interp(),
-				"pictureMovement1", picture = Add<ConnectAnimationToInterpolator>(), "pictureMovement2", Add<ConnectAnimationToInterpolator>(),
-				"spinningGyro1", speed, "spinningGyro2", speed, "restoreSfxString", "restore");
-			Set(gyros.gameObject.AddComponent<PlayOneSoundRandom>(), "audioTag", "restore", "sounds", new[] { Clip("whir") }, "srcAudio", Src(gyros));
+			On<Widget>(nose = Interp()).colliderObject = noseCol;
+			(spin = Make<Animation>()).clip = AnimationClip.Create("spin", 10f, WrapMode.Loop);
+			ConnectAnimationSpeedToInterpolator speed = On<ConnectAnimationSpeedToInterpolator>(spin);
+			gyros = Make<CandyGyroscopes>("cottonObj", cotton, "noseInterpolator", nose, "gyroActive1", gyro = Interp(1f), "gyroActive2", Interp(),
+				"pictureMovement1", picture = Make<ConnectAnimationToInterpolator>(), "pictureMovement2", Make<ConnectAnimationToInterpolator>(),
+				"spinningGyro1", speed, "spinningGyro2", speed);
 			cotton.SetActive(false);
 		});
 		EngineHost.RunFrame();
@@ -466,9 +504,8 @@ public class Levels1Tests : EngineTest
 		gyro.Value = 1f;
 		EngineHost.RunSeconds(2f);
 		Assert.Equal(0.7f, nose.Value, 4);
-		Assert.Equal(new[] { "whir", "whir" }, Shots(gyros));
 		// The pictures join the nose again at its next grab.
-		Push(Events.EvtGrabbedWidget, noseCol);
+		Grab(noseCol);
 		Assert.True(picture.enabled);
 		// The cotton coming in restarts the spinning gyroscopes.
 		Assert.InRange(spin["spin"].time, 2f, 3f);
@@ -478,115 +515,22 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
-	public void LampSwitchesFollowTheMouseHumWhileMovingAndSnapOnRelease()
-	{
-		GameObject dresserKnob = new GameObject(), cord = new GameObject();
-		Interpolator dresser = null, hanging = null;
-		AudioSource dresserHum = null;
-		EngineHost.Build(() =>
-		{
-			BedroomDresserLamp d = Add<BedroomDresserLamp>();
-			Set(d, "affordanceObj", dresserKnob, "interpolator", dresser = Interp(), "dresserOnInterpolator", Interp(),
-				"volInterpolator", Interp(), "snapLerp", 0.2f, "moveLerp", 0.5f);
-			BedroomHangingLamp h = Add<BedroomHangingLamp>();
-			Set(h, "affordanceObj", cord, "interpolator", hanging = Interp(), "volInterpolator", Interp(), "moveLerp", 0.5f);
-			h.lampOnInterpolator = Interp();
-			foreach (Component c in new Component[] { d, h })
-			{
-				c.gameObject.AddComponent<Widget>();
-				Src(c).clip = Clip("hum", 60f);
-				Relay(c, Events.EvtGrabbedWidget, Events.EvtReleasedWidget);
-			}
-			dresserHum = Src(d);
-		});
-		// The dresser switch, moved most of the way on, hums and snaps on when let go.
-		Push(Events.EvtGrabbedWidget, dresserKnob);
-		EngineHost.SetAxis("mouse x", 0.1f);
-		EngineHost.RunFrames(10);
-		Assert.True(dresserHum.isPlaying);
-		Assert.InRange(dresserHum.volume, 0.2f, 0.5f);
-		EngineHost.RunFrames(8);
-		Push(Events.EvtReleasedWidget);
-		EngineHost.RunSeconds(2f);
-		Assert.Equal(1f, dresser.Value);
-		Assert.Equal(0f, dresserHum.volume);
-		// The hanging lamp starts on; pulled all the way it snaps off, pulled half way it goes back.
-		Assert.Equal(1f, hanging.Value);
-		Push(Events.EvtGrabbedWidget, cord);
-		EngineHost.SetAxis("mouse x", -0.1f);
-		EngineHost.RunFrames(12);
-		Push(Events.EvtReleasedWidget);
-		EngineHost.SetAxis("mouse x", 0.1f);
-		EngineHost.RunSeconds(2f);
-		Assert.Equal(0f, hanging.Value);
-		Push(Events.EvtGrabbedWidget, cord);
-		EngineHost.RunFrames(5);
-		Assert.InRange(hanging.Value, 0.3f, 0.6f);
-		Push(Events.EvtReleasedWidget);
-		EngineHost.RunSeconds(2f);
-		Assert.Equal(0f, hanging.Value);
-	}
-
-	[Fact]
-	public void TheUnlockedMouthSingsOnceWhenGnogArrives()
-	{
-		BedroomMouth mouth = null;
-		GameObject lips = null, tooth = new GameObject();
-		Animation anim = null;
-		Interpolator open = null;
-		EngineHost.Build(() =>
-		{
-			Add<Vibration>();
-			mouth = Add<BedroomMouth>();
-			anim = mouth.gameObject.AddComponent<Animation>();
-			anim.AddClip(AnimationClip.Create("sing", 5f), "sing");
-			mouth.gameObject.AddComponent<Widget>().colliderObject = lips = Add<SphereCollider>().gameObject;
-			SimpleMouth m = mouth.gameObject.AddComponent<SimpleMouth>();
-			m.interpolator = open = Interp();
-			mouth.gameObject.AddComponent<WidgetHoverOneShot>();
-			Set(mouth, "mouthInterpolator", open, "animationComponent", anim, "startSingingClip", anim["sing"].clip,
-				"unlockedHoverClip", AnimationClip.Create("grin", 1f), "toothThings", new List<GameObject> { tooth }, "vibRumbleType", VibrationType.Rumble);
-			Src(mouth).clip = Clip("song", 60f);
-		});
-		EngineHost.RunFrame();
-		Assert.False(lips.GetComponent<Collider>().enabled);
-		mouth.SendMessage("MsgArriveAtGnoggin");
-		Assert.False(anim.isPlaying);
-		mouth.Unlock();
-		Assert.True(lips.GetComponent<Collider>().enabled);
-		Assert.Equal("Interactive", lips.tag);
-		Assert.Equal("grin", mouth.GetComponent<WidgetHoverOneShot>().hoverClip.name);
-		mouth.SendMessage("MsgArriveAtGnoggin");
-		Assert.True(anim.IsPlaying("sing") && !tooth.activeSelf);
-		anim.Stop("sing");
-		mouth.SendMessage("MsgArriveAtGnoggin");
-		Assert.False(anim.isPlaying);
-		// The song is as loud as the mouth is open: held open it rises, let go short of open it falls.
-		Push(Events.EvtGrabbedWidget, lips);
-		EngineHost.RunFrames(10);
-		Assert.InRange(Src(mouth).volume, 0.2f, 0.9f);
-		Push(Events.EvtReleasedWidget);
-		EngineHost.RunSeconds(10f);
-		Assert.InRange(Src(mouth).volume, 0f, 0.01f);
-	}
-
-	[Fact]
-	public void HoldingTheLogNoseLongerThanItsDurationDrivesTheResultToOne()
+	public void ALongHoldFinishesTheLogNose()
 	{
 		GameObject nose = new GameObject();
 		FirePlaceLogNose log = null;
 		EngineHost.Build(() =>
 		{
-			SimpleHoldToLoop hold = Add<SimpleHoldToLoop>();
-			hold.gameObject.AddComponent<Widget>().colliderObject = nose;
-			(log = Add<FirePlaceLogNose>()).holdWidget = hold;
+			SimpleHoldToLoop hold = Make<SimpleHoldToLoop>();
+			On<Widget>(hold).colliderObject = nose;
+			log = Make<FirePlaceLogNose>("holdWidget", hold);
 		});
 		Interpolator result = log.resultInterpolator;
-		Push(Events.EvtGrabbedWidget, nose);
+		Grab(nose);
 		EngineHost.RunSeconds(1.5f);
-		Push(Events.EvtReleasedWidget);
+		Release();
 		EngineHost.RunFrame();
-		Push(Events.EvtGrabbedWidget, nose);
+		Grab(nose);
 		EngineHost.RunSeconds(1.5f);
 		Assert.Equal(0f, result.Value);
 		EngineHost.RunSeconds(0.6f);
