@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using InControl;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 // The bedroom, boat, candy and fireplace puzzles.
 public class Levels1Tests : EngineTest
@@ -21,7 +22,7 @@ public class Levels1Tests : EngineTest
 	{
 		T c = new GameObject(typeof(T).Name).AddComponent<T>();
 		for (int i = 0; i < fields.Length; i += 2)
-			EngineHost.SetField(c, (string)fields[i], fields[i + 1]);
+			SetField(c, (string)fields[i], fields[i + 1]);
 		return c;
 	}
 
@@ -86,7 +87,7 @@ public class Levels1Tests : EngineTest
 		AudioSource voice = null;
 		Bedroom bedroom = null;
 		Inbox inbox = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			voice = Make<AudioSource>();
 			On<DriveAudioVolumeWithInterpolator>(voice).interpolator = Interp(1f);
@@ -96,15 +97,15 @@ public class Levels1Tests : EngineTest
 		});
 		bedroom.enabled = false;
 		Push(Events.EvtLevelReachedEndState);
-		EngineHost.RunFrames(3);
+		RunFrames(3);
 		Assert.Empty(inbox.got);
 		bedroom.enabled = true;
 		Push(Events.EvtLevelReachedEndState);
 		Assert.Equal(new[] { "off" }, inbox.got);
-		EngineHost.RunFrames(12);
+		RunFrames(12);
 		Assert.Null(voice.GetComponent<DriveAudioVolumeWithInterpolator>());
 		Assert.InRange(voice.volume, 0.1f, 0.6f);
-		EngineHost.RunSeconds(3f);
+		RunSeconds(3f);
 		Assert.True(voice == null);
 	}
 
@@ -114,23 +115,23 @@ public class Levels1Tests : EngineTest
 		GameObject handle = new GameObject();
 		Interpolator carpet = null, lamp = null;
 		Collider raised = null, lowered = null, lampCol = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Relay(Make<BedroomCarpet>("affordanceObject", handle, "carpetInterpolator", carpet = Interp(), "raisedCollider", raised = Make<BoxCollider>(),
 				"lowerdCollider", lowered = Make<BoxCollider>(), "lampCollider", lampCol = Make<BoxCollider>(), "lampInterpolator", lamp = Interp(2.7f)),
 				Events.EvtGrabbedWidget);
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.False(raised.enabled);
 		carpet.Value = 0.95f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.True(raised.enabled && !lowered.enabled && !lampCol.enabled);
 		carpet.Value = 0.05f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.True(lowered.enabled && lampCol.enabled && !raised.enabled);
 		Grab(handle);
 		InputManager.ActiveDevice.LeftStickY.SetValue(0.5f);
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.Equal(3f, lamp.Value);
 	}
 
@@ -140,7 +141,7 @@ public class Levels1Tests : EngineTest
 		GameObject knob = new GameObject(), cord = new GameObject();
 		Interpolator dresser = null, hanging = null;
 		AudioSource hum = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Component d = Make<BedroomDresserLamp>("affordanceObj", knob, "interpolator", dresser = Interp(), "dresserOnInterpolator", Interp(),
 				"volInterpolator", Interp(), "snapLerp", 0.2f, "moveLerp", 0.5f);
@@ -156,28 +157,28 @@ public class Levels1Tests : EngineTest
 		});
 		// The dresser switch, moved most of the way on, hums and snaps on when let go.
 		Grab(knob);
-		EngineHost.SetAxis("mouse x", 0.1f);
-		EngineHost.RunFrames(10);
+		SetAxis("mouse x", 0.1f);
+		RunFrames(10);
 		Assert.InRange(hum.volume, 0.2f, 0.5f);
-		EngineHost.RunFrames(8);
+		RunFrames(8);
 		Release();
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.Equal(1f, dresser.Value);
 		Assert.Equal(0f, hum.volume);
 		// The hanging lamp starts on; pulled all the way it snaps off, pulled half way it goes back.
 		Assert.Equal(1f, hanging.Value);
 		Grab(cord);
-		EngineHost.SetAxis("mouse x", -0.1f);
-		EngineHost.RunFrames(12);
+		SetAxis("mouse x", -0.1f);
+		RunFrames(12);
 		Release();
-		EngineHost.SetAxis("mouse x", 0.1f);
-		EngineHost.RunSeconds(2f);
+		SetAxis("mouse x", 0.1f);
+		RunSeconds(2f);
 		Assert.Equal(0f, hanging.Value);
 		Grab(cord);
-		EngineHost.RunFrames(5);
+		RunFrames(5);
 		Assert.InRange(hanging.Value, 0.3f, 0.6f);
 		Release();
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.Equal(0f, hanging.Value);
 	}
 
@@ -187,7 +188,7 @@ public class Levels1Tests : EngineTest
 		Collider wart = null;
 		Interpolator pose = null, swish = null;
 		InterpolatorControlledAnimation flourish = null, control = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Relay(Make<BedroomFace>("interpolator", pose = Interp(1f), "wartCollider", wart = Make<SphereCollider>(),
 				"flourishAnimControl", flourish = Make<InterpolatorControlledAnimation>(),
@@ -203,9 +204,9 @@ public class Levels1Tests : EngineTest
 		{
 			InputManager.ActiveDevice.LeftStickX.SetValue(v.x);
 			InputManager.ActiveDevice.LeftStickY.SetValue(v.y);
-			EngineHost.RunFrame();
+			RunFrame();
 		}
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.Equal(1f, swish.Value);
 		Release();
 		Assert.True(1f == pose.Value && !control.enabled && flourish.enabled);
@@ -217,7 +218,7 @@ public class Levels1Tests : EngineTest
 		Animation ghostAnim = null, deskAnim = null;
 		BedroomGhost ghost = null;
 		Inbox inbox = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			ghostAnim = Make<Animation>("playAutomatically", false);
 			ghostAnim.clip = AnimationClip.Create("boo", 1f, WrapMode.Once);
@@ -229,12 +230,12 @@ public class Levels1Tests : EngineTest
 		deskAnim.Stop("drawer");
 		Push(Events.EvtGnogStartFlip, new FlipFacingInfo(null, true));
 		Assert.True(deskAnim.IsPlaying("drawer"));
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		Assert.Equal(new[] { "off" }, inbox.got);
 		Assert.False(ghostAnim.isPlaying);
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		Assert.True(ghostAnim.isPlaying);
-		EngineHost.RunSeconds(1.1f);
+		RunSeconds(1.1f);
 		Assert.Equal(new[] { "off", "on" }, inbox.got);
 		Assert.True(ghost == null && ghostAnim == null);
 	}
@@ -245,7 +246,7 @@ public class Levels1Tests : EngineTest
 		BedroomMouth mouth = null;
 		GameObject lips = null, tooth = new GameObject();
 		Animation anim = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			Make<Vibration>();
 			AnimationClip sing = AnimationClip.Create("sing", 5f);
@@ -258,7 +259,7 @@ public class Levels1Tests : EngineTest
 			On<WidgetHoverOneShot>(mouth);
 			On<AudioSource>(mouth).clip = Clip("song", 60f);
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.False(lips.GetComponent<Collider>().enabled);
 		mouth.SendMessage("MsgArriveAtGnoggin");
 		Assert.False(anim.isPlaying);
@@ -271,7 +272,7 @@ public class Levels1Tests : EngineTest
 		Assert.False(anim.isPlaying);
 		// The song is as loud as the mouth is open.
 		Grab(lips);
-		EngineHost.RunFrames(10);
+		RunFrames(10);
 		Assert.InRange(On<AudioSource>(mouth).volume, 0.2f, 0.9f);
 	}
 
@@ -279,23 +280,23 @@ public class Levels1Tests : EngineTest
 	public void TheNoseSniffsWhileHeld()
 	{
 		BedroomNose nose = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			nose = Make<BedroomNose>("gnahCam", Make<Camera>(), "noseClickMask", (LayerMask)1, "sndGnahSniffIn", Clip("in"), "sndGnahSniffOut", Clip("out"));
 			nose.transform.position = new Vector3(0f, 0f, 5f);
 			On<SphereCollider>(nose);
 			On<AudioSource>(nose);
 		});
-		EngineHost.SetMouse(new Vector3(640f, 360f, 0f));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrames(10);
+		SetMouse(new Vector3(640f, 360f, 0f));
+		SetMouseButton(0, true);
+		RunFrames(10);
 		Assert.Equal(1.5f, nose.transform.localScale.x, 3);
 		Assert.False(InputMutex.Any);
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrames(2);
+		SetMouseButton(0, false);
+		RunFrames(2);
 		Assert.True(InputMutex.Any);
 		Assert.Equal(new[] { "in", "out" }, Shots(nose));
-		EngineHost.RunSeconds(1f);
+		RunSeconds(1f);
 		Assert.Equal(Vector3.one, nose.transform.localScale);
 	}
 
@@ -308,7 +309,7 @@ public class Levels1Tests : EngineTest
 		Inbox gnah = null;
 		BedroomZitRemedy sky = null;
 		Material on = new Material((Shader)null);
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			GameObject star = Make<Rigidbody>().gameObject;
 			star.SetActive(false);
@@ -326,10 +327,10 @@ public class Levels1Tests : EngineTest
 		Grab(zit.gameObject);
 		Assert.Equal(new[] { "deny" }, Shots(sky));
 		zit.SendMessage("MsgEnableZit");
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.NotSame(on, face.sharedMaterial);
 		facing.Value = 2.1f;
-		EngineHost.RunSeconds(1.6f);
+		RunSeconds(1.6f);
 		Assert.Same(on, face.sharedMaterial);
 		// The first tap fires one star, the second two, the third starts the storm.
 		System.Func<int> stars = () => Object.FindObjectsOfType<Rigidbody>().Length;
@@ -339,11 +340,11 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(3, stars());
 		Grab(zit.gameObject);
 		Assert.Equal(new[] { "deny", "zit1", "zit2", "zit3", "climax" }, Shots(sky));
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.InRange(stars(), 13, 20);
-		EngineHost.RunSeconds(2.5f);
+		RunSeconds(2.5f);
 		Assert.Equal(new[] { "storm" }, gnah.got);
-		EngineHost.RunSeconds(5.5f);
+		RunSeconds(5.5f);
 		Assert.Equal(0, stars());
 	}
 
@@ -352,23 +353,23 @@ public class Levels1Tests : EngineTest
 	{
 		Boatilda boat = null;
 		Inbox track = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			boat = Make<Boatilda>("trapObj", new GameObject(), "trapEase", iTween.EaseType.linear, "trapTime", 1f, "sndHorn", Clip("horn"),
 				"sndLatch", Clip("latch"), "backingTrackObj", (track = Make<Inbox>()).gameObject);
 			On<AudioSource>(boat);
 		});
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrames(3);
+		SetMouseButton(0, true);
+		RunFrames(3);
 		Assert.Equal(new[] { "fadeIn" }, track.got);
 		boat.SendMessage("MsgHornHonked");
-		EngineHost.RunFrames(5);
+		RunFrames(5);
 		Assert.Null(boat.trapObj.GetComponent<iTween>());
 		boat.SendMessage("MsgFishHeadInPlace");
-		EngineHost.RunSeconds(0.5f);
+		RunSeconds(0.5f);
 		// The trap's own easing: linear is half way at half the time.
 		Assert.InRange(boat.trapObj.transform.localEulerAngles.y, 43f, 47f);
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Equal(90f, boat.trapObj.transform.localEulerAngles.y, 2);
 		boat.SendMessage("MsgHornHonked");
 		Assert.Equal(new[] { "horn", "latch", "horn" }, Shots(boat));
@@ -382,7 +383,7 @@ public class Levels1Tests : EngineTest
 		BoatildaEyeball eye = null;
 		BoatildaHorn horn = null;
 		BoatildaMountedFish fish = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			eye = Make<BoatildaEyeball>("eyePivot", pivot, "eyePivotReference", reference, "gravity", 0.05f, "srcCranking", Make<AudioSource>());
 			eye.srcEffects = On<AudioSource>(eye);
@@ -396,13 +397,13 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(180f, fish.transform.localEulerAngles.z, 2);
 		// Tilted, the boat swings the eye toward hanging straight down, as far as its limit.
 		boat.rotation = Quaternion.Euler(0f, 0f, 40f);
-		EngineHost.RunSeconds(6f);
+		RunSeconds(6f);
 		Assert.InRange(pivot.localEulerAngles.z, 324.5f, 325.5f);
 		// Spun (nothing in src starts the spin: the scene's hook does) while at the end of its
 		// swing, the eye turns the horn and the fish until each clicks into place.
 		eye.SendMessage("StartSpinning");
-		EngineHost.SetAxis("mouse x", 3f);
-		EngineHost.RunSeconds(2f);
+		SetAxis("mouse x", 3f);
+		RunSeconds(2f);
 		Assert.Equal(0.72f, eye.srcCranking.volume, 3);
 		Assert.Equal(0f, horn.transform.localEulerAngles.y);
 		Assert.Equal(270f, fish.transform.localEulerAngles.z, 2);
@@ -420,7 +421,7 @@ public class Levels1Tests : EngineTest
 		BoatildaChestPivot chest = null;
 		BoatildaSail sail = null;
 		BoatildaWheel wheel = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			sea = Make<BoatildaBackgroundFish>("bigFish", new[] { big }, "littleFish", new[] { little });
 			chest = Make<BoatildaChestPivot>("chest", new GameObject().transform, "chestPivotReference", reference, "interpolator", Interp(0.5f));
@@ -431,25 +432,25 @@ public class Levels1Tests : EngineTest
 		});
 		// A random fish leaps half a turn about the pivot, then hides.
 		sea.SendMessage("MsgDoFish");
-		EngineHost.RunSeconds(1f);
+		RunSeconds(1f);
 		Transform leaper = (big.activeSelf ? big : little).transform;
-		EngineHost.RunSeconds(1.1f);
+		RunSeconds(1.1f);
 		Assert.False(leaper.gameObject.activeSelf);
 		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.parent.position), 0f, 1f);
 		// The chest follows the boat's tilt, from 0.5 upright to 1 at the limit.
 		Assert.Same(chest.transform, chest.chest.parent);
 		boat.rotation = Quaternion.Euler(0f, 0f, 17f);
-		EngineHost.RunSeconds(8f);
+		RunSeconds(8f);
 		Assert.InRange(chest.interpolator.Value, 0.99f, 1f);
 		// Sail and wheel sound as loud as they turned since the last frame.
 		sail.SendMessage("MsgStartDragging");
 		wheel.SendMessage("MsgStartDragging");
 		Assert.True(On<AudioSource>(sail).isPlaying && wheel.srcEffects.isPlaying);
 		sail.spinInterpolator.Value = 0.4f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(0.2f, On<AudioSource>(sail).volume, 4);
 		Assert.Equal(0.2f, wheel.srcTurning.volume, 4);
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(0f, On<AudioSource>(sail).volume + wheel.srcTurning.volume);
 	}
 
@@ -457,7 +458,7 @@ public class Levels1Tests : EngineTest
 	public void TheFrontFaceCountsEachKidOnce()
 	{
 		Interpolator[] kids = new Interpolator[5], done = new Interpolator[3];
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			for (int i = 0; i < 5; i++)
 				kids[i] = Interp(i < 3 ? i : 0f);
@@ -467,14 +468,14 @@ public class Levels1Tests : EngineTest
 		});
 		// Cotton is done already; gumbo eases to exactly 1.
 		kids[4].GoTo(new SmoothingData(1f, 0.2f), Smoothing.LowPass);
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(new[] { 1f, 0f, 0f }, System.Array.ConvertAll(done, d => d.Value));
-		EngineHost.RunSeconds(1f);
+		RunSeconds(1f);
 		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(done, d => d.Value));
 		kids[3].Value = kids[0].Value = 1f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.Equal(1f, done[2].Value);
-		Assert.Empty(EngineHost.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -485,7 +486,7 @@ public class Levels1Tests : EngineTest
 		GameObject noseCol = new GameObject(), cotton = new GameObject();
 		ConnectAnimationToInterpolator picture = null;
 		Animation spin = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			On<Widget>(nose = Interp()).colliderObject = noseCol;
 			(spin = Make<Animation>()).clip = AnimationClip.Create("spin", 10f, WrapMode.Loop);
@@ -495,14 +496,14 @@ public class Levels1Tests : EngineTest
 				"spinningGyro1", speed, "spinningGyro2", speed);
 			cotton.SetActive(false);
 		});
-		EngineHost.RunFrame();
+		RunFrame();
 		nose.GoTo(new SmoothingData(0.7f, 1f), Smoothing.LowPass);
 		gyro.Value = 0.05f;
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.False(picture.enabled);
 		nose.GoTo(new SmoothingData(0.2f, 1f), Smoothing.LowPass);
 		gyro.Value = 1f;
-		EngineHost.RunSeconds(2f);
+		RunSeconds(2f);
 		Assert.Equal(0.7f, nose.Value, 4);
 		// The pictures join the nose again at its next grab.
 		Grab(noseCol);
@@ -510,7 +511,7 @@ public class Levels1Tests : EngineTest
 		// The cotton coming in restarts the spinning gyroscopes.
 		Assert.InRange(spin["spin"].time, 2f, 3f);
 		cotton.SetActive(true);
-		EngineHost.RunFrame();
+		RunFrame();
 		Assert.InRange(spin["spin"].time, 0f, 0.02f);
 	}
 
@@ -519,7 +520,7 @@ public class Levels1Tests : EngineTest
 	{
 		GameObject nose = new GameObject();
 		FirePlaceLogNose log = null;
-		EngineHost.Build(() =>
+		Build(() =>
 		{
 			SimpleHoldToLoop hold = Make<SimpleHoldToLoop>();
 			On<Widget>(hold).colliderObject = nose;
@@ -527,13 +528,13 @@ public class Levels1Tests : EngineTest
 		});
 		Interpolator result = log.resultInterpolator;
 		Grab(nose);
-		EngineHost.RunSeconds(1.5f);
+		RunSeconds(1.5f);
 		Release();
-		EngineHost.RunFrame();
+		RunFrame();
 		Grab(nose);
-		EngineHost.RunSeconds(1.5f);
+		RunSeconds(1.5f);
 		Assert.Equal(0f, result.Value);
-		EngineHost.RunSeconds(0.6f);
+		RunSeconds(0.6f);
 		Assert.Equal(1f, result.Value);
 		Assert.True(log == null);
 	}
