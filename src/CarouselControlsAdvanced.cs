@@ -146,7 +146,7 @@ public class CarouselControlsAdvanced : MonoBehaviour
     {
         // Picks the first animation whose cause matches the button and whose start is the current
         // head; order in the array decides ties.
-        CarouselAnimation.CauseType ct = leftButton ? CarouselAnimation.CauseType.LeftButton : CarouselAnimation.CauseType.RightButton;
+        CarouselAnimation.CauseType ct = leftButton ? CarouselAnimation.CauseType.Left : CarouselAnimation.CauseType.Right;
         foreach (CarouselAnimation info in animations)
         {
             if (info.cause == ct && info.fromHead == currentHead)
@@ -181,9 +181,6 @@ public class CarouselControlsAdvanced : MonoBehaviour
             return;
         }
 
-        // Rotating is set before the animation lookup, so it stays true even if no matching
-        // animation is found and the method returns early.
-        rotating = true;
         cyclingAffectsControls = true;
         
         if (null != cursor) 
@@ -201,6 +198,7 @@ public class CarouselControlsAdvanced : MonoBehaviour
             CannotCycle();
             return;
         }
+        rotating = true;
         
         // obtain the info that we need about the head, animation
         departureHead = info.fromHead;

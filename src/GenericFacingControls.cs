@@ -216,8 +216,9 @@ public class GenericFacingControls : MonoBehaviour
         
 
         
-        // we're about to leave the face, so turn this off so we never think we've arrived
-        flippingToFace = FacingBackground;
+        // off when leaving the face, so we never think we've arrived; on when heading for it (2,
+        // or 6, which folds back to 2)
+        flippingToFace = FacingBackground || 2f == targetValue;
         flipStartVal = interpolator.Value;
         flipStopVal = targetValue;
 

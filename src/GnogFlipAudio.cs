@@ -26,8 +26,7 @@ public class GnogFlipAudio : MonoBehaviour {
             }
             if (0 < rtFlipSounds.Length)
             {
-                // This bucket is tagged rtFlip but called with ltFlip here.
-                rtSoundBucket.MsgPlayOneSound("ltFlip");
+                rtSoundBucket.MsgPlayOneSound("rtFlip");
             }
         }
     }

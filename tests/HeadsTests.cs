@@ -1,0 +1,277 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Audio;
+using Gnog;
+using Xunit;
+
+// Records the head and carousel events it is registered for, as a scene's listener would get them.
+public class HeadEventLog : MonoBehaviour
+{
+	public List<string> log = new List<string>();
+	void MsgGnogStartFlip(FlipFacingInfo i) { log.Add("StartFlip " + i.sender.name + " " + i.wasOnFront); }
+	void MsgGnogStopFlip() { log.Add("StopFlip"); }
+	void MsgGnogArrivesFace(GenericFacingControls h) { log.Add("Face " + h.name); }
+	void MsgGnogArrivesBack(GenericFacingControls h) { log.Add("Back " + h.name); }
+	void MsgCarouselStartsRotating(bool left) { log.Add("Starts " + left); }
+}
+
+public class HeadsTests : EngineTest
+{
+	static AudioClip Clip(string name)
+	{
+		return AudioClip.Create(name, 1000, 1, 1000, false);
+	}
+
+	static GenericFacingControls Head(string name)
+	{
+		return new GameObject(name).AddComponent<GenericFacingControls>();
+	}
+
+	static List<string> Listen(params Events[] events)
+	{
+		GameObject go = new GameObject("listener");
+		foreach (Events e in events)
+			go.AddSendMessageComponent(e);
+		return go.AddComponent<HeadEventLog>().log;
+	}
+
+	static List<string> ListenToFlips()
+	{
+		return Listen(Events.EvtGnogStartFlip, Events.EvtGnogStopFlip, Events.EvtGnogArrivesFace, Events.EvtGnogArrivesBack);
+	}
+
+	static float Param(AudioMixer mixer, string name)
+	{
+		float v;
+		Assert.True(mixer.GetFloat(name, out v));
+		return v;
+	}
+
+	// Job 1: a flip turns the head between its stances and reports start, stop and arrival.
+	[Fact]
+	public void FlipFromTheFaceTurnsTheHeadRoundAndArrivesAtTheBack()
+	{
+		GenericFacingControls head = null;
+		List<string> log = null;
+		EngineHost.Build(() =>
+		{
+			head = Head("gnog");
+			log = ListenToFlips();
+		});
+		EngineHost.RunFrame();
+		Assert.True(head.FacingCamera);
+
+		head.Flip(true);
+		Assert.True(head.Flipping);
+		EngineHost.RunFrames(5);
+		Assert.InRange(head.interpolator.Value, 0.1f, 1.9f);
+		Assert.InRange(head.FlipAlong, 0.05f, 0.95f);
+		EngineHost.RunFrames(100);
+
+		Assert.False(head.Flipping);
+		Assert.True(head.FacingBackground);
+		Assert.False(head.FacingCamera);
+		Assert.Equal(0f, head.interpolator.Value);
+		Assert.True(Vector3.Distance(Vector3.back, head.transform.forward) < 0.01f);
+		Assert.Equal(new[] { "StartFlip gnog True", "StopFlip", "Back gnog" }, log);
+	}
+
+	// From the back, a left flip jumps to 4 and heads for 6; past 4 the value folds back toward
+	// 2, the face. A right flip from the face ends at 4, also the back.
+	[Fact]
+	public void FlipsFromTheBackComeRoundToTheFaceEitherWay()
+	{
+		GenericFacingControls head = null;
+		List<string> log = null;
+		EngineHost.Build(() =>
+		{
+			head = Head("gnog");
+			log = ListenToFlips();
+		});
+		EngineHost.RunFrame();
+		head.Flip(false);
+		EngineHost.RunFrames(100);
+		Assert.Equal(4f, head.interpolator.Value);
+		Assert.True(head.FacingBackground);
+
+		head.Flip(true);
+		EngineHost.RunFrames(2);
+		Assert.InRange(head.interpolator.Value, 3f, 4f);
+		EngineHost.RunFrames(100);
+		Assert.True(head.FacingCamera);
+		Assert.Equal(2f, head.interpolator.Value);
+		Assert.True(Vector3.Distance(Vector3.forward, head.transform.forward) < 0.01f);
+		Assert.Equal(new[] { "StartFlip gnog True", "StopFlip", "Back gnog", "StartFlip gnog False", "StopFlip", "Face gnog" }, log);
+	}
+
+	// A head out of focus, disabled or grabbing refuses a flip; a forced flip turns it anyway,
+	// without announcing the start (only the head in focus does).
+	[Fact]
+	public void FlipIsRefusedOutOfFocusDisabledOrGrabbingUnlessForced()
+	{
+		GenericFacingControls head = null;
+		List<string> log = null;
+		EngineHost.Build(() =>
+		{
+			head = Head("gnog");
+			log = ListenToFlips();
+		});
+		EngineHost.RunFrame();
+		head.Disabled = true;
+		head.Flip(true);
+		head.Disabled = false;
+		head.SendMessage("MsgGrabbedWidget", head.gameObject);
+		head.Flip(true);
+		head.SendMessage("MsgReleasedWidget");
+		head.IsInFocus = false;
+		head.Flip(true);
+		Assert.False(head.Flipping);
+
+		head.Flip(true, true);
+		Assert.True(head.Flipping);
+		EngineHost.RunFrames(100);
+		Assert.True(head.FacingBackground);
+		Assert.Equal(new[] { "StopFlip", "Back gnog" }, log);
+	}
+
+	// Mend: a flip sent back to the face mid-motion (both stances cleared) arrives at the face.
+	[Fact]
+	public void FlipRetargetedToTheFaceMidMotionArrivesAtTheFace()
+	{
+		GenericFacingControls head = null;
+		List<string> log = null;
+		EngineHost.Build(() =>
+		{
+			head = Head("gnog");
+			log = ListenToFlips();
+		});
+		EngineHost.RunFrame();
+		head.Flip(true);
+		EngineHost.RunFrames(3);
+		head.Flip(false);
+		EngineHost.RunFrames(100);
+		Assert.False(head.Flipping);
+		Assert.True(head.FacingCamera);
+		Assert.Equal(new[] { "StartFlip gnog True", "StartFlip gnog False", "StopFlip", "Face gnog" }, log);
+	}
+
+	// Job 4: a flip plays the head's flip sounds, pans its source inside, opens the back's mixer
+	// effect, and the first flip starts the music, fading it in once.
+	[Fact]
+	public void FlipPlaysItsSoundsPansInsideOpensTheBackEffectAndStartsTheMusic()
+	{
+		GenericFacingControls head = null;
+		AudioSource src = null, music = null;
+		AudioMixer mixer = new AudioMixer("level").Expose("backFx", -80f).Expose("musicIn", -80f);
+		EngineHost.Build(() =>
+		{
+			head = Head("gnog");
+			src = head.gameObject.AddComponent<AudioSource>();
+			GnogFlipAudio flipAudio = head.gameObject.AddComponent<GnogFlipAudio>();
+			flipAudio.ltFlipSounds = new[] { Clip("lt") };
+			flipAudio.rtFlipSounds = new[] { Clip("rt") };
+			flipAudio.flipSounds = new AudioClip[0];
+
+			AudioPanningHeadFacingControl pan = head.gameObject.AddComponent<AudioPanningHeadFacingControl>();
+			EngineHost.SetField(pan, "watchedHead", head);
+			EngineHost.SetField(pan, "insidePanning", -1f);
+			EngineHost.SetField(pan, "outsidePanning", 0.5f);
+
+			GnogOrientationMixerGroupEffect fx = new GameObject("fx").AddComponent<GnogOrientationMixerGroupEffect>();
+			fx.watchedHead = head;
+			fx.facing = FacingDirection.Back;
+			fx.effectName = "backFx";
+			fx.amxMixer = mixer;
+
+			GameObject musicGo = new GameObject("music");
+			music = musicGo.AddComponent<AudioSource>();
+			music.clip = Clip("theme");
+			music.loop = true;
+			music.playOnAwake = false;
+			StartMusicOnFlipOrCycle starter = musicGo.AddComponent<StartMusicOnFlipOrCycle>();
+			starter.musicSources = new[] { music };
+			starter.amxFadeInMixer = mixer;
+			starter.fadeInParameter = "musicIn";
+		});
+		EngineHost.RunFrames(100);
+		Assert.Equal(-80f, Param(mixer, "backFx"));
+		Assert.Equal(0.5f, src.panStereo, 3);
+		Assert.False(music.isPlaying);
+
+		head.Flip(false);
+		Assert.Equal(new[] { "lt", "rt" }, src.OneShots.ConvertAll(s => s.clip.name));
+		EngineHost.RunFrames(10);
+		Assert.InRange(Param(mixer, "backFx"), -79f, -1f);
+		Assert.InRange(Param(mixer, "musicIn"), -79f, -1f);
+		Assert.True(music.isPlaying);
+		EngineHost.RunFrames(150);
+		Assert.Equal(0f, Param(mixer, "backFx"));
+		Assert.Equal(-1f, src.panStereo, 3);
+		Assert.Equal(0f, Param(mixer, "musicIn"));
+		Assert.Null(music.GetComponent<StartMusicOnFlipOrCycle>());
+		Assert.Null(music.GetComponent<SendMessageOnEvent>());
+	}
+
+	// Job 4: each candy face's voice fades in while the face is shown and out once it goes.
+	[Fact]
+	public void CandyFaceVoicesFollowWhichFacesAreShown()
+	{
+		GameObject[] faces = new GameObject[3];
+		Interpolator[] vols = new Interpolator[3];
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("candy audio");
+			CandyFacesAudio audio = go.AddComponent<CandyFacesAudio>();
+			string[] names = { "candy", "choco", "gumba" };
+			for (int i = 0; i < 3; i++)
+			{
+				faces[i] = new GameObject(names[i]);
+				vols[i] = go.AddComponent<Interpolator>();
+				EngineHost.SetField(audio, names[i] + "Face", faces[i]);
+				EngineHost.SetField(audio, names[i] + "VolInterpolator", vols[i]);
+			}
+			faces[1].SetActive(false);
+		});
+		EngineHost.RunFrames(150);
+		Assert.Equal(new[] { 1f, 0f, 1f }, System.Array.ConvertAll(vols, v => v.Value));
+
+		faces[0].SetActive(false);
+		faces[1].SetActive(true);
+		EngineHost.RunFrames(150);
+		Assert.Equal(new[] { 0f, 1f, 1f }, System.Array.ConvertAll(vols, v => v.Value));
+	}
+
+	// Job 4: the forest loop fades in at the inside levels when the camera faces forward, swaps
+	// its cutoff and volume to the front presets on a flip, and fades out at the level's end.
+	[Fact]
+	public void ForestLoopSwapsPresetsOnAFlipAndFadesOutAtTheEnd()
+	{
+		AudioLooping loop = null;
+		EngineHost.Build(() =>
+		{
+			new GameObject("Gnah");
+			loop = new GameObject("ambience").AddComponent<AudioLooping>();
+			loop.GetComponent<AudioSource>().clip = Clip("forest");
+			loop.GetComponent<AudioSource>().loop = true;
+			loop.insideVolume = 0.4f;
+			loop.insideFreqCutoff = 800;
+		});
+		AudioSource src = loop.GetComponent<AudioSource>();
+		AudioLowPassFilter lpf = loop.GetComponent<AudioLowPassFilter>();
+		EngineHost.RunSeconds(1.5f);
+		Assert.True(src.isPlaying);
+		Assert.Equal(800f, lpf.cutoffFrequency);
+		Assert.Equal(0.4f, src.volume);
+
+		loop.SendMessage("EvtGnahStartFlipping", new FlipParams { time = 0.5f });
+		EngineHost.RunSeconds(0.25f);
+		Assert.InRange(lpf.cutoffFrequency, 801f, 21999f);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(22000f, lpf.cutoffFrequency);
+		Assert.Equal(1f, src.volume, 4);
+
+		loop.SendMessage("EvtGnogLevelComplete", new EndParams { time = 0.5f });
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(0f, src.volume);
+	}
+}
