@@ -1,13 +1,34 @@
 using UnityEngine;
 
 /// <summary>
-/// The level-select carousel's buttons: UiButtonCarouselRotation turns the carousel on this
-/// object one head to the left or right (its Cycle). So far only what the cursor's build needs.
+/// The level select's turn control: its on-screen arrows, a wand's thumbstick and a thumbpad swipe
+/// all call UiButtonCarouselRotation, which turns the carousel of heads one step.
 /// </summary>
 public class LevelSelectCarousel : MonoBehaviour
 {
-	public void UiButtonCarouselRotation(bool left)
+	/// <summary>
+	/// The carousel turned; found in the scene when not set.
+	/// </summary>
+	public CarouselControlsAdvanced carousel;
+
+	void Awake()
 	{
-		SendMessage("Cycle", left, SendMessageOptions.DontRequireReceiver);
+		if (null == carousel)
+		{
+			carousel = FindObjectOfType<CarouselControlsAdvanced>();
+		}
+	}
+
+	/// <summary>
+	/// Turns the carousel as its left (true) or right (false) button would. A press while it is
+	/// still turning, or while it checks for no input, is ignored.
+	/// </summary>
+	public void UiButtonCarouselRotation(bool leftButton)
+	{
+		if (carousel.Rotating || !carousel.CheckForInput)
+		{
+			return;
+		}
+		carousel.Cycle(leftButton);
 	}
 }

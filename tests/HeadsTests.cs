@@ -13,6 +13,10 @@ public class HeadEventLog : MonoBehaviour
 	void MsgGnogArrivesFace(GenericFacingControls h) { log.Add("Face " + h.name); }
 	void MsgGnogArrivesBack(GenericFacingControls h) { log.Add("Back " + h.name); }
 	void MsgCarouselStartsRotating(bool left) { log.Add("Starts " + left); }
+	void MsgCarouselStopsRotating(CarouselCycleInfo i) { log.Add("Stops " + i.fromHead.name + ">" + i.toHead.name); }
+	void MsgGnogLevelStarts() { log.Add("LevelStarts"); }
+	void MsgControlsDisabled(bool recentre) { log.Add("Disabled"); }
+	void MsgControlsEnabled() { log.Add("Enabled"); }
 }
 
 public class HeadsTests : EngineTest
@@ -273,5 +277,180 @@ public class HeadsTests : EngineTest
 		loop.SendMessage("EvtGnogLevelComplete", new EndParams { time = 0.5f });
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(0f, src.volume);
+	}
+
+	// The level select in a level with a cursor: three heads turned by one Animation (a left clip
+	// a to b, a right clip a to c), each head's sounds, and the carousel's buttons.
+	static CarouselControlsAdvanced Carousel(AudioMixer mixer, out GenericFacingControls[] heads)
+	{
+		GenericFacingControls[] hs = heads = new GenericFacingControls[3];
+		CarouselControlsAdvanced carousel = null;
+		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
+		{
+			GameObject go = new GameObject("carousel");
+			Animation anim = go.AddComponent<Animation>();
+			carousel = go.AddComponent<CarouselControlsAdvanced>();
+			carousel.introAnimation = AnimationClip.Create("intro", 1f, WrapMode.Once);
+			anim.AddClip(carousel.introAnimation, "intro");
+			for (int i = 0; i < 3; i++)
+			{
+				hs[i] = Head("abc".Substring(i, 1));
+				hs[i].transform.parent = go.transform;
+				CarouselHeadVolumeControl vol = hs[i].gameObject.AddComponent<CarouselHeadVolumeControl>();
+				vol.watchedHead = hs[i];
+				vol.amxMixer = mixer;
+				vol.volumeName = hs[i].name;
+				GnogOrientationMixerGroupEffectInterpolator fx = hs[i].gameObject.AddComponent<GnogOrientationMixerGroupEffectInterpolator>();
+				fx.watchedHead = hs[i];
+				fx.amxMixer = mixer;
+				fx.effectName = hs[i].name + "Fx";
+				hs[i].gameObject.AddComponent<GnogAudioAmbience>().clip = Clip("hum");
+			}
+			carousel.heads = hs;
+			carousel.animations = new CarouselAnimation[2];
+			for (int i = 0; i < 2; i++)
+			{
+				CarouselAnimation info = carousel.animations[i] = new CarouselAnimation();
+				info.cause = 0 == i ? CarouselAnimation.CauseType.Left : CarouselAnimation.CauseType.Right;
+				info.fromHead = hs[0];
+				info.toHead = hs[i + 1];
+				info.clip = AnimationClip.Create("a>" + info.toHead.name, 0.5f, WrapMode.Once);
+				anim.AddClip(info.clip, info.clip.name);
+				info.playAnimations = info.blendAnimations = new AnimCompAndClip[0];
+			}
+			CarouselCycleAudio cycleAudio = go.AddComponent<CarouselCycleAudio>();
+			cycleAudio.cycleSounds = new[] { Clip("whirr") };
+			go.AddComponent<AudioSource>();
+			go.AddComponent<LevelSelectCarousel>();
+		});
+		return carousel;
+	}
+
+	static AudioMixer CarouselMixer()
+	{
+		AudioMixer mixer = new AudioMixer("level");
+		foreach (string p in new[] { "a", "b", "c", "aFx", "bFx", "cFx" })
+			mixer.Expose(p, -80f);
+		return mixer;
+	}
+
+	// Job 3: the intro plays, then a press turns the carousel with its clip; after it the next
+	// head has focus and the turn's end is reported. Sounds follow the turn and the focus.
+	[Fact]
+	public void CarouselPlaysItsIntroThenTurnsToTheNextHead()
+	{
+		AudioMixer mixer = CarouselMixer();
+		GenericFacingControls[] heads;
+		CarouselControlsAdvanced carousel = Carousel(mixer, out heads);
+		List<string> log = Listen(Events.EvtGnogLevelStarts, Events.EvtCarouselStartsRotating, Events.EvtCarouselStopsRotating);
+		Animation anim = carousel.GetComponent<Animation>();
+		Assert.True(anim.IsPlaying("intro"));
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(new[] { "LevelStarts" }, log);
+		Assert.Equal(new[] { 0f, -80f, 0f, -80f }, new[] { Param(mixer, "a"), Param(mixer, "b"), Param(mixer, "aFx"), Param(mixer, "bFx") });
+		Assert.InRange(heads[0].GetComponent<AudioSource>().volume, 0.9f, 1f);
+
+		LevelSelectCarousel buttons = carousel.GetComponent<LevelSelectCarousel>();
+		buttons.UiButtonCarouselRotation(true);
+		Assert.True(carousel.Rotating);
+		Assert.True(anim.IsPlaying("a>b"));
+		Assert.Same(heads[1], carousel.CurrentHead);
+		Assert.False(heads[0].IsInFocus || heads[1].IsInFocus);
+		Assert.Equal(new[] { "whirr" }, carousel.GetComponent<AudioSource>().OneShots.ConvertAll(s => s.clip.name));
+		// A press while it turns is ignored.
+		buttons.UiButtonCarouselRotation(false);
+		Assert.False(anim.IsPlaying("a>c"));
+
+		EngineHost.RunSeconds(0.6f);
+		Assert.False(carousel.Rotating);
+		Assert.True(heads[1].IsInFocus);
+		Assert.Equal(new[] { "LevelStarts", "Starts True", "Stops a>b" }, log);
+		EngineHost.RunSeconds(4f);
+		Assert.Equal(new[] { -80f, 0f, -80f, 0f }, new[] { Param(mixer, "a"), Param(mixer, "b"), Param(mixer, "aFx"), Param(mixer, "bFx") });
+		Assert.Equal(new[] { 0f, 1f, 0f }, System.Array.ConvertAll(heads, h => h.GetComponent<AudioSource>().volume));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// A special animation may leave the controls alone; at its end a departure head left facing
+	// away is turned back to the face though it is out of focus.
+	[Fact]
+	public void SpecialAnimationCanLeaveControlsAloneAndTurnsTheLeftHeadBack()
+	{
+		GenericFacingControls[] heads;
+		CarouselControlsAdvanced carousel = Carousel(CarouselMixer(), out heads);
+		EngineHost.RunSeconds(1.2f);
+		heads[0].Flip(true);
+		EngineHost.RunFrames(100);
+		List<string> log = Listen(Events.EvtControlsDisabled, Events.EvtControlsEnabled, Events.EvtCarouselStartsRotating,
+			Events.EvtCarouselStopsRotating, Events.EvtGnogArrivesFace);
+
+		carousel.DoSpecialAnimation(carousel.animations[1], false);
+		Assert.True(carousel.GetComponent<Animation>().IsPlaying("a>c"));
+		EngineHost.RunSeconds(0.6f);
+		Assert.True(heads[2].IsInFocus);
+		Assert.True(heads[0].Flipping);
+		EngineHost.RunFrames(100);
+		Assert.True(heads[0].FacingCamera);
+		Assert.Equal(new[] { "Starts True", "Stops a>c", "Face a" }, log);
+	}
+
+	// Mend: a press with no clip from the current head does not turn, so nothing reports a stop.
+	[Fact]
+	public void PressWithNoClipFromTheCurrentHeadDoesNotTurn()
+	{
+		GenericFacingControls[] heads;
+		CarouselControlsAdvanced carousel = Carousel(CarouselMixer(), out heads);
+		EngineHost.RunSeconds(1.2f);
+		carousel.Cycle(true);
+		EngineHost.RunSeconds(1f);
+		List<string> log = Listen(Events.EvtControlsEnabled, Events.EvtCarouselStartsRotating, Events.EvtCarouselStopsRotating);
+
+		carousel.Cycle(true);
+		Assert.False(carousel.Rotating);
+		EngineHost.RunFrames(2);
+		Assert.Empty(log);
+		Assert.True(heads[1].IsInFocus);
+	}
+
+	// Job 2: the head turns toward the cursor, and further with the stick stirred at it.
+	[Fact]
+	public void HeadTurnsTowardTheCursorAndWithTheStickWiggle()
+	{
+		GnogFacing facing = null;
+		EngineHost.RegisterResource("masterMixer", new AudioMixer("masterMixer", "Master/Cursor"));
+		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
+		{
+			GameObject head = new GameObject("gnog");
+			head.AddComponent<GnogHead>();
+			new GameObject("mesh").transform.parent = head.transform;
+			head.AddComponent<GnogJoystickWiggle>();
+			head.AddComponent<GnogCursorFollow>();
+			facing = head.AddComponent<GnogFacing>();
+			EngineHost.SetField(facing, "interpolatorX", head.AddComponent<Interpolator>());
+			EngineHost.SetField(facing, "interpolatorY", head.AddComponent<Interpolator>());
+			GnogWiggleAudio wiggleAudio = head.AddComponent<GnogWiggleAudio>();
+			wiggleAudio.wiggleLoops = new[] { Clip("stir") };
+		});
+		// Lazy axes: the head holds the vertical axis, which holds the horizontal, which holds the mesh.
+		Transform horiz = facing.transform.Find("vert axis").Find("horiz axis");
+		AudioSource wiggleSrc = facing.GetComponent<AudioSource>();
+		Assert.Equal("mesh", horiz.GetChild(0).name);
+
+		EngineHost.SetMouse(new Vector3(Screen.width, Screen.height / 2f, 0f));
+		EngineHost.RunFrames(120);
+		// At the right edge the head turns its whole follow angle, 10 degrees about down.
+		Assert.True(Quaternion.Angle(Quaternion.AngleAxis(10f, Vector3.down), horiz.localRotation) < 0.2f);
+		Assert.Equal(0f, wiggleSrc.volume);
+
+		// The stick stirred left and right: the head swings with it (75 degrees a side) and the
+		// wiggle loop fades in.
+		for (int i = 0; i < 6; i++)
+		{
+			InControl.InputManager.ActiveDevice.LeftStickX.SetValue(0 == i % 2 ? 1f : -1f);
+			EngineHost.RunFrames(0 == i % 2 ? 5 : 20);
+		}
+		Assert.InRange(Quaternion.Angle(Quaternion.identity, horiz.localRotation), 40f, 65f);
+		Assert.True(wiggleSrc.isPlaying);
+		Assert.InRange(wiggleSrc.volume, 0.5f, 1f);
 	}
 }
