@@ -110,6 +110,33 @@ public class Levels1Tests : EngineTest
 	}
 
 	[Fact]
+	public void TheBedPastATenthUnlocksTheTrap()
+	{
+		Interpolator bed = null, trapValue = null;
+		Collider trap = null;
+		PlayOneSoundRandomBucket close = null;
+		Build(() =>
+		{
+			On<Widget>(trapValue = Interp());
+			(close = Make<PlayOneSoundRandomBucket>()).sounds.Add(Clip("creak"));
+			Make<BedroomBedAndTrap>("bedInterpolator", bed = Interp(), "trapCollider", trap = Make<BoxCollider>(),
+				"trapInterpolator", trapValue, "bedCloseSound", close, "sndNewBedClose", Clip("thud"));
+			trap.tag = "Interactive";
+		});
+		RunFrame();
+		Assert.Equal("Decorative", trap.tag);
+		// The trap's animation follows the bed.
+		Assert.Same(bed, trapValue.GetComponent<InterpolatorControlledAnimation>().interpolator);
+		bed.Value = 0.2f;
+		RunFrame();
+		Assert.Equal("Interactive", trap.tag);
+		Assert.Equal("thud", close.sounds[0].name);
+		bed.Value = 0.05f;
+		RunFrame();
+		Assert.Equal("Decorative", trap.tag);
+	}
+
+	[Fact]
 	public void CarpetStickTurnsTheLampToAWholeTurn()
 	{
 		GameObject handle = new GameObject();
