@@ -441,7 +441,7 @@ public class Levels1Tests : EngineTest
 	[Fact]
 	public void BoatFishChestSailAndWheel()
 	{
-		GameObject big = new GameObject(), little = new GameObject();
+		GameObject fish = new GameObject();
 		Transform boat = new GameObject().transform, reference = new GameObject().transform;
 		reference.parent = boat;
 		BoatildaBackgroundFish sea = null;
@@ -450,20 +450,20 @@ public class Levels1Tests : EngineTest
 		BoatildaWheel wheel = null;
 		Build(() =>
 		{
-			sea = Make<BoatildaBackgroundFish>("bigFish", new[] { big }, "littleFish", new[] { little });
+			sea = Make<BoatildaBackgroundFish>("bigFish", new[] { fish }, "littleFish", new[] { fish });
 			chest = Make<BoatildaChestPivot>("chest", new GameObject().transform, "chestPivotReference", reference, "interpolator", Interp(0.5f));
 			sail = Make<BoatildaSail>("srcEffects", Make<AudioSource>(), "sndGrab", Clip("grab"), "spinInterpolator", Interp());
 			On<AudioSource>(sail).clip = Clip("flap");
 			wheel = Make<BoatildaWheel>("srcTurning", Make<AudioSource>(), "srcEffects", Make<AudioSource>(), "spinInterpolator", sail.spinInterpolator);
 			wheel.srcEffects.clip = Clip("creak");
 		});
-		// A random fish leaps half a turn about the pivot, then hides.
+		// A fish leaps half a turn about the pivot, then hides.
 		sea.SendMessage("MsgDoFish");
 		RunSeconds(1f);
-		Transform leaper = (big.activeSelf ? big : little).transform;
+		Assert.True(fish.activeSelf);
 		RunSeconds(1.1f);
-		Assert.False(leaper.gameObject.activeSelf);
-		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), leaper.parent.position), 0f, 1f);
+		Assert.False(fish.activeSelf);
+		Assert.InRange(Vector3.Distance(new Vector3(-20f, -20f, 20f), fish.transform.parent.position), 0f, 1f);
 		// The chest follows the boat's tilt, from 0.5 upright to 1 at the limit.
 		Assert.Same(chest.transform, chest.chest.parent);
 		boat.rotation = Quaternion.Euler(0f, 0f, 17f);
