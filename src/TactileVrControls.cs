@@ -190,7 +190,7 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     /// Tracking is dropped when a flip starts so that the hand does not keep a target that is being
     /// flipped away.
     /// </summary>
-    private void MsgGnogStartFlip(GenericFacingControls sender, bool wasOnFront)
+    private void MsgGnogStartFlip(FlipFacingInfo info)
     {
         trackedCollider = null;
         TrackedObject = null;

@@ -113,7 +113,6 @@ public class ViveSwipeDetector  : MonoBehaviour
 		else if ( Input.GetButtonUp( "GnogVrThumbTouch" ) )
 		{
 			trackingSwipe = false;
-			trackingSwipe = true;
 			checkSwipe = true;
 		}
 		else if( trackingSwipe )

@@ -54,7 +54,7 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 	}
 
 	#region Event functions
-	void MsgGnogStartFlip(GenericFacingControls sender, bool wasOnFront)
+	void MsgGnogStartFlip(FlipFacingInfo info)
 	{
 	}
 	void MsgGnogStopFlip()
@@ -273,9 +273,10 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 	// Update is called once per frame
 	void Update () 
 	{
-		// While controls are disabled, only UpdateWand runs. While grabbing, the cursor, flip and
-		// pause checks are skipped.
+		// While controls are disabled, only UpdateWand and the wand's pose run. While grabbing, the
+		// cursor, flip and pause checks are skipped.
 		UpdateWand();
+		UpdateWandXfm();
 
 		// Abort rest of update if controls are disabled
 		if(controlsEnabled)

@@ -14,6 +14,6 @@ public class VrManagerStandalone : MonoBehaviour
 
 	public StandaloneVrLibrary VrLibrary
 	{
-		get { return "OpenVR" == XRSettings.loadedDeviceName ? StandaloneVrLibrary.OpenVr : StandaloneVrLibrary.Oculus; }
+		get { return VrDeviceNames.OpenVR == XRSettings.loadedDeviceName ? StandaloneVrLibrary.OpenVr : StandaloneVrLibrary.Oculus; }
 	}
 }

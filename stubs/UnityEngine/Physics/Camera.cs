@@ -132,6 +132,13 @@ namespace UnityEngine
 			return ScreenToWorldPoint(new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z));
 		}
 
+		// The pixel as a fraction of the camera's rectangle on screen (z kept).
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect p = pixelRect;
+			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
+		}
+
 		// From the pixel's point on the near plane toward its point on the far plane.
 		public Ray ScreenPointToRay(Vector3 position)
 		{

@@ -113,6 +113,7 @@ namespace UnityEngine.XR.iOS
 
 			}
 			planeAnchorMap.Clear();
+			m_Planes.Clear();
 			
 		}
 		
@@ -154,6 +155,8 @@ namespace UnityEngine.XR.iOS
                     c.gameObject.layer=planeLayer;
                 }
                 m_Planes.Add(plane.id, go);
+                // The object sits on the plane's centre already, so its anchor's centre offset stays zero.
+                planeAnchorMap.Add(plane.id, new ARPlaneAnchorGameObject { gameObject = go });
             }
             // Any created or updated plane counts as anchored.
             HasAnchored=true;
@@ -200,6 +203,7 @@ namespace UnityEngine.XR.iOS
 			{
 				GameObject.Destroy (plane);
 				m_Planes.Remove (boundedPlane.id);
+				planeAnchorMap.Remove (boundedPlane.id);
 			}
         }
 		
