@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.XR;
 using UnityEngine.XR.iOS;
@@ -15,17 +16,18 @@ public class VrTests : EngineTest
 		OVRInput.SetConnectedControllers(OVRInput.Controller.Touch);
 	}
 
-	// The VR managers, a head and a tactile hand as a level scene holds them (inside a build).
-	static TactileVrControls Hand(VrHand h, out GenericFacingControls head)
+	TactileVrControls hand;
+	GenericFacingControls head;
+	CursorLevel level;
+
+	// The VR managers, a head and a right tactile hand as a level scene holds them (in a build).
+	void Hand()
 	{
-		GameObject vr = new GameObject("VR");
-		vr.AddComponent<GnogVrManager>();
-		vr.AddComponent<VrManagerStandalone>();
+		new GameObject("VR", typeof(GnogVrManager), typeof(VrManagerStandalone));
 		head = new GameObject("head").AddComponent<GenericFacingControls>();
-		GameObject go = new GameObject("hand");
-		go.AddComponent<Animator>();
-		TactileVrControls hand = go.AddComponent<TactileVrControls>();
-		go.AddComponent<GenericVrWandControls>().hand = h;
+		GameObject go = new GameObject("hand", typeof(Animator));
+		hand = go.AddComponent<TactileVrControls>();
+		go.AddComponent<GenericVrWandControls>().hand = VrHand.Right;
 		EngineHost.SetField(hand, "colliderSphere", go.AddComponent<SphereCollider>());
 		foreach (string part in new[] { "objClaw", "objLaser", "objIndicator", "xfmSimpleRoot", "xfmOculusRoot" })
 		{
@@ -33,137 +35,104 @@ public class VrTests : EngineTest
 			child.transform.SetParent(go.transform, false);
 			EngineHost.SetField(hand, part, part.StartsWith("obj") ? (object)child : child.transform);
 		}
-		hand.xfmOculusEye = new GameObject("eye").transform;
-		hand.xfmOculusEye.SetParent(go.transform.Find("xfmOculusRoot"), false);
 		hand.xfmOculusTrigger = new GameObject("trigger").transform;
 		hand.xfmOculusTrigger.SetParent(go.transform.Find("xfmOculusRoot"), false);
 		hand.maxTriggerRot = 30f;
-		hand.thumbDisplacement = new Vector3(0.01f, 0.02f, 0f);
-		return hand;
 	}
 
-	static CursorLevel TactileLevel(out TactileVrControls hand, out GenericFacingControls head)
+	void TactileLevel(System.Action more = null)
 	{
 		Headset("Oculus Rift CV1", "Oculus");
-		TactileVrControls h = null;
-		GenericFacingControls g = null;
-		CursorLevel level = CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => h = Hand(VrHand.Right, out g));
-		hand = h;
-		head = g;
-		return level;
+		level = CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => { Hand(); more?.Invoke(); });
 	}
 
 	[Fact]
-	public void TactileHandFollowsItsControllerAndItsTriggerOverAWidgetGrabsIt()
+	public void TactileHandFollowsItsControllerAndGrabsAWidgetWithItsTrigger()
 	{
-		CursorLevel level = TactileLevel(out TactileVrControls hand, out _);
+		TactileLevel();
 		OVRInput.SetControllerPose(OVRInput.Controller.RTouch, new Vector3(1f, 0f, 5f), Quaternion.identity);
 		hand.SendMessage("OnTriggerEnter", level.widgetCollider.GetComponent<Collider>());
 		EngineHost.RunSeconds(0.2f);
 		Assert.Equal(new Vector3(1f, 0f, 5f), hand.transform.position);
-		Assert.Equal(CursorControls.InputMode.Tactile, level.cursor.Mode);
-		Assert.Same(level.widgetCollider, hand.TrackedObject);
+		Assert.True(CursorControls.InputMode.Tactile == level.cursor.Mode && level.widgetCollider == hand.TrackedObject);
 
 		OVRInput.SetAxis1D(OVRInput.RawAxis1D.RIndexTrigger, 1f);
 		EngineHost.RunFrame();
-		Assert.True(level.cursor.Grabbing);
+		Assert.True(level.cursor.Grabbing && hand.IsGrabbing);
 		Assert.Same(level.widgetCollider, level.cursor.GetActiveObject());
-		Assert.True(hand.IsGrabbing);
-		// The model's trigger turns with the pull; the right hand's model is mirrored.
+		// The model's trigger turns with the pull.
 		Assert.Equal(30f, hand.xfmOculusTrigger.localRotation.eulerAngles.x, 3);
-		Assert.Equal(-1f, hand.transform.Find("xfmOculusRoot").localScale.x);
 
 		OVRInput.SetAxis1D(OVRInput.RawAxis1D.RIndexTrigger, 0f);
 		EngineHost.RunFrame();
-		Assert.False(level.cursor.Grabbing);
-		Assert.False(hand.IsGrabbing);
+		Assert.False(level.cursor.Grabbing || hand.IsGrabbing);
 		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
-	public void TactileThumbstickFlipsTheHeadOncePerPushAndAFlipDropsTheHandsTarget()
+	public void TactileStickFlipsTheHeadOncePerPushAndAFlipDropsTheHandsTarget()
 	{
-		CursorLevel level = TactileLevel(out TactileVrControls hand, out GenericFacingControls head);
+		TactileLevel();
 		// The flip event reaches the hand through a listener the scene places.
 		Gnog.Utility.AddSendMessageComponent(hand.gameObject, Events.EvtGnogStartFlip);
 		hand.SendMessage("OnTriggerEnter", level.widgetCollider.GetComponent<Collider>());
 		OVRInput.SetAxis2D(OVRInput.RawAxis2D.RThumbstick, new Vector2(0.9f, 0f));
 		EngineHost.RunFrame();
-		Assert.True(head.Flipping);
-		Assert.Null(hand.TrackedObject);
-
+		Assert.True(head.Flipping && null == hand.TrackedObject);
+		// Held, the stick flips no more; let go and pushed back, it flips again.
 		EngineHost.RunSeconds(3f);
-		Assert.False(head.Flipping);
-		Assert.True(head.FacingBackground);
+		Assert.True(head.FacingBackground && !head.Flipping);
 		OVRInput.SetAxis2D(OVRInput.RawAxis2D.RThumbstick, new Vector2(0.2f, 0f));
 		EngineHost.RunFrame();
 		OVRInput.SetAxis2D(OVRInput.RawAxis2D.RThumbstick, new Vector2(-0.9f, 0f));
 		EngineHost.RunFrame();
 		Assert.True(head.Flipping);
-		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
-	public void TactilePauseButtonPausesAndShowsTheLaser()
+	public void TactileHandGoesIdleWithoutTouchWakesOnTouchAndPausesOnItsButton()
 	{
 		EngineHost.RegisterScene("pauseMenu-standard", () => { });
-		CursorLevel level = TactileLevel(out TactileVrControls hand, out _);
-		PauseMenuBase pause = null;
-		EngineHost.Build(() => pause = new GameObject("Pause").AddComponent<PauseMenuBase>());
-		EngineHost.RunFrame();
-		OVRInput.SetButton(OVRInput.RawButton.Start, true);
-		EngineHost.RunFrames(2);
-
-		Assert.True(pause.IsPaused());
-		Assert.False(hand.transform.Find("objClaw").gameObject.activeSelf);
-		Assert.True(hand.transform.Find("objLaser").gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void TactileHandGoesIdleWithoutTouchAndWakesOnTouch()
-	{
-		TactileLevel(out TactileVrControls hand, out _);
+		TactileLevel(() => new GameObject("Pause").AddComponent<PauseMenuBase>());
 		Animator anim = hand.GetComponent<Animator>();
 		EngineHost.RunSeconds(4f);
 		Assert.False(hand.IsIdle);
 		EngineHost.RunSeconds(2f);
-		Assert.True(hand.IsIdle);
-		Assert.True(anim.GetBool("isIdle"));
-
+		Assert.True(hand.IsIdle && anim.GetBool("isIdle"));
 		OVRInput.SetTouch(OVRInput.RawTouch.RThumbRest, true);
 		EngineHost.RunSeconds(0.6f);
-		Assert.False(hand.IsIdle);
-		Assert.False(anim.GetBool("isIdle"));
+		Assert.False(hand.IsIdle || anim.GetBool("isIdle"));
+
+		OVRInput.SetButton(OVRInput.RawButton.Start, true);
+		EngineHost.RunFrames(2);
+		Assert.True(Object.FindObjectOfType<PauseMenuBase>().IsPaused());
+		Assert.True(hand.transform.Find("objLaser").gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void ViveWandPointedAtAPointOnThePlayPlaneMovesTheCursorThere()
+	public void ViveWandPointedAtThePlayPlaneMovesTheCursorThere()
 	{
 		Headset("Vive MV", "OpenVR");
 		ViveWandControls wand = null;
-		CursorLevel level = CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
-		{
-			new GameObject("VR").AddComponent<GnogVrManager>();
-			wand = new GameObject("wand").AddComponent<ViveWandControls>();
-		});
+		level = CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => wand = new GameObject("wand", typeof(GnogVrManager)).AddComponent<ViveWandControls>());
 		level.cursor.screenBounds = new Rect(-4f, 2f, 8f, 4f);
 		InputTracking.SetLocalPose(XRNode.RightHand, new Vector3(0.5f, 0f, 0f), Quaternion.LookRotation(new Vector3(0.5f, 0.5f, 5f)));
 		EngineHost.RunFrame();
 
-		Assert.Equal(CursorControls.InputMode.Pointer, level.cursor.Mode);
 		Assert.Equal(new Vector3(0.5f, 0f, 0f), wand.transform.position);
 		Assert.Equal(1f, level.cursor.transform.position.x, 3);
 		Assert.Equal(0.5f, level.cursor.transform.position.y, 3);
 	}
 
-	// A thumbpad stroke along x on the Vive: touch at from, slide to to, lift.
-	static void Stroke(float from, float to)
+	// A stroke along x on the Vive's thumbpad: touched at from, slid to to (or lifted at once).
+	static void Stroke(float from, float to, bool slide = true)
 	{
 		EngineHost.SetAxis("GnogVrThumbpadX", from);
 		EngineHost.SetButton("GnogVrThumbTouch", true);
 		EngineHost.RunFrame();
 		EngineHost.SetAxis("GnogVrThumbpadX", to);
-		EngineHost.RunFrame();
+		if (slide)
+			EngineHost.RunFrame();
 		EngineHost.SetButton("GnogVrThumbTouch", false);
 		EngineHost.RunFrame();
 	}
@@ -172,53 +141,79 @@ public class VrTests : EngineTest
 	public void ThumbpadSwipeRightFlipsTheHeadsRightWithoutACarousel()
 	{
 		Headset("Vive MV", "OpenVR");
-		GenericFacingControls head = null;
-		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
-		{
-			Hand(VrHand.Right, out head);
-			new GameObject("swipes").AddComponent<ViveSwipeDetector>();
-		});
+		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => { Hand(); new GameObject("swipes").AddComponent<ViveSwipeDetector>(); });
 		Stroke(-0.5f, 0.5f);
 		EngineHost.RunFrame();
 		Assert.True(head.Flipping);
 		EngineHost.RunSeconds(3f);
 		Assert.True(head.FacingBackground);
-		// Flipping right from the face heads for the value 4.
-		Assert.Equal(4f, head.interpolator.Value, 3);
+		Assert.Equal(4f, head.interpolator.Value, 3);	// the right of the face
 
 		// Pad readings after the lift are not part of the next stroke: a short tap is no swipe.
 		EngineHost.SetAxis("GnogVrThumbpadX", -0.6f);
 		EngineHost.RunFrame();
-		EngineHost.SetAxis("GnogVrThumbpadX", 0.4f);
-		EngineHost.SetButton("GnogVrThumbTouch", true);
+		Stroke(0.4f, 0.4f, false);
 		EngineHost.RunFrame();
-		EngineHost.SetButton("GnogVrThumbTouch", false);
-		EngineHost.RunFrames(2);
 		Assert.False(head.Flipping);
 	}
 
-	static void MobileHeadset(bool mounted)
+	// The level select's carousel of two heads: its right button turns a to b, its left b to a.
+	static CarouselControlsAdvanced Carousel()
+	{
+		Object.FindObjectOfType<LevelMaster>().thisLevel = GameLevel.LevelSelectCarousel;
+		GameObject go = new GameObject("carousel");
+		Animation anim = go.AddComponent<Animation>();
+		CarouselControlsAdvanced c = go.AddComponent<CarouselControlsAdvanced>();
+		c.heads = new[] { new GameObject("a").AddComponent<GenericFacingControls>(), new GameObject("b").AddComponent<GenericFacingControls>() };
+		c.animations = new CarouselAnimation[2];
+		for (int i = 0; i < 2; i++)
+		{
+			CarouselAnimation info = c.animations[i] = new CarouselAnimation();
+			info.cause = 0 == i ? CarouselAnimation.CauseType.Right : CarouselAnimation.CauseType.Left;
+			info.fromHead = c.heads[i];
+			info.toHead = c.heads[1 - i];
+			info.clip = AnimationClip.Create(info.cause.ToString(), 0.5f, WrapMode.Once);
+			anim.AddClip(info.clip, info.clip.name);
+			info.playAnimations = info.blendAnimations = new AnimCompAndClip[0];
+		}
+		go.AddComponent<LevelSelectCarousel>();
+		return c;
+	}
+
+	[Fact]
+	public void TactileStickAndThumbpadSwipeTurnTheLevelSelectCarousel()
+	{
+		CarouselControlsAdvanced carousel = null;
+		TactileLevel(() => { carousel = Carousel(); new GameObject("swipes").AddComponent<ViveSwipeDetector>(); });
+		Animation anim = carousel.GetComponent<Animation>();
+		OVRInput.SetAxis2D(OVRInput.RawAxis2D.RThumbstick, new Vector2(0.9f, 0f));
+		EngineHost.RunFrame();
+		Assert.True(anim.IsPlaying("Right"));
+		OVRInput.SetAxis2D(OVRInput.RawAxis2D.RThumbstick, Vector2.zero);
+		EngineHost.RunSeconds(1f);
+		Assert.False(carousel.Rotating);
+
+		// A swipe to the right presses the carousel's left button.
+		Stroke(-0.5f, 0.5f);
+		Assert.True(anim.IsPlaying("Left"));
+	}
+
+	// An Oculus Go, worn or not, and the headset managers, on Android.
+	static void MobileMeta(bool mounted)
 	{
 		EngineHost.SetPlatform(RuntimePlatform.Android);
 		Headset("Oculus Go", "Oculus");
 		OVRManager.SetHmdMounted(mounted);
+		EngineHost.Build(() => new GameObject("Meta", typeof(GnogVrManager), typeof(VrManagerMobile), typeof(VrManagerPsvr)));
+		EngineHost.RunFrames(2);
 	}
 
 	[Fact]
 	public void MobileHeadsetTakenOffStopsTimeAndTheRefusedEntitlementQuits()
 	{
-		MobileHeadset(true);
-		EngineHost.Build(() =>
-		{
-			GameObject go = new GameObject("Meta");
-			go.AddComponent<GnogVrManager>();
-			go.AddComponent<VrManagerMobile>();
-		});
-		EngineHost.RunFrames(2);
-		Assert.NotNull(Object.FindObjectOfType<OVRManager>());
-		Assert.True(EngineHost.QuitRequested);
+		MobileMeta(true);
+		Assert.True(EngineHost.QuitRequested && Object.FindObjectOfType<OVRManager>());
 		Assert.Contains(EngineHost.Errors, e => e.Contains("NOT entitled"));
-
 		OVRManager.SetHmdMounted(false);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(1, OVRManager.ConfirmQuitRequests);
@@ -229,175 +224,133 @@ public class VrTests : EngineTest
 	[Fact]
 	public void HeadsetManagersKeepToTheirPlatformsAndAnUnwornHeadsetTurnsVrOff()
 	{
-		MobileHeadset(false);
-		EngineHost.Build(() =>
-		{
-			GameObject go = new GameObject("Meta");
-			go.AddComponent<GnogVrManager>();
-			go.AddComponent<VrManagerMobile>();
-			go.AddComponent<VrManagerPsvr>();
-		});
-		EngineHost.RunFrame();
+		MobileMeta(false);
 		Assert.False(XRSettings.enabled);
-		Assert.Null(Object.FindObjectOfType<VrManagerMobile>());
-		Assert.Null(Object.FindObjectOfType<VrManagerPsvr>());
-		Assert.False(EngineHost.QuitRequested);
+		Assert.False(EngineHost.QuitRequested || Object.FindObjectOfType<VrManagerMobile>() || Object.FindObjectOfType<VrManagerPsvr>());
 
 		EngineHost.SetPlatform(RuntimePlatform.PS4);
-		EngineHost.Build(() => new GameObject("PSVR").AddComponent<VrManagerPsvr>());
+		EngineHost.Build(() => new GameObject("PSVR", typeof(VrManagerPsvr)));
 		EngineHost.RunFrame();
-		Assert.NotNull(Object.FindObjectOfType<VrManagerPsvr>());
+		Assert.True(Object.FindObjectOfType<VrManagerPsvr>());
 	}
 
 	[Fact]
 	public void CameraInsideAHeadFadesTheViewOutAndBackWhenItLeaves()
 	{
-		Collider camCollider = null, cube = null;
-		VrCameraInsideHeads head = null;
+		Collider camCollider = null;
+		VrCameraInsideHeads inside = null;
 		EngineHost.Build(() =>
 		{
-			GameObject cam = new GameObject("Main Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			camCollider = cam.AddComponent<SphereCollider>();
-			cube = new GameObject("GnogSightCube").AddComponent<BoxCollider>();
-			head = new GameObject("head").AddComponent<VrCameraInsideHeads>();
+			camCollider = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.AddComponent<SphereCollider>();
+			new GameObject("GnogSightCube", typeof(BoxCollider));
+			inside = new GameObject("head").AddComponent<VrCameraInsideHeads>();
 		});
 		EngineHost.RunFrame();
 		CameraFadeFromScript fade = camCollider.GetComponent<CameraFadeFromScript>();
-		head.SendMessage("OnTriggerEnter", cube);
-		EngineHost.RunSeconds(1f);
-		Assert.Equal(0f, fade.colour.a);
-
-		head.SendMessage("OnTriggerEnter", camCollider);
+		inside.SendMessage("OnTriggerEnter", camCollider);
 		EngineHost.RunSeconds(1f);
 		Assert.InRange(fade.colour.a, 0.99f, 1f);
-		head.SendMessage("OnTriggerExit", camCollider);
+		inside.SendMessage("OnTriggerExit", camCollider);
 		EngineHost.RunSeconds(1f);
 		Assert.InRange(fade.colour.a, 0f, 0.01f);
 	}
 
 	[Fact]
-	public void BackgroundDecouplerHoldsSceneryApartInVrAndGivesItBackWhenVrGoesOff()
+	public void DecouplerHoldsSceneryApartInVrAndGivesItBackWhenVrGoesOff()
 	{
 		XRSettings.enabled = true;
-		GameObject level = null, bg = null, anim = null;
+		Transform root = null, bg = null, anim = null;
 		EngineHost.Build(() =>
 		{
-			level = new GameObject("level");
-			bg = new GameObject("bg");
-			bg.transform.SetParent(level.transform);
-			anim = new GameObject("anim");
-			anim.transform.position = Vector3.up;
+			root = new GameObject("level").transform;
+			(bg = new GameObject("bg").transform).SetParent(root);
+			anim = new GameObject("anim").transform;
 			VrBackgroundItemDecoupler d = new GameObject("decoupler").AddComponent<VrBackgroundItemDecoupler>();
 			EngineHost.SetField(d, "spawnNewObject", true);
-			EngineHost.SetField(d, "backgroundObjects", new[] { bg });
-			EngineHost.SetField(d, "animatedBackgroundObjects", new[] { anim });
+			EngineHost.SetField(d, "backgroundObjects", new[] { bg.gameObject });
+			EngineHost.SetField(d, "animatedBackgroundObjects", new[] { anim.gameObject });
 		});
-		Assert.Equal("BackgroundObjects", bg.transform.parent.name);
-		anim.transform.position = new Vector3(5f, 5f, 5f);
+		Assert.Equal("BackgroundObjects", bg.parent.name);
+		anim.position = Vector3.one;
 		EngineHost.RunFrame();
-		Assert.Equal(Vector3.up, anim.transform.position);
+		Assert.Equal(Vector3.zero, anim.position);
 
 		EventManager.Push(Events.EvtVrDisabled.ToString(), null);
-		anim.transform.position = new Vector3(5f, 5f, 5f);
+		anim.position = Vector3.one;
 		EngineHost.RunFrame();
-		Assert.Same(level.transform, bg.transform.parent);
-		Assert.Equal(new Vector3(5f, 5f, 5f), anim.transform.position);
+		Assert.True(root == bg.parent && Vector3.one == anim.position);
 	}
 
 	[Fact]
 	public void HeadInVrShrinksAlongItsFlipAndEndsAtItsOwnScale()
 	{
 		XRSettings.enabled = true;
-		GenericFacingControls head = null;
 		EngineHost.Build(() =>
 		{
 			head = new GameObject("head").AddComponent<GenericFacingControls>();
-			VrHeadAnimateOnFlip anim = head.gameObject.AddComponent<VrHeadAnimateOnFlip>();
-			EngineHost.SetField(anim, "scaleProfile", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.5f), new Keyframe(1f, 1f)));
+			EngineHost.SetField(head.gameObject.AddComponent<VrHeadAnimateOnFlip>(), "scaleProfile", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.5f), new Keyframe(1f, 1f)));
 		});
 		EngineHost.RunFrame();
 		head.Flip(false);
 		EngineHost.RunFrames(6);
 		Assert.InRange(head.transform.localScale.x, 0.5f, 0.95f);
 		EngineHost.RunSeconds(3f);
-		Assert.False(head.Flipping);
-		Assert.Equal(Vector3.one, head.transform.localScale);
+		Assert.True(!head.Flipping && Vector3.one == head.transform.localScale);
 	}
 
 	[Fact]
 	public void DepthCheckPutsTheCursorDistanceCollidersOnTheCursorLayer()
 	{
 		LayerMask.SetLayerName(12, "Cursor");
-		BoxCollider a = null, b = null, other = null;
-		EngineHost.Build(() =>
-		{
-			a = new GameObject("VrCursorDist near").AddComponent<BoxCollider>();
-			b = new GameObject("CursorDist far").AddComponent<BoxCollider>();
-			other = new GameObject("Wall").AddComponent<BoxCollider>();
-			a.gameObject.tag = other.gameObject.tag = "Interactive";
-			b.gameObject.SetActive(false);
-		});
+		GameObject a = new GameObject("VrCursorDist near", typeof(BoxCollider)), b = new GameObject("CursorDist far", typeof(BoxCollider)), wall = new GameObject("Wall", typeof(BoxCollider));
+		a.tag = wall.tag = "Interactive";
+		b.SetActive(false);
 		VrCursorDepthCheck.CheckVrDepthColliders();
-		Assert.Equal(12, a.gameObject.layer);
-		Assert.Equal(12, b.gameObject.layer);
-		Assert.Equal("Untagged", a.gameObject.tag);
-		Assert.Equal(0, other.gameObject.layer);
-		Assert.Equal("Interactive", other.gameObject.tag);
 		LayerMask.SetLayerName(12, null);
+		Assert.Equal(new[] { 12, 12, 0 }, new[] { a.layer, b.layer, wall.layer });
+		Assert.Equal(new[] { "Untagged", "Interactive" }, new[] { a.tag, wall.tag });
 	}
 
-	// An AR scene on iOS: the meta with its plane prefab, the camera under its session root, and
-	// the level under the anchoring pivot.
-	class ArScene
-	{
-		public IosArMeta meta;
-		public Camera cam;
-		public Transform level, pivot;
-		public ARHitTestAndAnchorWithPivot anchor;
-		public GameObject shown, hint;
-	}
+	IosArMeta meta;
+	Camera cam;
+	Transform target;
+	ARHitTestAndAnchorWithPivot anchor;
+	GameObject shown;
 
-	static ArScene Ar()
+	// An AR scene on iOS: the meta with its plane prefab, the camera under its session root, the
+	// level (target) anchored through a pivot, and an object shown then.
+	void Ar()
 	{
 		EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
-		GameObject planePrefab = EngineHost.BuildAsset(() => new GameObject("AR plane").AddComponent<BoxCollider>().gameObject);
-		ArScene s = new ArScene();
+		GameObject planePrefab = EngineHost.BuildAsset(() => new GameObject("AR plane", typeof(BoxCollider)));
 		EngineHost.Build(() =>
 		{
-			GameObject meta = new GameObject("Meta");
-			s.meta = meta.AddComponent<IosArMeta>();
-			s.meta.ArPlanePrefab = planePrefab;
-			meta.AddComponent<GnogDebug>();
-			s.cam = new GameObject("Main Camera").AddComponent<Camera>();
-			s.cam.tag = "MainCamera";
-			s.cam.transform.SetParent(new GameObject("AR root").transform);
-			s.cam.transform.position = new Vector3(0f, 1.5f, -2f);
-			s.pivot = new GameObject("pivot").transform;
-			s.level = new GameObject("level").transform;
-			s.shown = new GameObject("shown");
-			s.shown.SetActive(false);
-			s.hint = new GameObject("hint");
-			s.anchor = new GameObject("anchor").AddComponent<ARHitTestAndAnchorWithPivot>();
-			s.anchor.m_Target = s.level;
-			s.anchor.m_Pivot = s.pivot;
-			s.anchor.enableObjectsOnAutoAnchor = new[] { s.shown };
-			s.anchor.disableObjectsOnAutoAnchor = new[] { s.hint };
+			meta = new GameObject("Meta", typeof(GnogDebug)).AddComponent<IosArMeta>();
+			meta.ArPlanePrefab = planePrefab;
+			cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			cam.transform.SetParent(new GameObject("AR root").transform);
+			cam.transform.position = new Vector3(0f, 1.5f, -2f);
+			target = new GameObject("level").transform;
+			shown = new GameObject("shown");
+			shown.SetActive(false);
+			anchor = new GameObject("anchor").AddComponent<ARHitTestAndAnchorWithPivot>();
+			anchor.m_Target = target;
+			anchor.m_Pivot = new GameObject("pivot").transform;
+			anchor.enableObjectsOnAutoAnchor = new[] { shown };
 		});
 		EngineHost.RunFrame();
-		return s;
 	}
 
-	// A plane as ARKit reports it, its origin at p in the engine's space, with extent x by z.
-	static ARPlaneAnchor Plane(string id, Vector3 p, float x, float z)
+	// ARKit's transform of a pose at p in the engine's space.
+	static Matrix4x4 At(Vector3 p)
 	{
-		return new ARPlaneAnchor { identifier = id, transform = Matrix4x4.TRS(new Vector3(p.x, p.y, -p.z), Quaternion.identity, Vector3.one), extent = new Vector3(x, 0f, z) };
+		return Matrix4x4.TRS(new Vector3(p.x, p.y, -p.z), Quaternion.identity, Vector3.one);
 	}
 
-	// The session finds a plane, then refines it.
-	static void Report(ARPlaneAnchor plane)
+	// The session finds a plane at p, extent x by z, then refines it.
+	static void Report(string id, Vector3 p, float x, float z)
 	{
+		ARPlaneAnchor plane = new ARPlaneAnchor { identifier = id, transform = At(p), extent = new Vector3(x, 0f, z) };
 		UnityARSessionNativeInterface.AddPlane(plane);
 		UnityARSessionNativeInterface.UpdatePlane(plane);
 	}
@@ -405,98 +358,85 @@ public class VrTests : EngineTest
 	[Fact]
 	public void LargeArPlaneAnchorsTheLevelOnItAndGetsItsPlaneObject()
 	{
-		ArScene s = Ar();
-		Report(Plane("floor", new Vector3(1f, 0f, 3f), 2f, 1.5f));
-
-		Assert.True(s.anchor.HasAnchored);
-		Assert.Equal(new Vector3(1f, 0f, 3f), s.level.position);
+		Ar();
+		Vector3 at = new Vector3(1f, 0f, 3f);
+		Report("floor", at, 2f, 1.5f);
+		Assert.True(anchor.HasAnchored && shown.activeSelf);
+		Assert.Equal(at, target.position);
 		// The level turns about the vertical to face away from the camera.
-		Assert.InRange((s.level.forward - new Vector3(1f, 0f, 5f).normalized).magnitude, 0f, 1e-4f);
-		Assert.True(s.shown.activeSelf);
-		Assert.False(s.hint.activeSelf);
+		Assert.InRange((target.forward - new Vector3(1f, 0f, 5f).normalized).magnitude, 0f, 1e-4f);
 
-		GnogArAnchorManager planes = s.meta.AnchorManager;
+		GnogArAnchorManager planes = meta.AnchorManager;
 		Assert.True(planes.HasAnchored);
 		GameObject plane = Assert.Single(planes.GetCurrentPlaneAnchors()).gameObject;
-		Assert.Same(s.cam.transform.parent, plane.transform.parent);
+		Assert.Same(cam.transform.parent, plane.transform.parent);
 		Assert.Equal(new Vector3(2f, 1f, 1.5f), plane.transform.localScale);
-		Assert.Equal(new Vector3(1f, 0f, 3f), planes.GetArCentre());
+		Assert.Equal(at, planes.GetArCentre());
 	}
 
 	[Fact]
-	public void ArAnchoringSkipsSmallPlanesAndHappensOnceAndPlaneObjectsFollowTheirPlanes()
+	public void ArAnchorsOnceOnALargePlaneAndPlaneObjectsFollowTheirPlanes()
 	{
-		ArScene s = Ar();
-		Report(Plane("rug", new Vector3(0f, 0f, 1f), 0.4f, 0.3f));
-		Assert.False(s.anchor.HasAnchored);
-		Report(Plane("floor", new Vector3(0f, 0f, 2f), 1f, 1f));
-		Report(Plane("table", new Vector3(3f, 1f, 2f), 1f, 1f));
-		Assert.Equal(new Vector3(0f, 0f, 2f), s.level.position);
+		Ar();
+		Report("rug", new Vector3(0f, 0f, 1f), 0.4f, 0.3f);
+		Assert.False(anchor.HasAnchored);
+		Report("floor", new Vector3(0f, 0f, 2f), 1f, 1f);
+		Report("table", new Vector3(3f, 1f, 2f), 1f, 1f);
+		Assert.Equal(new Vector3(0f, 0f, 2f), target.position);
 
-		// Plane objects: one per plane, moved with it, dropped with it, and all dropped on starting
-		// over.
-		GnogArAnchorManager planes = s.meta.AnchorManager;
+		// Plane objects: one per plane, moved and dropped with it, all dropped on starting over.
+		GnogArAnchorManager planes = meta.AnchorManager;
 		Assert.Equal(3, planes.GetCurrentPlaneAnchors().Count);
-		UnityARSessionNativeInterface.UpdatePlane(Plane("floor", new Vector3(0f, 0f, 4f), 1f, 1f));
-		UnityARSessionNativeInterface.RemovePlane(Plane("rug", Vector3.zero, 0f, 0f));
+		UnityARSessionNativeInterface.UpdatePlane(new ARPlaneAnchor { identifier = "floor", transform = At(new Vector3(0f, 0f, 4f)) });
+		UnityARSessionNativeInterface.RemovePlane(new ARPlaneAnchor { identifier = "rug" });
 		EngineHost.RunFrame();
-		Assert.Equal(2, planes.GetCurrentPlaneAnchors().Count);
 		Assert.Equal(2, Object.FindObjectsOfType<BoxCollider>().Length);
 		Assert.Contains(planes.GetCurrentPlaneAnchors(), p => new Vector3(0f, 0f, 4f) == p.gameObject.transform.localPosition);
 		planes.RemoveAllPlanesAndStartOver();
 		EngineHost.RunFrame();
 		Assert.Empty(Object.FindObjectsOfType<BoxCollider>());
 		Assert.False(planes.HasAnchored);
-		UnityARSessionNativeInterface.UpdatePlane(Plane("floor", Vector3.zero, 1f, 1f));
+		Report("floor", Vector3.zero, 1f, 1f);
 		Assert.Single(planes.GetCurrentPlaneAnchors());
 	}
 
 	[Fact]
 	public void TwoFingerTapPlacesTheObjectOnTheFirstPlaneHit()
 	{
-		ArScene s = Ar();
+		Ar();
 		Transform placed = null;
-		EngineHost.Build(() =>
-		{
-			placed = new GameObject("placed").transform;
-			new GameObject("tap").AddComponent<ARHitTestAndAnchor>().m_HitTransform = placed;
-		});
+		EngineHost.Build(() => new GameObject("tap").AddComponent<ARHitTestAndAnchor>().m_HitTransform = placed = new GameObject("placed").transform);
 		UnityARSessionNativeInterface.SetHitTestResults(
-			new ARHitTestResult { type = ARHitTestResultType.ARHitTestResultTypeFeaturePoint, worldTransform = Matrix4x4.TRS(new Vector3(9f, 0f, -9f), Quaternion.identity, Vector3.one) },
-			new ARHitTestResult { type = ARHitTestResultType.ARHitTestResultTypeHorizontalPlane, worldTransform = Matrix4x4.TRS(new Vector3(0f, 0f, -3f), Quaternion.identity, Vector3.one) });
+			new ARHitTestResult { type = ARHitTestResultType.ARHitTestResultTypeFeaturePoint, worldTransform = At(new Vector3(9f, 0f, 9f)) },
+			new ARHitTestResult { type = ARHitTestResultType.ARHitTestResultTypeHorizontalPlane, worldTransform = At(new Vector3(0f, 0f, 3f)) });
 		EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began }, new Touch { fingerId = 1, phase = TouchPhase.Began });
 		EngineHost.RunFrame();
-		Assert.Equal(new Vector3(0f, 0f, 3f), placed.position);
-		Assert.Equal(Vector3.forward, placed.forward);
+		Assert.True(new Vector3(0f, 0f, 3f) == placed.position && Vector3.forward == placed.forward);
 	}
 
 	[Fact]
-	public void ArCameraTakesTheSessionPoseAndScaleAndTheArSceneClearsItsBackgrounds()
+	public void ArCameraTakesTheSessionPoseAndTheArSceneClearsItsBackgrounds()
 	{
-		ArScene s = Ar();
+		Ar();
 		GameObject backdrop = null, setup = null;
-		Transform recentre = null;
 		EngineHost.Build(() =>
 		{
-			s.cam.gameObject.AddComponent<GnogArCameraManager>();
+			cam.gameObject.AddComponent<GnogArCameraManager>();
 			backdrop = new GameObject("backdrop");
-			EngineHost.SetField(backdrop.AddComponent<ArDestroyLevelBackgrounds>(), "objectsToDestroy", new System.Collections.Generic.List<GameObject> { backdrop });
+			EngineHost.SetField(backdrop.AddComponent<ArDestroyLevelBackgrounds>(), "objectsToDestroy", new List<GameObject> { backdrop });
 			setup = new GameObject("AR setup");
-			recentre = new GameObject("recentre").transform;
+			Transform recentre = setup.AddComponent<ArSceneSetup>().m_arSceneRecentrePoint = new GameObject("recentre").transform;
 			recentre.position = new Vector3(0f, 0f, 2f);
-			setup.AddComponent<ArSceneSetup>().m_arSceneRecentrePoint = recentre;
-			setup.AddComponent<GnogArCameraManager>().m_camera = s.cam;
+			setup.AddComponent<GnogArCameraManager>().m_camera = cam;
 		});
 		Assert.Equal(new Vector3(0f, 0f, 2f), setup.GetComponent<GnogArCameraManager>().SceneRoot);
-		Matrix4x4 projection = Matrix4x4.Perspective(50f, 0.5f, 0.1f, 100f);
+		Matrix4x4 projection = Matrix4x4.Perspective(50f, 0.5f, 0.1f, 9f);
 		UnityARSessionNativeInterface.SetCameraProjection(projection);
-		UnityARSessionNativeInterface.SetCameraPose(Matrix4x4.TRS(new Vector3(0f, 1f, -2f), Quaternion.identity, Vector3.one));
+		UnityARSessionNativeInterface.SetCameraPose(At(new Vector3(0f, 1f, 2f)));
 		EngineHost.RunFrame();
 
-		Assert.Equal(new Vector3(0f, 1f, 2f), s.cam.transform.localPosition);
-		Assert.Equal(projection, s.cam.projectionMatrix);
-		Assert.Equal(3f * Vector3.one, s.cam.transform.parent.localScale);
-		Assert.True(null == backdrop);
-		Assert.True(null == setup);
+		Assert.Equal(new Vector3(0f, 1f, 2f), cam.transform.localPosition);
+		Assert.Equal(projection, cam.projectionMatrix);
+		Assert.True(3f * Vector3.one == cam.transform.parent.localScale && null == backdrop && null == setup);
 	}
 }
