@@ -196,6 +196,36 @@ public class DebugTests : EngineTest
 	}
 
 	[Fact]
+	public void DpadMovesTheVrCameraRootAndShowsItsDepth()
+	{
+		TextMesh text = null;
+		EngineHost.Build(() =>
+		{
+			GameObject root = new GameObject("Camera Root");
+			GameObject cam = new GameObject("Camera", typeof(Camera));
+			cam.tag = "MainCamera";
+			cam.transform.SetParent(root.transform);
+			text = new GameObject("Text").AddComponent<TextMesh>();
+			EngineHost.SetField(new GameObject("Tool").AddComponent<DbgOffsetVrPositionSetting>(), "textMesh", text);
+		});
+		EngineHost.RunFrame();
+		Assert.Equal("VR camera z-pos: 0", text.text);
+
+		InputManager.ActiveDevice.DPadUp.SetValue(1f);
+		EngineHost.RunFrames(3);
+		InputManager.ActiveDevice.DPadUp.SetValue(0f);
+		InputManager.ActiveDevice.DPadDown.SetValue(1f);
+		EngineHost.RunFrame();
+		Assert.Equal(0f, GameObject.Find("Camera Root").transform.position.z, 4);
+		InputManager.ActiveDevice.DPadDown.SetValue(0f);
+		EngineHost.RunFrame();
+		InputManager.ActiveDevice.DPadUp.SetValue(1f);
+		EngineHost.RunFrame();
+		Assert.Equal(0.05f, GameObject.Find("Camera Root").transform.position.z, 4);
+		Assert.Equal("VR camera z-pos: 0.05", text.text);
+	}
+
+	[Fact]
 	public void EditorHelpersMarkNodesAndFormatTheirInput()
 	{
 		CursorNodeInEditor node = Place<CursorNodeInEditor>(n => n.transform.position = new Vector3(1f, 2f, 3f));
