@@ -19,6 +19,8 @@ namespace UnityEngine
 	{
 		internal static RuntimePlatform platformValue = RuntimePlatform.LinuxPlayer;
 		internal static bool quitRequested;
+		// The player's data folder; the host may point it elsewhere (tests keep their own).
+		internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gnog-player-data");
 
 		public static event UnityEngine.Events.UnityAction onBeforeRender;
 
@@ -41,9 +43,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gnog-player-data");
-				System.IO.Directory.CreateDirectory(path);
-				return path;
+				System.IO.Directory.CreateDirectory(dataPath);
+				return dataPath;
 			}
 		}
 

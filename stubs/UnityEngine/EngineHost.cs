@@ -199,6 +199,12 @@ namespace UnityEngine
 			Screen.heightValue = height;
 		}
 
+		// Points Application.persistentDataPath at another folder; Reset leaves it as it is.
+		public static void SetDataFolder(string folder)
+		{
+			Application.dataPath = folder;
+		}
+
 		public static void SetPlatform(RuntimePlatform platform)
 		{
 			Application.platformValue = platform;
