@@ -18,7 +18,7 @@ public static class Program
 	// animated logo that the company logos show.
 	static GameObject BuildMetaPrefab()
 	{
-		GameObject logo = EngineHost.BuildAsset(() => new GameObject("DratavexLogo"));
+		GameObject logo = EngineHost.BuildAsset(() => new GameObject("StudioLogo"));
 		GameObject gog = EngineHost.BuildAsset(() => new GameObject("GogGalaxyManager").AddComponent<GogGalaxyManager>().gameObject);
 		return EngineHost.BuildAsset(() =>
 		{

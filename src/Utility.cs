@@ -142,7 +142,7 @@ namespace Gnog
 			Scene next = SceneManager.GetSceneByName(sceneName);
 			if (!next.isLoaded)
 			{
-				Debug.LogError("[GNOG] Scene " + sceneName + " is not loaded, so it cannot be activated");
+				Debug.LogError("Scene " + sceneName + " is not loaded, so it cannot be activated");
 				return;
 			}
 			SceneManager.SetActiveScene(next);

@@ -59,7 +59,7 @@ public class HeadsTests : EngineTest
 		List<string> log = null;
 		EngineHost.Build(() =>
 		{
-			head = Head("gnog");
+			head = Head("head");
 			log = ListenToFlips();
 		});
 		EngineHost.RunFrame();
@@ -77,7 +77,7 @@ public class HeadsTests : EngineTest
 		Assert.False(head.FacingCamera);
 		Assert.Equal(0f, head.interpolator.Value);
 		Assert.True(Vector3.Distance(Vector3.back, head.transform.forward) < 0.01f);
-		Assert.Equal(new[] { "StartFlip gnog True", "StopFlip", "Back gnog" }, log);
+		Assert.Equal(new[] { "StartFlip head True", "StopFlip", "Back head" }, log);
 	}
 
 	// From the back, a left flip jumps to 4 and heads for 6; past 4 the value folds back toward
@@ -89,7 +89,7 @@ public class HeadsTests : EngineTest
 		List<string> log = null;
 		EngineHost.Build(() =>
 		{
-			head = Head("gnog");
+			head = Head("head");
 			log = ListenToFlips();
 		});
 		EngineHost.RunFrame();
@@ -105,7 +105,7 @@ public class HeadsTests : EngineTest
 		Assert.True(head.FacingCamera);
 		Assert.Equal(2f, head.interpolator.Value);
 		Assert.True(Vector3.Distance(Vector3.forward, head.transform.forward) < 0.01f);
-		Assert.Equal(new[] { "StartFlip gnog True", "StopFlip", "Back gnog", "StartFlip gnog False", "StopFlip", "Face gnog" }, log);
+		Assert.Equal(new[] { "StartFlip head True", "StopFlip", "Back head", "StartFlip head False", "StopFlip", "Face head" }, log);
 	}
 
 	// A head out of focus, disabled or grabbing refuses a flip; a forced flip turns it anyway,
@@ -117,7 +117,7 @@ public class HeadsTests : EngineTest
 		List<string> log = null;
 		EngineHost.Build(() =>
 		{
-			head = Head("gnog");
+			head = Head("head");
 			log = ListenToFlips();
 		});
 		EngineHost.RunFrame();
@@ -135,7 +135,7 @@ public class HeadsTests : EngineTest
 		Assert.True(head.Flipping);
 		EngineHost.RunFrames(100);
 		Assert.True(head.FacingBackground);
-		Assert.Equal(new[] { "StopFlip", "Back gnog" }, log);
+		Assert.Equal(new[] { "StopFlip", "Back head" }, log);
 	}
 
 	// Mend: a flip sent back to the face mid-motion (both stances cleared) arrives at the face.
@@ -146,7 +146,7 @@ public class HeadsTests : EngineTest
 		List<string> log = null;
 		EngineHost.Build(() =>
 		{
-			head = Head("gnog");
+			head = Head("head");
 			log = ListenToFlips();
 		});
 		EngineHost.RunFrame();
@@ -156,7 +156,7 @@ public class HeadsTests : EngineTest
 		EngineHost.RunFrames(100);
 		Assert.False(head.Flipping);
 		Assert.True(head.FacingCamera);
-		Assert.Equal(new[] { "StartFlip gnog True", "StartFlip gnog False", "StopFlip", "Face gnog" }, log);
+		Assert.Equal(new[] { "StartFlip head True", "StartFlip head False", "StopFlip", "Face head" }, log);
 	}
 
 	// Job 4: a flip plays the head's flip sounds, pans its source inside, opens the back's mixer
@@ -169,7 +169,7 @@ public class HeadsTests : EngineTest
 		AudioMixer mixer = new AudioMixer("level").Expose("backFx", -80f).Expose("musicIn", -80f);
 		EngineHost.Build(() =>
 		{
-			head = Head("gnog");
+			head = Head("head");
 			src = head.gameObject.AddComponent<AudioSource>();
 			GnogFlipAudio flipAudio = head.gameObject.AddComponent<GnogFlipAudio>();
 			flipAudio.ltFlipSounds = new[] { Clip("lt") };
@@ -420,7 +420,7 @@ public class HeadsTests : EngineTest
 		EngineHost.RegisterResource("masterMixer", new AudioMixer("masterMixer", "Master/Cursor"));
 		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
 		{
-			GameObject head = new GameObject("gnog");
+			GameObject head = new GameObject("head");
 			head.AddComponent<GnogHead>();
 			new GameObject("mesh").transform.parent = head.transform;
 			head.AddComponent<GnogJoystickWiggle>();

@@ -6,7 +6,8 @@ using Xunit;
 
 public class SaveTests : EngineTest
 {
-	const string EsFile = "idspispopd.gnog";
+	// The save file named by the Steam backend.
+	static readonly string EsFile = (string)typeof(SaveSystemImplSteam).GetField("STEAM_SAVE_FILE_NAME", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 
 	// The managers' root as the meta prefab holds them: StandaloneMeta (with its GOG manager prefab)
 	// and SaveGameSystem side by side, saving on.

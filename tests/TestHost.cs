@@ -11,7 +11,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		// Saved data of the tests stays apart from the player's.
-		EngineHost.SetDataFolder(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gnog-test-data"));
+		EngineHost.SetDataFolder(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-test-data"));
 		EngineHost.Reset();
 	}
 }

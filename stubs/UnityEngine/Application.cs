@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static RuntimePlatform platformValue = RuntimePlatform.LinuxPlayer;
 		internal static bool quitRequested;
 		// The player's data folder; the host may point it elsewhere (tests keep their own).
-		internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gnog-player-data");
+		internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-player-data");
 
 		public static event UnityEngine.Events.UnityAction onBeforeRender;
 
