@@ -44,6 +44,21 @@ public class HeadsTests : EngineTest
 		return Listen(Events.EvtGnogStartFlip, Events.EvtGnogStopFlip, Events.EvtGnogArrivesFace, Events.EvtGnogArrivesBack);
 	}
 
+	// A head facing the camera after its first frame, with a log of its flip events.
+	static GenericFacingControls StartedHead(out List<string> log)
+	{
+		GenericFacingControls head = null;
+		List<string> flips = null;
+		EngineHost.Build(() =>
+		{
+			head = Head("head");
+			flips = ListenToFlips();
+		});
+		EngineHost.RunFrame();
+		log = flips;
+		return head;
+	}
+
 	static float Param(AudioMixer mixer, string name)
 	{
 		float v;
@@ -55,14 +70,8 @@ public class HeadsTests : EngineTest
 	[Fact]
 	public void FlipFromTheFaceTurnsTheHeadRoundAndArrivesAtTheBack()
 	{
-		GenericFacingControls head = null;
-		List<string> log = null;
-		EngineHost.Build(() =>
-		{
-			head = Head("head");
-			log = ListenToFlips();
-		});
-		EngineHost.RunFrame();
+		List<string> log;
+		GenericFacingControls head = StartedHead(out log);
 		Assert.True(head.FacingCamera);
 
 		head.Flip(true);
@@ -85,14 +94,8 @@ public class HeadsTests : EngineTest
 	[Fact]
 	public void FlipsFromTheBackComeRoundToTheFaceEitherWay()
 	{
-		GenericFacingControls head = null;
-		List<string> log = null;
-		EngineHost.Build(() =>
-		{
-			head = Head("head");
-			log = ListenToFlips();
-		});
-		EngineHost.RunFrame();
+		List<string> log;
+		GenericFacingControls head = StartedHead(out log);
 		head.Flip(false);
 		EngineHost.RunFrames(100);
 		Assert.Equal(4f, head.interpolator.Value);
@@ -113,14 +116,8 @@ public class HeadsTests : EngineTest
 	[Fact]
 	public void FlipIsRefusedOutOfFocusDisabledOrGrabbingUnlessForced()
 	{
-		GenericFacingControls head = null;
-		List<string> log = null;
-		EngineHost.Build(() =>
-		{
-			head = Head("head");
-			log = ListenToFlips();
-		});
-		EngineHost.RunFrame();
+		List<string> log;
+		GenericFacingControls head = StartedHead(out log);
 		head.Disabled = true;
 		head.Flip(true);
 		head.Disabled = false;
@@ -142,14 +139,8 @@ public class HeadsTests : EngineTest
 	[Fact]
 	public void FlipRetargetedToTheFaceMidMotionArrivesAtTheFace()
 	{
-		GenericFacingControls head = null;
-		List<string> log = null;
-		EngineHost.Build(() =>
-		{
-			head = Head("head");
-			log = ListenToFlips();
-		});
-		EngineHost.RunFrame();
+		List<string> log;
+		GenericFacingControls head = StartedHead(out log);
 		head.Flip(true);
 		EngineHost.RunFrames(3);
 		head.Flip(false);
