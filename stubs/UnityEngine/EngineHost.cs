@@ -406,11 +406,12 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<Object> FindInPlay(System.Type type, bool includeInactive)
+		// The objects of a type on active GameObjects in play.
+		internal static IEnumerable<Object> FindInPlay(System.Type type)
 		{
 			foreach (GameObject go in GameObjectsInPlay())
 			{
-				if (!includeInactive && !go.activeInHierarchy)
+				if (!go.activeInHierarchy)
 					continue;
 				if (type.IsInstanceOfType(go))
 					yield return go;
@@ -756,7 +757,7 @@ namespace UnityEngine
 			sceneLoadQueue.Add(new KeyValuePair<string, LoadSceneMode>(name, mode));
 		}
 
-		internal static void QueueAsync(AsyncOperation op, bool isSceneLoad)
+		internal static void QueueAsync(AsyncOperation op)
 		{
 			asyncOps.Add(op);
 		}

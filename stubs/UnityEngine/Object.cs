@@ -155,7 +155,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(System.Type type)
 		{
-			foreach (Object o in EngineHost.FindInPlay(type, false))
+			foreach (Object o in EngineHost.FindInPlay(type))
 				return o;
 			return null;
 		}
@@ -163,7 +163,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> found = new List<T>();
-			foreach (Object o in EngineHost.FindInPlay(typeof(T), false))
+			foreach (Object o in EngineHost.FindInPlay(typeof(T)))
 				found.Add((T)o);
 			return found.ToArray();
 		}
@@ -171,7 +171,7 @@ namespace UnityEngine
 		// The array is made of the asked type, as the engine's is, so `as T[]` works.
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
-			return EngineHost.ToTypedArray(type, EngineHost.FindInPlay(type, false));
+			return EngineHost.ToTypedArray(type, EngineHost.FindInPlay(type));
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Object o in EngineHost.FindInPlay(typeof(Camera), false))
+				foreach (Object o in EngineHost.FindInPlay(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
 					if (c.enabled && c.CompareTag("MainCamera"))

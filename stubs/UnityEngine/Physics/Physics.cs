@@ -58,7 +58,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Object o in EngineHost.FindInPlay(typeof(Collider), false))
+			foreach (Object o in EngineHost.FindInPlay(typeof(Collider)))
 			{
 				Collider c = (Collider)o;
 				float d;

@@ -210,7 +210,7 @@ namespace UnityEngine.SceneManagement
 			}
 			AsyncOperation op = new AsyncOperation();
 			op.work = o => EngineHost.LoadSceneNow(sceneName, mode);
-			EngineHost.QueueAsync(op, true);
+			EngineHost.QueueAsync(op);
 			return op;
 		}
 
@@ -221,7 +221,7 @@ namespace UnityEngine.SceneManagement
 			AsyncOperation op = new AsyncOperation();
 			SceneData data = scene.data;
 			op.work = o => EngineHost.UnloadSceneNow(data);
-			EngineHost.QueueAsync(op, false);
+			EngineHost.QueueAsync(op);
 			return op;
 		}
 
