@@ -16,9 +16,16 @@ namespace Gnog
 		/// </summary>
 		public static void AddSendMessageComponent(this GameObject go, Events evt)
 		{
+			// SendMessage reaches every script on the object, so one relay serves them all.
+			string message = SendMessageOnEvent.MessageFor(evt);
+			foreach (SendMessageOnEvent existing in go.GetComponents<SendMessageOnEvent>())
+			{
+				if (evt == existing.evt && message == existing.message)
+					return;
+			}
 			SendMessageOnEvent listener = go.AddComponent<SendMessageOnEvent>();
 			listener.evt = evt;
-			listener.message = SendMessageOnEvent.MessageFor(evt);
+			listener.message = message;
 		}
 
 		/// <summary>

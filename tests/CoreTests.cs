@@ -65,6 +65,29 @@ public class CoreTests : EngineTest
 		Assert.Equal(0.75f, interp.Value);
 	}
 
+	// A script that removes itself over a bad setup gets no Start or Update from the engine.
+	[Fact]
+	public void ScriptsThatRemoveThemselvesThrowNothingAfter()
+	{
+		AdjustInterpolatorToTicks ticks = Dial<AdjustInterpolatorToTicks>(0f, out Interpolator interp, out GameObject handle, s => EngineHost.SetField(s, "numTicks", 1));
+		AudioSource music = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("music");
+			music = go.AddComponent<AudioSource>();
+			music.clip = AudioClip.Create("theme", 100, 1, 1000, false);
+			go.AddComponent<StartMusicOnFlipOrCycle>().musicSources = new[] { music };
+		});
+		EngineHost.RunFrame();
+		EventManager.Push(Events.EvtCarouselStartsRotating.ToString(), new object[] { true });
+		EngineHost.RunFrames(2);
+
+		Assert.Equal(new[] { "dial AdjustInterpolatorToTicks must have at least 2 ticks! Destroying..." }, EngineHost.Errors);
+		Assert.False(ticks);
+		Assert.True(music.isPlaying);
+		Assert.Null(music.GetComponent<StartMusicOnFlipOrCycle>());
+	}
+
 	[Fact]
 	public void LoopingDialWrapsOnReleaseSnapsAndStopsItsSpeedDrive()
 	{

@@ -150,8 +150,9 @@ public class HeadsTests : EngineTest
 		Assert.Equal(new[] { "StartFlip head True", "StartFlip head False", "StopFlip", "Face head" }, log);
 	}
 
-	// Job 4: a flip plays the head's flip sounds, pans its source inside, opens the back's mixer
-	// effect, and the first flip starts the music, fading it in once.
+	// Job 4: a flip plays the head's flip sounds once each, though its ambience listens for flips
+	// too, pans its source inside, opens the back's mixer effect, and the first flip starts the
+	// music, fading it in once.
 	[Fact]
 	public void FlipPlaysItsSoundsPansInsideOpensTheBackEffectAndStartsTheMusic()
 	{
@@ -166,6 +167,7 @@ public class HeadsTests : EngineTest
 			flipAudio.ltFlipSounds = new[] { Clip("lt") };
 			flipAudio.rtFlipSounds = new[] { Clip("rt") };
 			flipAudio.flipSounds = new AudioClip[0];
+			head.gameObject.AddComponent<GnogAudioAmbience>().clip = Clip("hum");
 
 			AudioPanningHeadFacingControl pan = head.gameObject.AddComponent<AudioPanningHeadFacingControl>();
 			EngineHost.SetField(pan, "watchedHead", head);

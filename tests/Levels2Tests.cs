@@ -189,6 +189,28 @@ public class Levels2Tests : EngineTest
 		Assert.True((bool)GetField(f.gnah, "basketEaten"));
 	}
 
+	// On a phone the finger drives the mouse that the drag reads.
+	[Fact]
+	public void FingersLongPressDragsTheBasketAndDropsItWhereTheFingerLifts()
+	{
+		Forest f = BuildForest();
+		Finger(40f, 50f, TouchPhase.Began);
+		RunFrames(20);
+		Finger(70f, 70f, TouchPhase.Moved);
+		At(-30f, 20f, -100f, f.basket.transform);
+		Finger(60f, 60f, TouchPhase.Ended);
+		SetTouches();
+		RunFrame();
+		Finger(150f, 90f, TouchPhase.Began);
+		At(-40f, 10f, -100f, f.basket.transform);
+	}
+
+	static void Finger(float x, float y, TouchPhase phase)
+	{
+		SetTouches(new Touch { position = new Vector2(x, y), phase = phase });
+		RunFrame();
+	}
+
 	[Fact]
 	public void AvatarCarriesTheBasketToTheWellAndClimbsThePlant()
 	{

@@ -587,7 +587,7 @@ namespace UnityEngine
 				any = false;
 				foreach (MonoBehaviour mb in ScriptsInOrder())
 				{
-					if (mb.started || !mb.enabled || mb.destroyed || !mb.gameObject.activeInHierarchy)
+					if (mb.started || !mb.enabled || mb.destroyed || mb.pendingDestroy || !mb.gameObject.activeInHierarchy)
 						continue;
 					mb.started = true;
 					any = true;
@@ -600,7 +600,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in ScriptsInOrder())
 			{
-				if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+				if (mb.started && mb.enabled && !mb.destroyed && !mb.pendingDestroy && mb.gameObject.activeInHierarchy)
 					Send(mb, message);
 			}
 		}
@@ -835,7 +835,8 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float delay)
 		{
-			obj.pendingDestroy = true;
+			if (delay <= 0f)
+				obj.pendingDestroy = true;
 			destroyQueue.Add(new PendingDestroy { target = obj, at = Time.time + delay });
 		}
 

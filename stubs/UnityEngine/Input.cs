@@ -72,10 +72,18 @@ namespace UnityEngine
 		}
 
 		// The state seen by the scripts during a frame is what the host had set when it began.
+		// As in the engine, the first touch drives the mouse: its position, and button 0 held
+		// until the touch ends.
 		internal static void BeginFrame()
 		{
 			heldThisFrame.Clear();
 			heldThisFrame.UnionWith(held);
+			if (touches.Length > 0)
+			{
+				mousePositionValue = touches[0].position;
+				if (touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled)
+					heldThisFrame.Add("mouse:0");
+			}
 		}
 
 		internal static void EndFrame()

@@ -12,7 +12,8 @@ namespace UnityEngine
 
 		// Set once the object has been destroyed; from then on it compares equal to null.
 		internal bool destroyed;
-		// Set when Destroy has been asked for and the object waits for the end of the frame.
+		// Set when Destroy has been asked for and the object waits for the end of the frame; from
+		// then on the engine sends a script no Start, Update or LateUpdate.
 		internal bool pendingDestroy;
 		// Kept through single scene loads.
 		internal bool dontDestroyOnLoad;
