@@ -25,9 +25,10 @@ public class ArSceneSetup : MonoBehaviour {
 
     void Awake()
     {
-        // Unity defers Destroy to the end of the frame, so other components' Awake on this object
-        // can still read these fields.
-        Destroy(this.gameObject);
+        // Only this component goes, so the AR camera manager beside it stays. Unity defers Destroy
+        // to the end of the frame, so other components' Awake on this object can still read these
+        // fields.
+        Destroy(this);
     }
     
 }

@@ -421,7 +421,6 @@ public class VrTests : EngineTest
 		GameObject backdrop = null, setup = null;
 		EngineHost.Build(() =>
 		{
-			cam.gameObject.AddComponent<GnogArCameraManager>();
 			backdrop = new GameObject("backdrop");
 			EngineHost.SetField(backdrop.AddComponent<ArDestroyLevelBackgrounds>(), "objectsToDestroy", new List<GameObject> { backdrop });
 			setup = new GameObject("AR setup");
@@ -437,6 +436,25 @@ public class VrTests : EngineTest
 
 		Assert.Equal(new Vector3(0f, 1f, 2f), cam.transform.localPosition);
 		Assert.Equal(projection, cam.projectionMatrix);
-		Assert.True(3f * Vector3.one == cam.transform.parent.localScale && null == backdrop && null == setup);
+		Assert.True(3f * Vector3.one == cam.transform.parent.localScale && null == backdrop && null != setup && null == setup.GetComponent<ArSceneSetup>());
+		// The camera keeps following the device.
+		UnityARSessionNativeInterface.SetCameraPose(At(new Vector3(1f, 1f, 0f)));
+		EngineHost.RunFrame();
+		Assert.Equal(new Vector3(1f, 1f, 0f), cam.transform.localPosition);
+	}
+
+	[Fact]
+	public void WithoutARKitRunningTheCameraKeepsItsPlaceAndProjection()
+	{
+		Ar();
+		meta.IsArKitRunning = false;
+		Matrix4x4 own = cam.projectionMatrix;
+		UnityARSessionNativeInterface.SetCameraPose(At(new Vector3(0f, 1f, 2f)));
+		EngineHost.Build(() => cam.gameObject.AddComponent<GnogArCameraManager>());
+		EngineHost.RunFrame();
+
+		Assert.Null(cam.GetComponent<GnogArCameraManager>());
+		Assert.Equal(new Vector3(0f, 1.5f, -2f), cam.transform.position);
+		Assert.Equal(own, cam.projectionMatrix);
 	}
 }

@@ -238,6 +238,8 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			TickEngineComponents();
 			SendToAll("LateUpdate");
+			// As in the engine, the destroys of the update loop are done before rendering.
+			ApplyDestroys();
 			Application.InvokeBeforeRender();
 			SendToAll("OnGUI");
 			ResumeCoroutines(true);
