@@ -8,7 +8,9 @@ public class Fg01EyeComputer : MonoBehaviour
 
 	float xOffset;
 
+	// The avatar switches the power, as the P key does.
 	void AvatarInteracts () {
+		Powered = !_powered;
 	}
 
 	bool _powered;

@@ -18,7 +18,6 @@ public class Woodpecker : MonoBehaviour {
 
 	void SetupInputs() {
 		tkTapRec = new TKTapRecognizer();
-		// The tap handler calls CheckTapOnBird, which has an empty body.
 		tkTapRec.gestureRecognizedEvent += (r) => {
 			CheckTapOnBird();
 		};
@@ -76,7 +75,16 @@ public class Woodpecker : MonoBehaviour {
 		transform.localRotation = Quaternion.Euler(basicAngles.x, basicAngles.y, basicAngles.z);
 	}
 
+	/// <summary>
+	/// A tap on this bird makes it peck, until the level completes.
+	/// </summary>
 	void CheckTapOnBird() {
+		RaycastHit hit;
+		if (pecking
+			&& Physics.Raycast(Camera.main.ScreenPointToRay(tkTapRec.touchLocation()), out hit)
+			&& gameObject == hit.transform.gameObject) {
+			StartCoroutine(DoPecking());
+		}
 	}
 
 	void OnEnable() {

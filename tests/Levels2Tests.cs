@@ -4,13 +4,6 @@ using static UnityEngine.EngineHost;
 
 public class Levels2Tests : EngineTest
 {
-	// Stands for a forest object's own script: counts the avatar's interactions.
-	class Recorder : MonoBehaviour
-	{
-		public int got;
-		void AvatarInteracts() { got++; }
-	}
-
 	static T New<T>(string name) where T : Component
 	{
 		return new GameObject(name).AddComponent<T>();
@@ -93,7 +86,7 @@ public class Levels2Tests : EngineTest
 		public ForestAvatar avatar;
 		public WellWheel wheel;
 		public GameObject root, pot, basket, rope, ropeRoot;
-		public Recorder computer;
+		public Fg01EyeComputer computer;
 		public Material up = Mat("up"), down = Mat("down");
 	}
 
@@ -109,7 +102,9 @@ public class Levels2Tests : EngineTest
 			f.rope = Box("Rope", 80f, 0f, 10f, 10);
 			f.rope.AddComponent<MeshRenderer>().material = f.up;
 			f.ropeRoot = new GameObject("RopeRoot");
-			f.computer = Box("Computer", 60f, 0f, 10f, 8).AddComponent<Recorder>();
+			f.computer = Box("Computer", 60f, 0f, 10f, 8).AddComponent<Fg01EyeComputer>();
+			f.computer.screen = New<MeshRenderer>("Screen").gameObject;
+			f.computer.screen.GetComponent<Renderer>().material = Mat("screen");
 			f.wheel = New<WellWheel>("Wheel");
 			f.wheel.ropeRootObj = f.ropeRoot;
 			f.wheel.ropeObj = f.rope;
@@ -147,14 +142,17 @@ public class Levels2Tests : EngineTest
 		return f;
 	}
 
+	// The avatar sent to the eye computer powers it, and its screen scrolls.
 	[Fact]
 	public void TapOnAForestObjectWalksTheAvatarThereAndItInteracts()
 	{
 		Forest f = BuildForest();
+		Material screen = f.computer.screen.GetComponent<Renderer>().material;
 		Tap(160f, 50f);
+		Assert.Equal(Vector2.zero, screen.GetTextureOffset("_MainTex"));
 		RunSeconds(0.5f);
 		At(60f, 0f, 0f, f.avatar);
-		Assert.Equal(1, f.computer.got);
+		Assert.InRange(screen.GetTextureOffset("_MainTex").x, 0.05f, 0.3f);
 	}
 
 	[Fact]
@@ -427,18 +425,28 @@ public class Levels2Tests : EngineTest
 	}
 
 	[Fact]
-	public void WoodpeckerPecksSixTimesUntilTheLevelIsComplete()
+	public void WoodpeckerPecksSixTimesOnItsTurnOrATapUntilTheLevelIsComplete()
 	{
-		Woodpecker bird = null;
+		Woodpecker bird = null, other = null;
 		AudioClip peck = Clip("peck");
 		Build(() =>
 		{
-			bird = New<Woodpecker>("Bird");
-			bird.gameObject.AddComponent<AudioSource>();
-			bird.woodpeckerSound = peck;
+			Cam();
+			bird = Box("Bird", -50f, 0f, 0f).AddComponent<Woodpecker>();
+			other = Box("Other", 50f, 0f, 0f).AddComponent<Woodpecker>();
+			foreach (Woodpecker w in new[] { bird, other })
+			{
+				w.gameObject.AddComponent<AudioSource>();
+				w.woodpeckerSound = peck;
+			}
 			bird.doOccasionalPecking = true;
 		});
 		RunFrame();
+		// A tap on the sky pecks nothing; a tap on a bird makes that one peck.
+		Tap(100f, 90f);
+		Tap(150f, 50f);
+		Assert.Empty(bird.GetComponent<AudioSource>().OneShots);
+		Assert.Single(other.GetComponent<AudioSource>().OneShots);
 		bird.SendMessage("EvtIntermittentAction");
 		int pecks = 0;
 		float prev = 0f;
@@ -452,6 +460,7 @@ public class Levels2Tests : EngineTest
 		Assert.Equal(0f, prev, 3);
 		bird.SendMessage("EvtGnogLevelComplete");
 		bird.SendMessage("EvtIntermittentAction");
+		Tap(50f, 50f);
 		Assert.Single(bird.GetComponent<AudioSource>().OneShots, s => s.clip == peck);
 	}
 
