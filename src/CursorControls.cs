@@ -571,14 +571,14 @@ public class CursorControls : MonoBehaviour
 				{
 					if (overObject)
 					{
-						// A new left-hand target replaces the current hover before a right-hand
-						// one is considered.
+						// A new left-hand target replaces the current hover; the right hand's
+						// takes it only while the left hand tracks nothing.
 						if (null != handL && this.HoveredObject != handL)
 						{
 							gameObject.SendMessage("MsgStopHovering");
 							HoveredObject = handL;
 						}
-						else if (null != handR && HoveredObject != handR)
+						else if (null == handL && null != handR && HoveredObject != handR)
 						{
 							gameObject.SendMessage("MsgStopHovering");
 							HoveredObject = handR;

@@ -18,8 +18,12 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 	[SerializeField] float wandPlaneMaxW = 5;							  // the max width of the button map plane
 	[SerializeField] float wandPlaneMaxH = 5;							  // the max height of the button map plane
 	[SerializeField] float lvlSelCarouselThresh = 0.75f;		// used for solving the levelselect carousel issue
+	[SerializeField] float triggerPressThreshold = 0.75f;		// the trigger's pull past which the action button is down
 	bool controlsEnabled = true;
 	bool havePressedFlip = false;
+	bool isTriggerPressed = false;
+	bool havePressedTrigger = false;
+	bool haveReleasedTrigger = false;
 
 	public bool Grabbing
 	{
@@ -78,12 +82,12 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 
 	public bool ActionButtonWasPressed()
 	{
-		return false;
+		return havePressedTrigger;
 	}
 
 	public bool ActionButtonWasReleased()
 	{
-		return false;
+		return haveReleasedTrigger;
 	}
 
 	public bool FaceButtonWasPressed()
@@ -115,8 +119,15 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 		return Input.GetAxis( "GnogVrTrigger" );
 	}
 
+	/// <summary>
+	/// Takes the trigger's press and release edges for this frame.
+	/// </summary>
 	public void UpdateWand()
 	{
+		bool pressed = triggerPressThreshold < GetTrigger();
+		havePressedTrigger = pressed && !isTriggerPressed;
+		haveReleasedTrigger = !pressed && isTriggerPressed;
+		isTriggerPressed = pressed;
 	}
 
 	#region implementation functions

@@ -82,8 +82,15 @@ public class VrManagerMobile : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// One wand, in the right hand, in the tracking space that holds the main camera.
+	/// </summary>
 	void SpawnOculusWands( GnogVrManager vrMgr )
 	{
+		GameObject wand = new GameObject( "Oculus wand" );
+		wand.transform.SetParent( Camera.main.transform.parent, false );
+		wand.AddComponent<OculusWandControls>();
+		wand.AddComponent<GenericVrWandControls>().hand = VrHand.Right;
 	}
 
 	void CheckVrResetButtonStatus()

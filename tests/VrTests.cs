@@ -25,9 +25,14 @@ public class VrTests : EngineTest
 	{
 		new GameObject("VR", typeof(GnogVrManager), typeof(VrManagerStandalone));
 		head = new GameObject("head").AddComponent<GenericFacingControls>();
-		GameObject go = new GameObject("hand", typeof(Animator));
-		hand = go.AddComponent<TactileVrControls>();
-		go.AddComponent<GenericVrWandControls>().hand = VrHand.Right;
+		hand = NewHand(VrHand.Right);
+	}
+
+	static TactileVrControls NewHand(VrHand side)
+	{
+		GameObject go = new GameObject("hand " + side, typeof(Animator));
+		TactileVrControls hand = go.AddComponent<TactileVrControls>();
+		go.AddComponent<GenericVrWandControls>().hand = side;
 		EngineHost.SetField(hand, "colliderSphere", go.AddComponent<SphereCollider>());
 		foreach (string part in new[] { "objClaw", "objLaser", "objIndicator", "xfmSimpleRoot", "xfmOculusRoot" })
 		{
@@ -38,6 +43,7 @@ public class VrTests : EngineTest
 		hand.xfmOculusTrigger = new GameObject("trigger").transform;
 		hand.xfmOculusTrigger.SetParent(go.transform.Find("xfmOculusRoot"), false);
 		hand.maxTriggerRot = 30f;
+		return hand;
 	}
 
 	void TactileLevel(System.Action more = null)
@@ -67,6 +73,26 @@ public class VrTests : EngineTest
 		EngineHost.RunFrame();
 		Assert.False(level.cursor.Grabbing || hand.IsGrabbing);
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TwoTactileHandsOnTwoWidgetsKeepTheLeftHandsWidgetHovered()
+	{
+		TactileVrControls left = null;
+		GameObject other = null;
+		Headset("Oculus Rift CV1", "Oculus");
+		level = CursorLevel.Start(RuntimePlatform.WindowsPlayer, w =>
+		{
+			left = NewHand(VrHand.Left);
+			Hand();
+			other = new GameObject("other collider", typeof(BoxCollider)) { tag = "Interactive" };
+			new GameObject("other").AddComponent<Widget>().colliderObject = other;
+		});
+		left.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+		hand.SendMessage("OnTriggerEnter", level.widgetCollider.GetComponent<Collider>());
+		EngineHost.RunSeconds(0.2f);
+		for (int i = 0; i < 60; i++, EngineHost.RunFrame())
+			Assert.Same(other, level.cursor.HoveredObject);
 	}
 
 	[Fact]
@@ -110,7 +136,7 @@ public class VrTests : EngineTest
 	}
 
 	[Fact]
-	public void ViveWandPointedAtThePlayPlaneMovesTheCursorThere()
+	public void ViveWandPointedAtThePlayPlaneMovesTheCursorAndItsTriggerGrabs()
 	{
 		Headset("Vive MV", "OpenVR");
 		ViveWandControls wand = null;
@@ -122,6 +148,20 @@ public class VrTests : EngineTest
 		Assert.Equal(new Vector3(0.5f, 0f, 0f), wand.transform.position);
 		Assert.Equal(1f, level.cursor.transform.position.x, 3);
 		Assert.Equal(0.5f, level.cursor.transform.position.y, 3);
+
+		// On the widget, the trigger pulled past its press point grabs it; let go, it releases.
+		InputTracking.SetLocalPose(XRNode.RightHand, new Vector3(0.5f, 0f, 0f), Quaternion.LookRotation(new Vector3(-0.3f, 0f, 5f)));
+		EngineHost.RunSeconds(0.5f);
+		EngineHost.SetAxis("GnogVrTrigger", 0.5f);
+		EngineHost.RunFrame();
+		Assert.False(level.cursor.Grabbing);
+		EngineHost.SetAxis("GnogVrTrigger", 0.9f);
+		EngineHost.RunFrame();
+		Assert.True(level.cursor.Grabbing);
+		Assert.Same(level.widgetCollider, level.cursor.GetActiveObject());
+		EngineHost.SetAxis("GnogVrTrigger", 0f);
+		EngineHost.RunFrame();
+		Assert.False(level.cursor.Grabbing);
 	}
 
 	// A stroke along x on the Vive's thumbpad: touched at from, slid to to (or lifted at once).
@@ -219,6 +259,50 @@ public class VrTests : EngineTest
 		Assert.Equal(1, OVRManager.ConfirmQuitRequests);
 		OVRManager.SetHmdMounted(true);
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// On an Oculus Go the cursor's spawn makes the right-hand wand in the tracking space; its
+	// trigger holds a pause-menu slider's marker and drags it to where the wand points.
+	[Fact]
+	public void OculusGoCursorSpawnMakesTheWandWhoseTriggerDragsASlider()
+	{
+		PauseMenuItemSlider slider = null;
+		Transform tracking = null;
+		Headset("Oculus Go", "Oculus");
+		OVRManager.SetHmdMounted(true);
+		level = CursorLevel.Start(RuntimePlatform.Android, w =>
+		{
+			Camera.main.transform.SetParent(tracking = new GameObject("tracking space").transform);
+			EngineHost.SetField(new GameObject("Meta", typeof(GnogVrManager)).AddComponent<VrManagerMobile>(), "doWandControllers", true);
+			PauseMenu menu = new GameObject("menu").AddComponent<PauseMenu>();
+			menu.enabled = false;
+			menu.pauseSounds.srcAudio = menu.gameObject.AddComponent<AudioSource>();
+			slider = new GameObject("slider").AddComponent<PauseMenuItemSlider>();
+			Transform marker = new GameObject("marker").transform, min = new GameObject("min").transform, max = new GameObject("max").transform;
+			marker.position = min.position = new Vector3(0f, 0f, 5f);
+			max.position = new Vector3(4f, 0f, 5f);
+			EngineHost.SetField(slider, "discreteOptions", new PauseMenuItemSlider.DiscreteOptions { numSettings = 5 });
+			EngineHost.SetField(slider, "pauseMenu", menu);
+			EngineHost.SetField(slider, "xfmMarker", marker);
+			EngineHost.SetField(slider, "xfmMinPos", min);
+			EngineHost.SetField(slider, "xfmMaxPos", max);
+		});
+		OculusWandControls wand = Object.FindObjectOfType<OculusWandControls>();
+		Assert.Same(tracking, wand.transform.parent);
+		Assert.Equal(VrHand.Right, wand.GetComponent<GenericVrWandControls>().hand);
+
+		slider.SetCurrentValue(0.5f);
+		slider.SendMessage("MsgSelect");
+		EngineHost.RunSeconds(1f);
+		OVRInput.SetControllerPose(OVRInput.Controller.RTouch, Vector3.zero, Quaternion.LookRotation(new Vector3(3f, 0f, 5f)));
+		OVRInput.SetAxis1D(OVRInput.RawAxis1D.RIndexTrigger, 1f);
+		EngineHost.RunFrames(3);
+		Assert.Equal(0.75f, slider.currentValue);
+		OVRInput.SetAxis1D(OVRInput.RawAxis1D.RIndexTrigger, 0f);
+		EngineHost.RunFrame();
+		OVRInput.SetControllerPose(OVRInput.Controller.RTouch, Vector3.zero, Quaternion.LookRotation(new Vector3(4f, 0f, 5f)));
+		EngineHost.RunFrames(3);
+		Assert.Equal(0.75f, slider.currentValue);
 	}
 
 	[Fact]
