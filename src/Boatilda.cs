@@ -54,7 +54,7 @@ public class Boatilda : MonoBehaviour
 		// The backing track fades in on the first click after enabling, and only once.
 		if (!startedMusic && Input.GetMouseButtonDown(0)) {
 			startedMusic = true;
-			backingTrackObj.SendMessage("MsgStartFadeIn");
+			backingTrackObj.SendMessage("MsgFadeAudioIn");
 		}
 	}
 

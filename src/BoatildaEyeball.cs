@@ -43,7 +43,7 @@ public class BoatildaEyeball : MonoBehaviour
 		SwingEyeball();
 
 		if (Input.GetMouseButtonDown(0)) {
-			// nothing now
+			StartSpinning();
 		}
 	}
 
@@ -62,6 +62,7 @@ public class BoatildaEyeball : MonoBehaviour
 		}
 	}
 	void StopSpinning () {
+		srcEffects.PlayOneShot(sndRelease,0.5f);
 	}
 
 	public float SpinSpeed () {

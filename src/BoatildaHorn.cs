@@ -15,7 +15,9 @@ public class BoatildaHorn : MonoBehaviour
 	bool locked;
 	float rotLimit;
 
+	// The level's head, which holds Boatilda.
 	void GetEssentials () {
+		gnahObj = GameObject.Find("Gnah");
 	}
 
 	void SpinHorn () {
@@ -34,7 +36,12 @@ public class BoatildaHorn : MonoBehaviour
 		GetComponent<AudioSource>().PlayOneShot(sndClickIntoPlace);
 	}
 
+	// A click on the horn honks it.
 	void CheckClick () {
+		RaycastHit hit;
+		if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && gameObject == hit.transform.gameObject) {
+			gnahObj.SendMessage("MsgHornHonked");
+		}
 	}
 
 	void Awake () {

@@ -33,6 +33,7 @@ public class BoatildaMountedFish : MonoBehaviour
 		rot.z = desiredAngle * axis.z;
 		transform.localRotation = Quaternion.Euler(rot);
 		GetComponent<AudioSource>().PlayOneShot(sndClickIntoPlace);
+		GameObject.Find("Gnah").SendMessage("MsgFishHeadInPlace");
 	}
 
 	void OnEnable () {

@@ -11,7 +11,6 @@ public class Levels1Tests : EngineTest
 	public class Inbox : MonoBehaviour
 	{
 		public List<string> got = new List<string>();
-		void MsgStartFadeIn() { got.Add("fadeIn"); }
 		void MsgFinishedStorm() { got.Add("storm"); }
 		void MsgControlsDisabled() { got.Add("off"); }
 		void MsgControlsEnabled() { got.Add("on"); }
@@ -375,67 +374,89 @@ public class Levels1Tests : EngineTest
 		Assert.Equal(0, stars());
 	}
 
+	// The boat as the level holds it: the head "Gnah" with Boatilda and its trap, the eye on its
+	// pivot in the hull, the horn (clicked at pixel 140, 50), the mounted fish and the backing
+	// track. Played from the mouse alone, the eye's spin turns the horn and the fish into place,
+	// and the honk and the fish open the trap.
 	[Fact]
-	public void TheHonkAndTheFishOpenTheTrap()
-	{
-		Boatilda boat = null;
-		Inbox track = null;
-		Build(() =>
-		{
-			boat = Make<Boatilda>("trapObj", new GameObject(), "trapEase", iTween.EaseType.linear, "trapTime", 1f, "sndHorn", Clip("horn"),
-				"sndLatch", Clip("latch"), "backingTrackObj", (track = Make<Inbox>()).gameObject);
-			On<AudioSource>(boat);
-		});
-		SetMouseButton(0, true);
-		RunFrames(3);
-		Assert.Equal(new[] { "fadeIn" }, track.got);
-		boat.SendMessage("MsgHornHonked");
-		RunFrames(5);
-		Assert.Null(boat.trapObj.GetComponent<iTween>());
-		boat.SendMessage("MsgFishHeadInPlace");
-		RunSeconds(0.5f);
-		// The trap's own easing: linear is half way at half the time.
-		Assert.InRange(boat.trapObj.transform.localEulerAngles.y, 43f, 47f);
-		RunSeconds(0.6f);
-		Assert.Equal(90f, boat.trapObj.transform.localEulerAngles.y, 2);
-		boat.SendMessage("MsgHornHonked");
-		Assert.Equal(new[] { "horn", "latch", "horn" }, Shots(boat));
-	}
-
-	[Fact]
-	public void TheSpunEyeTurnsTheHornAndFishIntoPlace()
+	public void ThePlayerSpinsTheEyeHonksTheHornAndLocksTheFishToOpenTheTrap()
 	{
 		Transform boat = new GameObject().transform, pivot = new GameObject().transform, reference = new GameObject().transform;
 		pivot.parent = reference.parent = boat;
+		Boatilda gnah = null;
 		BoatildaEyeball eye = null;
 		BoatildaHorn horn = null;
 		BoatildaMountedFish fish = null;
+		AudioSource track = null;
 		Build(() =>
 		{
-			eye = Make<BoatildaEyeball>("eyePivot", pivot, "eyePivotReference", reference, "gravity", 0.05f, "srcCranking", Make<AudioSource>());
+			SetScreenSize(200, 100);
+			Camera cam = Make<Camera>();
+			cam.tag = "MainCamera";
+			cam.transform.position = new Vector3(0f, 0f, -500f);
+			cam.orthographic = true;
+			cam.orthographicSize = 50f;
+			track = Make<AudioSource>();
+			SetField(On<FadeAudio>(track), "interpolator", On<Interpolator>(track));
+			gnah = Make<Boatilda>("trapObj", new GameObject(), "trapEase", iTween.EaseType.linear, "trapTime", 1f, "sndHorn", Clip("horn"),
+				"sndLatch", Clip("latch"), "backingTrackObj", track.gameObject);
+			gnah.name = "Gnah";
+			On<AudioSource>(gnah);
+			eye = Make<BoatildaEyeball>("eyePivot", pivot, "eyePivotReference", reference, "gravity", 0.05f, "srcCranking", Make<AudioSource>(),
+				"sndGrab", Clip("grab"), "sndRelease", Clip("release"));
 			eye.srcEffects = On<AudioSource>(eye);
 			eye.srcCranking.volume = 0.8f;
 			horn = Make<BoatildaHorn>("eyePivot", pivot, "eyeball", eye, "sndClickIntoPlace", Clip("click"));
-			horn.transform.localRotation = Quaternion.Euler(0f, 270f, 0f);
+			horn.transform.position = new Vector3(40f, 0f, 0f);
+			horn.transform.localRotation = Quaternion.Euler(0f, 320f, 0f);
+			On<BoxCollider>(horn).size = 10f * Vector3.one;
 			fish = Make<BoatildaMountedFish>("eyePivot", pivot, "eyeball", eye, "sndClickIntoPlace", Clip("click"), "axis", Vector3.forward);
 			On<AudioSource>(horn);
 			On<AudioSource>(fish);
 		});
 		Assert.Equal(180f, fish.transform.localEulerAngles.z, 2);
-		// Tilted, the boat swings the eye toward hanging straight down, as far as its limit.
+		// Rolled, the hull swings the eye toward hanging straight down, as far as its limit: the
+		// horn's side.
 		boat.rotation = Quaternion.Euler(0f, 0f, 40f);
 		RunSeconds(6f);
 		Assert.InRange(pivot.localEulerAngles.z, 324.5f, 325.5f);
-		// Spun (nothing in src starts the spin: the scene's hook does) while at the end of its
-		// swing, the eye turns the horn and the fish until each clicks into place.
-		eye.SendMessage("StartSpinning");
+
+		// The first click fades the track in; held and dragged sideways, it spins the eye.
+		SetMouse(new Vector3(20f, 20f, 0f));
+		SetMouseButton(0, true);
 		SetAxis("mouse x", 3f);
-		RunSeconds(2f);
+		RunSeconds(0.5f);
+		Assert.InRange(track.volume, 0.1f, 0.9f);
 		Assert.Equal(0.72f, eye.srcCranking.volume, 3);
 		Assert.Equal(0f, horn.transform.localEulerAngles.y);
-		Assert.Equal(270f, fish.transform.localEulerAngles.z, 2);
 		Assert.Equal(new[] { "click" }, Shots(horn));
+		SetAxis("mouse x", 0f);
+		SetMouseButton(0, false);
+		RunSeconds(1f);
+		Assert.InRange(fish.transform.localEulerAngles.z, 200f, 260f);
+		Assert.Equal(new[] { "grab", "release" }, Shots(eye));
+
+		// A click on the horn honks it.
+		SetMouse(new Vector3(140f, 50f, 0f));
+		SetMouseButton(0, true);
+		RunFrame();
+		SetMouseButton(0, false);
+		RunFrame();
+		Assert.Equal(new[] { "horn" }, Shots(gnah));
+
+		// Rolled the other way, the spin turns the fish until it locks, and the trap opens.
+		boat.rotation = Quaternion.Euler(0f, 0f, -40f);
+		RunSeconds(6f);
+		SetMouse(new Vector3(20f, 20f, 0f));
+		SetMouseButton(0, true);
+		SetAxis("mouse x", 3f);
+		RunSeconds(1f);
+		Assert.Equal(270f, fish.transform.localEulerAngles.z, 2);
 		Assert.Equal(new[] { "click" }, Shots(fish));
+		Assert.Equal(new[] { "horn", "latch" }, Shots(gnah));
+		RunSeconds(1.1f);
+		Assert.Equal(90f, gnah.trapObj.transform.localEulerAngles.y, 2);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
