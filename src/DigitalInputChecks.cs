@@ -53,7 +53,8 @@ public class DigitalInputChecks
 
     public static bool PressedActionButton()
     {
-        return UnityEngine.Input.GetKeyDown(KeyCode.Return);
+        return InputManager.ActiveDevice.Action1.WasPressed
+            || UnityEngine.Input.GetKeyDown(KeyCode.Return);
     }
 
     public static bool PressedBackButton()

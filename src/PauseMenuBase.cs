@@ -282,7 +282,7 @@ public class PauseMenuBase : MonoBehaviour {
 		// Fades back to 0 dB. Unpause does not touch the volume, so this call is what restores the
 		// level sound.
 		levelVolumeInterpolator.GoTo(
-			new SmoothingData( 0.0f, levelVolLerpIn, 0.0f ),
+			new SmoothingData( 0.0f, levelVolLerpOut, 0.0f ),
 			Smoothing.LowPass );
 	}
 

@@ -100,7 +100,7 @@ public class PauseMenuPage : MonoBehaviour
 		{
 			Step(true);
 		}
-		else if (DigitalInputChecks.PressedActionButton() || JoystickControls.ActionButton.WasPressed)
+		else if (DigitalInputChecks.PressedActionButton())
 		{
 			return CurrentItem;
 		}

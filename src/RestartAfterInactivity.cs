@@ -17,8 +17,8 @@ public class RestartAfterInactivity : MonoBehaviour
 	bool doChecking = true;
 
 	/// <summary>
-	/// Resets the idle clock on every level start. On the mobile title screen, checking is turned
-	/// off, so that screen never triggers a restart on its own.
+	/// Resets the idle clock on every level start, and the timer waits for input again. On the
+	/// mobile title screen, checking is turned off, so that screen never triggers a restart on its own.
 	/// </summary>
 	void MsgGnogLevelStarts()
 	{
@@ -33,7 +33,7 @@ public class RestartAfterInactivity : MonoBehaviour
 		else
 		{
 			doChecking = true;
-			hasFirstInput = true;
+			hasFirstInput = false;
 		}
 	}
 
@@ -92,8 +92,8 @@ public class RestartAfterInactivity : MonoBehaviour
 				break;
 		}
 
-		// While no input has been seen since the last restart, idling never reloads the scene
-		// again. This stops scene 0 from reloading itself over and over.
+		// While no input has been seen since the last restart or level start, idling never reloads
+		// the scene again. This stops scene 0 from reloading itself over and over.
 		if (false == hasFirstInput && false == hasInput)
 			return;
 

@@ -214,6 +214,7 @@ public class SaveGameSystem : SingletonMonoBehaviour<SaveGameSystem>
 		}
 
 		// Initialise runs once, right after the backend component has been added.
-		saveSystem.Initialise();
+		if (saveSystem != null)
+			saveSystem.Initialise();
 	}
 }

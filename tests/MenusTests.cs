@@ -300,8 +300,10 @@ public class MenusTests : EngineTest
 		Assert.True(level.pause.IsPaused() && resume.IsSelected());
 		Assert.False(settings.animComp.GetBool(PauseMenuItem.ANIM_PARAM_ITEM_FINISHED));
 
+		// The pad's action button presses as Return does.
 		Press(KeyCode.DownArrow);
-		Press(KeyCode.Return);
+		InputManager.ActiveDevice.Action1.SetValue(1f);
+		EngineHost.RunFrames(2);
 		Assert.Equal("levelSelect-carousel", Active());
 		Assert.False(Loaded("pauseMenu-standard"));
 		Assert.Equal(GameLevel.LevelSelectCarousel, GameLevelObserver.Instance.CurrentLevel);

@@ -163,6 +163,15 @@ public class SaveTests : EngineTest
 			Assert.Equal(string.Empty, save.GetString("missing"));
 			Assert.False(save.GetFinishedLevel(GameLevel.Elevator));
 		}
+
+		// A desktop player's first start with no StandaloneMeta beside it gets no backend: no throw,
+		// numbers read -1.
+		EngineHost.Reset();
+		typeof(SaveGameSystem).GetField("saveSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		SaveGameSystem bare = null;
+		EngineHost.Build(() => (bare = new GameObject("SaveGameSystem").AddComponent<SaveGameSystem>()).transform.SetParent(new GameObject("Meta").transform));
+		Assert.Empty(EngineHost.Errors);
+		Assert.Equal(-1, bare.GetInt("missing"));
 	}
 
 	[Fact]
