@@ -19,6 +19,8 @@ public class BoatildaBackgroundFish : MonoBehaviour
 	}
 
 	void ReparentFish (GameObject f) {
+		// A fish wrapped on an earlier enable keeps its parent.
+		if (null != f.transform.parent && "Fish parent" == f.transform.parent.name) return;
 		GameObject p = new GameObject("Fish parent");
 		p.transform.position = f.transform.position;
 		f.transform.parent = p.transform;

@@ -102,10 +102,9 @@ public class BoatildaEyeball : MonoBehaviour
 
 	void SpinEyeball () {
 		if (0 < Mathf.Abs(spinSpeed)) {
-			// Decelerates by a fixed step per frame, so the speed can overshoot zero and flip sign
-			// by less than spinDecel.
-			spinSpeed -= Mathf.Sign(spinSpeed) * spinDecel;
-			// Snapping to zero only while idle lets a held spin keep jittering around zero.
+			// Decelerates by a fixed step per frame, stopping at zero rather than passing it.
+			spinSpeed -= Mathf.Sign(spinSpeed) * Mathf.Min(spinDecel, Mathf.Abs(spinSpeed));
+			// While idle, a speed under 0.1 snaps to zero.
 			if (state == State.Idle && 0.1f > Mathf.Abs(spinSpeed)) spinSpeed = 0;
 		}
 		transform.Rotate(Vector3.up,spinSpeed);
@@ -120,12 +119,12 @@ public class BoatildaEyeball : MonoBehaviour
 
 	void Awake () {
 		transform.parent = eyePivot;
+		// The inspector volume is the maximum, read once, before any enable silences the loop.
+		loopAudioMaxVol = srcCranking.volume;
 	}
 
 	void OnEnable () {
 		angularSpeed = 0;
-		// The inspector volume becomes the maximum before the loop starts silent.
-		loopAudioMaxVol = srcCranking.volume;
 		srcCranking.volume = 0;
 		srcCranking.Play();
 	}

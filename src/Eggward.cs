@@ -8,6 +8,7 @@ public class Eggward : MonoBehaviour
 	public Transform eyeDn;
 	GameObject grabbedEye;
 	Vector3 grabOffset;
+	float grabDepth;
 
 	public GameObject ltStairs;
 	public GameObject rtStairs;
@@ -24,15 +25,18 @@ public class Eggward : MonoBehaviour
 			if (ltEye == hit.transform.gameObject) grabbedEye = ltEye;
 			else if (rtEye == hit.transform.gameObject) grabbedEye = rtEye;
 			else print("Grabbed " + hit.transform.name);
-			// The offset keeps the eye from jumping to the cursor when grabbed.
-			if (null != grabbedEye) grabOffset = grabbedEye.transform.position - Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			// The offset keeps the eye from jumping to the cursor when grabbed; the cursor is taken at
+			// the eye's depth from the camera.
+			if (null != grabbedEye) {
+				grabDepth = Camera.main.WorldToScreenPoint(grabbedEye.transform.position).z;
+				grabOffset = grabbedEye.transform.position - Camera.main.ScreenToWorldPoint(Input.mousePosition + grabDepth * Vector3.forward);
+			}
 		}
 	}
 
 	void DragEye () {
-		// ScreenToWorldPoint uses the mouse z of 0, so for a perspective camera this maps to the
-		// near plane.
-		grabbedEye.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + grabOffset;
+		// At the grab's depth, so with a perspective camera the eye moves in its own plane.
+		grabbedEye.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition + grabDepth * Vector3.forward) + grabOffset;
 	}
 
 	void Start () {

@@ -25,8 +25,7 @@ public class Fg01EyeComputer : MonoBehaviour
 		print("Setting " + Time.time);
 		if (_powered) {
 			xOffset = 0;
-			// Powered starts on the other half of the texture, but Update then sets the offset to
-			// y 0.
+			// Powered shows the other half of the texture, which Update keeps as it scrolls.
 			screen.GetComponent<Renderer>().material.SetTextureOffset("_MainTex",new Vector2(0,0.5f));
 		}
 		else {
@@ -48,7 +47,7 @@ public class Fg01EyeComputer : MonoBehaviour
 			xOffset += xSpeed * Time.deltaTime;
 			// X keeps growing without wrapping; texture repeat handles the scroll, though large
 			// values lose float precision.
-			screen.GetComponent<Renderer>().material.SetTextureOffset("_MainTex",new Vector2(xOffset,0));
+			screen.GetComponent<Renderer>().material.SetTextureOffset("_MainTex",new Vector2(xOffset,0.5f));
 		}
 	}
 }

@@ -37,8 +37,8 @@ public class FlippingTextureSwap : MonoBehaviour
             textureBucket.Add(texture);
         }
         
-        // if the bottom entry in the pile is currently on show, swap it out
-        if (textureBucket[0] == oldTexture)
+        // if the bottom entry in the pile is currently on show, swap it out (a single one cannot be)
+        if (1 < textureBucket.Count && textureBucket[0] == oldTexture)
         {
             Texture temp = textureBucket[0];
             textureBucket[0] = textureBucket[1];

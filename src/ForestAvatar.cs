@@ -246,7 +246,7 @@ public class ForestAvatar : MonoBehaviour
    {
       // Taking the basket back from the wheel clears the wheel's attached flag so rope moves stop
       // carrying it.
-      if( wheelObj == obj ) {
+      if( basketObj == obj ) {
          wheelObj.GetComponent<WellWheel>().RemoveBasket();
       }
 
@@ -271,6 +271,10 @@ public class ForestAvatar : MonoBehaviour
       if( null != carriedObject ) {
          carriedObject.transform.parent = carriedObjectPrevParent;
          carriedObject.SendMessage( "AvatarDrop", SendMessageOptions.DontRequireReceiver );
+         // Handed back to physics, as GrabObject took it.
+         if( null != carriedObject.GetComponent<Rigidbody>() ) {
+            carriedObject.GetComponent<Rigidbody>().isKinematic = false;
+         }
       }
 
       carriedObject = null;

@@ -137,6 +137,10 @@ public class ForestGnah : MonoBehaviour
 
    IEnumerator DropTopTrap()
    {
+      // A trap already open runs out its own time.
+      if( topTrapDown ) {
+         yield break;
+      }
       topTrapDown = true;
 
       // The two traps share one looping clock sound; it is only spawned when none is playing.
@@ -170,6 +174,9 @@ public class ForestGnah : MonoBehaviour
    /// </summary>
    IEnumerator DropBottomTrap()
    {
+      if( bottomTrapDown ) {
+         yield break;
+      }
       bottomTrapDown = true;
 
       if( null == clockPlayer ) {

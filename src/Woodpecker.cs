@@ -91,8 +91,12 @@ public class Woodpecker : MonoBehaviour {
 		// The rest pose is captured on every enable, so a disable mid-peck stores the tilted
 		// angle.
 		basicAngles = transform.localRotation.eulerAngles;
-		// Each enable adds another tap recognizer, and none is removed.
+		// Each enable adds a tap recognizer, which the disable removes.
 		SetupInputs();
+	}
+
+	void OnDisable() {
+		TouchKit.removeGestureRecognizer(tkTapRec);
 	}
 
 	// Use this for initialization

@@ -193,7 +193,7 @@ public class WoodrowPlant : MonoBehaviour {
 		flowerObj.SetActive(false);
 	}
 	
-	void Start() {
+	void OnEnable() {
 		SetupInputs();
 	}
 
@@ -210,7 +210,7 @@ public class WoodrowPlant : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		// The recognizer added in Start is removed on disable but never added again on re-enable.
+		// The recognizer added on enable is removed on disable.
 		TouchKit.removeGestureRecognizer(tkTapRec);
 	}
 }

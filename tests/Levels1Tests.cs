@@ -435,6 +435,18 @@ public class Levels1Tests : EngineTest
 		RunSeconds(1f);
 		Assert.InRange(fish.transform.localEulerAngles.z, 200f, 260f);
 		Assert.Equal(new[] { "grab", "release" }, Shots(eye));
+		// A drag slower than the eye slows leaves it still and the crank silent; then disabled and
+		// enabled, the eye keeps its crank's full volume.
+		SetAxis("mouse x", 0.7f);
+		SetMouseButton(0, true);
+		RunFrames(2);
+		SetMouseButton(0, false);
+		RunFrame();
+		SetAxis("mouse x", 0f);
+		RunSeconds(1f);
+		Assert.Equal(0f, eye.srcCranking.volume);
+		eye.enabled = false;
+		eye.enabled = true;
 
 		// A click on the horn honks it.
 		SetMouse(new Vector3(140f, 50f, 0f));
@@ -451,6 +463,7 @@ public class Levels1Tests : EngineTest
 		SetMouseButton(0, true);
 		SetAxis("mouse x", 3f);
 		RunSeconds(1f);
+		Assert.Equal(0.72f, eye.srcCranking.volume, 3);
 		Assert.Equal(270f, fish.transform.localEulerAngles.z, 2);
 		Assert.Equal(new[] { "click" }, Shots(fish));
 		Assert.Equal(new[] { "horn", "latch" }, Shots(gnah));

@@ -153,6 +153,7 @@ public class Levels2Tests : EngineTest
 		RunSeconds(0.5f);
 		At(60f, 0f, 0f, f.avatar);
 		Assert.InRange(screen.GetTextureOffset("_MainTex").x, 0.05f, 0.3f);
+		Assert.Equal(0.5f, screen.GetTextureOffset("_MainTex").y);
 	}
 
 	[Fact]
@@ -272,13 +273,19 @@ public class Levels2Tests : EngineTest
 		At(-40f, 0f, -100f, f.basket.transform);
 		Assert.False((bool)GetField(f.gnah, "basketEaten"));
 
-		// A tap on the avatar puts down what it carries.
+		// Taken from the wheel, the basket leaves the rope; a tap on the avatar puts it down, back to
+		// physics.
 		f.basket.transform.position = new Vector3(-60f, 0f, 10f);
+		Rigidbody body = f.basket.AddComponent<Rigidbody>();
+		f.wheel.AttachBasket();
 		Tap(40f, 50f);
 		RunSeconds(1f);
 		Assert.NotNull(f.basket.transform.parent);
+		Assert.True(body.isKinematic);
+		Assert.False((bool)GetField(f.wheel, "isBasketAttached"));
 		Tap(40f, 50f);
 		Assert.Null(f.basket.transform.parent);
+		Assert.False(body.isKinematic);
 
 		// The bottom trap alone leaves the pot at the top; the top one then drops it to the bottom.
 		Tap(140f, 90f);
@@ -550,6 +557,25 @@ public class Levels2Tests : EngineTest
 		RunFrame();
 		Assert.True(window["good"].enabled);
 		Assert.False(window["fail"].enabled);
+	}
+
+	// Seen through a perspective camera, a grabbed eye follows the cursor in its own plane.
+	[Fact]
+	public void EggwardsGrabbedEyeFollowsTheCursor()
+	{
+		Eggward egg = null;
+		Build(() =>
+		{
+			SetScreenSize(200, 100);
+			New<Camera>("Camera").tag = "MainCamera";
+			egg = New<Eggward>("Eggward");
+			egg.ltEye = Box("LtEye", 0f, 0f, 10f, 0, 1f);
+			egg.playerInteractableMask = 1;
+		});
+		Press(100f, 50f, true);
+		Press(150f, 60f, true);
+		Press(150f, 60f, false);
+		Assert.True(Vector3.Distance(new Vector3(150f, 60f, 10f), Camera.main.WorldToScreenPoint(egg.ltEye.transform.position)) < 0.01f);
 	}
 
 	static readonly Texture[] T = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
