@@ -45,7 +45,7 @@ public class DbgOffsetVrPositionSetting : MonoBehaviour
             // Expects the main camera to sit directly under an object named Camera Root; otherwise
             // the whole tool object is destroyed.
             xfmCameraRoot = cam.transform.parent;
-            if (!("Camera Root" == xfmCameraRoot.name))
+            if (!xfmCameraRoot || !("Camera Root" == xfmCameraRoot.name))
             {
                 Debug.LogWarning("Camera root is not named 'Camera Root' -- that ain't good.");
                 Destroy(gameObject);

@@ -622,13 +622,13 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
 
     void OpenVrUpdateWandXfm()
     {
+        XRNode node = (VrHand.Left == Hand) ? XRNode.LeftHand : XRNode.RightHand;
         Vector3 localPos = Vector3.zero;
-        // This path always reads the right-hand node, whatever Hand is set to.
-        localPos           = InputTracking.GetLocalPosition(XRNode.RightHand);
+        localPos           = InputTracking.GetLocalPosition(node);
         transform.position = localPos;
 
         Quaternion localRot = Quaternion.identity;
-        localRot = InputTracking.GetLocalRotation(XRNode.RightHand);
+        localRot = InputTracking.GetLocalRotation(node);
         transform.localRotation = localRot;
     }
 
@@ -1080,8 +1080,7 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     {
         if (hasFocus)
         {
-            IsIdle = false;
-            EnableThisControl();
+            GoActive();
         }
     }
 

@@ -108,6 +108,7 @@ public class ViveSwipeDetector  : MonoBehaviour
 		{
 			trackingSwipe = true;
 			mStartPosition = new Vector2( Input.GetAxis( "GnogVrThumbpadX" ), Input.GetAxis( "GnogVrThumbpadY" ) );
+			endPosition = mStartPosition;
 			this.mSwipeStartTime = Time.time;
 		}
 		else if ( Input.GetButtonUp( "GnogVrThumbTouch" ) )

@@ -89,6 +89,7 @@ public class VrBackgroundItemDecoupler : MonoBehaviour
 	{
 		foreach( KeyValuePair<GameObject, Transform> kvp in mapObjToParent )
 		{
+			if( null == kvp.Key ) { continue; }
 			kvp.Key.transform.SetParent( kvp.Value );
 		}
 

@@ -31,6 +31,7 @@ public class VrManagerMobile : MonoBehaviour
 	void CallbackDismountHmd()
 	{
 		// Pause whenever the HMD isn't on.
+		Mounted = false;
 		Time.timeScale = 0;
 
 		// Also shows the platform's quit-confirmation UI.
@@ -39,6 +40,7 @@ public class VrManagerMobile : MonoBehaviour
 
 	void CallbackMountHmd()
 	{
+		Mounted = true;
 		Time.timeScale = 1;
 	}
 

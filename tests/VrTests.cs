@@ -116,7 +116,7 @@ public class VrTests : EngineTest
 	}
 
 	[Fact]
-	public void TactileHandGoesIdleWithoutTouchWakesOnTouchAndPausesOnItsButton()
+	public void TactileHandGoesIdleWithoutTouchWakesOnFocusOrTouchAndPausesOnItsButton()
 	{
 		EngineHost.RegisterScene("pauseMenu-standard", () => { });
 		TactileLevel(() => new GameObject("Pause").AddComponent<PauseMenuBase>());
@@ -125,6 +125,10 @@ public class VrTests : EngineTest
 		Assert.False(hand.IsIdle);
 		EngineHost.RunSeconds(2f);
 		Assert.True(hand.IsIdle && anim.GetBool("isIdle"));
+		EngineHost.SetApplicationFocus(true);
+		Assert.False(hand.IsIdle || anim.GetBool("isIdle"));
+		EngineHost.RunSeconds(6f);
+		Assert.True(hand.IsIdle);
 		OVRInput.SetTouch(OVRInput.RawTouch.RThumbRest, true);
 		EngineHost.RunSeconds(0.6f);
 		Assert.False(hand.IsIdle || anim.GetBool("isIdle"));
@@ -178,16 +182,20 @@ public class VrTests : EngineTest
 	}
 
 	[Fact]
-	public void ThumbpadSwipeRightFlipsTheHeadsRightWithoutACarousel()
+	public void ThumbpadSwipeRightFlipsTheHeadsRightWithoutACarouselAndViveHandsFollowTheirControllers()
 	{
 		Headset("Vive MV", "OpenVR");
-		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => { Hand(); new GameObject("swipes").AddComponent<ViveSwipeDetector>(); });
+		TactileVrControls left = null;
+		CursorLevel.Start(RuntimePlatform.WindowsPlayer, w => { left = NewHand(VrHand.Left); Hand(); new GameObject("swipes").AddComponent<ViveSwipeDetector>(); });
+		InputTracking.SetLocalPose(XRNode.LeftHand, new Vector3(-1f, 0f, 5f), Quaternion.identity);
+		InputTracking.SetLocalPose(XRNode.RightHand, new Vector3(1f, 0f, 5f), Quaternion.identity);
 		Stroke(-0.5f, 0.5f);
 		EngineHost.RunFrame();
 		Assert.True(head.Flipping);
 		EngineHost.RunSeconds(3f);
 		Assert.True(head.FacingBackground);
 		Assert.Equal(4f, head.interpolator.Value, 3);	// the right of the face
+		Assert.True(new Vector3(-1f, 0f, 5f) == left.transform.position && new Vector3(1f, 0f, 5f) == hand.transform.position);
 
 		// Pad readings after the lift are not part of the next stroke: a short tap is no swipe.
 		EngineHost.SetAxis("GnogVrThumbpadX", -0.6f);
@@ -456,6 +464,15 @@ public class VrTests : EngineTest
 		Assert.Same(cam.transform.parent, plane.transform.parent);
 		Assert.Equal(new Vector3(2f, 1f, 1.5f), plane.transform.localScale);
 		Assert.Equal(at, planes.GetArCentre());
+
+		// An anchor destroyed before its plane came, as on leaving its scene, no longer answers the session.
+		ARHitTestAndAnchorWithPivot gone = null;
+		EngineHost.Build(() => { gone = new GameObject("gone").AddComponent<ARHitTestAndAnchorWithPivot>(); gone.m_Target = new GameObject("old level").transform; gone.m_Pivot = new GameObject("old pivot").transform; });
+		EngineHost.RunFrame();
+		Object.Destroy(gone.gameObject);
+		EngineHost.RunFrame();
+		Report("table", new Vector3(3f, 1f, 2f), 1f, 1f);
+		Assert.Equal(Vector3.zero, gone.m_Target.position);
 	}
 
 	[Fact]

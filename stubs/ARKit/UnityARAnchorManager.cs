@@ -1,6 +1,6 @@
 // Stand-in for the Unity ARKit plugin's UnityARAnchorManager and ARPlaneAnchorGameObject: from its
-// construction on, the manager keeps one GameObject per plane anchor the session reports, placed at
-// the anchor's position and rotation, moved on updates and destroyed on removal.
+// construction until Destroy, the manager keeps one GameObject per plane anchor the session reports,
+// placed at the anchor's position and rotation, moved on updates and destroyed on removal.
 using System.Collections.Generic;
 
 namespace UnityEngine.XR.iOS
@@ -25,6 +25,17 @@ namespace UnityEngine.XR.iOS
 		public List<ARPlaneAnchorGameObject> GetCurrentPlaneAnchors()
 		{
 			return new List<ARPlaneAnchorGameObject>(planes.Values);
+		}
+
+		// Destroys the plane objects and stops following the session.
+		public void Destroy()
+		{
+			foreach (ARPlaneAnchorGameObject plane in planes.Values)
+				Object.Destroy(plane.gameObject);
+			planes.Clear();
+			UnityARSessionNativeInterface.ARAnchorAddedEvent -= AddAnchor;
+			UnityARSessionNativeInterface.ARAnchorUpdatedEvent -= UpdateAnchor;
+			UnityARSessionNativeInterface.ARAnchorRemovedEvent -= RemoveAnchor;
 		}
 
 		void AddAnchor(ARPlaneAnchor anchor)

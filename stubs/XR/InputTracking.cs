@@ -6,6 +6,7 @@ namespace UnityEngine.XR
 {
 	public enum XRNode
 	{
+		LeftHand = 4,
 		RightHand = 5
 	}
 

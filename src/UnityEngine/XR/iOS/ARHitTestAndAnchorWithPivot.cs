@@ -222,6 +222,12 @@ namespace UnityEngine.XR.iOS
             // flag.
             SingletonMonoBehaviour<IosArMeta>.Instance.IsArKitRunning=true;
         }
+        void OnDestroy()
+        {
+            UnityARSessionNativeInterface.ARAnchorUpdatedEvent-=AttemptAutoAnchor;
+            if(anchorManager!=null)
+                anchorManager.Destroy();
+        }
 		void Start () {
 			// The manager subscribes itself to ARKit anchor events when constructed.
 			anchorManager = new UnityARAnchorManager();
