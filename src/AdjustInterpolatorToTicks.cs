@@ -74,6 +74,8 @@ public class AdjustInterpolatorToTicks : MonoBehaviour
         // Seeds the last tick with the value at grab time, so a release without crossing any tick
         // snaps back to where the drag started.
         lastTickVal = interpolator.Value;
+        // Crossings are counted from the value at grab time, not from where an earlier grab left it.
+        prevVal = interpolator.Value;
         // Stops any running snap so it does not fight the drag.
         interpolator.ForceStop();
     }
@@ -123,8 +125,6 @@ public class AdjustInterpolatorToTicks : MonoBehaviour
                 }
             }
 
-            // prevVal is only updated while grabbed, so the first frame of a new grab compares
-            // against the value left from the previous grab.
             prevVal = newVal;
         }
     }
@@ -170,9 +170,9 @@ public class AdjustInterpolatorToTicks : MonoBehaviour
             return;
         }
 
-        // Checked before Start builds an equal distribution; with Custom spacing numTicks is
-        // replaced by the array length in Start.
-        if (numTicks < 2)
+        // Checked before Start builds an equal distribution; with Custom spacing the ticks are the
+        // array's, whose length Start takes as numTicks.
+        if ((TickSpacing.Custom == tickSpacing ? tickValues.Length : numTicks) < 2)
         {
             Debug.LogError(name + " " + GetType().Name + " must have at least 2 ticks! Destroying...");
             UnityEngine.Object.Destroy(this);

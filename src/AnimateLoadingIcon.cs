@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Reads image.material every frame; with no Image on the object this throws in Update.
+/// Gives its Image a material copy of its own and writes the colour to it every frame; with no Image
+/// on the object this throws.
 /// </summary>
 public class AnimateLoadingIcon : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class AnimateLoadingIcon : MonoBehaviour
     void Start()
     {
         image = GetComponent<Image>();
+        image.material = new Material(image.material);
     }
 
     void Update()

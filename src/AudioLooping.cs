@@ -64,9 +64,9 @@ public class AudioLooping : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The tween's from and to values are int, so the callback receives int values.
+	/// The tween casts its int from and to values to floats, so the callback receives floats.
 	/// </summary>
-	void ToggleLpfCallback(int cutoff) {
+	void ToggleLpfCallback(float cutoff) {
 		lpf.cutoffFrequency = cutoff;
 	}
 

@@ -71,6 +71,14 @@ public class GnogCursorFollow : MonoBehaviour
     
     void Start() 
     {
+        if (null == cursorXfm) 
+        {
+            cursorXfm = transform;
+        }
+        if (null == cursorCam) 
+        {
+            cursorCam = Camera.main;
+        }
         Gnog.Utility.AddSendMessageComponent(gameObject, Events.EvtControlsEnabled);
         Gnog.Utility.AddSendMessageComponent(gameObject, Events.EvtGrabbedWidget);
         Gnog.Utility.AddSendMessageComponent(gameObject, Events.EvtReleasedWidget);

@@ -55,8 +55,9 @@ public class SyncMusic : MonoBehaviour
 				foreach(AudioSource source in sources)
 				{
 					// Any single clip not yet loaded keeps the loop waiting; playback starts only
-					// once every clip and the reference are loaded.
-					allLoaded &= (AudioDataLoadState.Loaded == source.clip.loadState);
+					// once every clip and the reference are loaded. Null entries are skipped, as in
+					// DoSync.
+					allLoaded &= (null == source || AudioDataLoadState.Loaded == source.clip.loadState);
 				}
 
 				allLoaded &= (AudioDataLoadState.Loaded == refSource.clip.loadState);
@@ -71,7 +72,10 @@ public class SyncMusic : MonoBehaviour
 
 			foreach(AudioSource source in sources)
 			{
-				source.Play();
+				if(null != source)
+				{
+					source.Play();
+				}
 			}
 		}
 

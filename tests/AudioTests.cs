@@ -574,6 +574,7 @@ public class AudioTests : EngineTest
 			SyncMusic sync = go.AddComponent<SyncMusic>();
 			sync.refSource = refSrc;
 			sync.sources = new List<AudioSource> { drum, bass, null };
+			sync.doInitialSyncThenPlayAll = true;
 			sync.musicSyncFreq = 1f;
 		});
 		Assert.False(refSrc.isPlaying);

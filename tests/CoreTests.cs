@@ -53,7 +53,7 @@ public class CoreTests : EngineTest
 	}
 
 	[Fact]
-	public void DialWithFiveTicksSettlesOnTheNearestTick()
+	public void DialWithTicksSettlesOnTheNearestOrLastTick()
 	{
 		Dial<AdjustInterpolatorToTicks>(0f, out Interpolator interp, out GameObject handle, s => EngineHost.SetField(s, "numTicks", 5));
 		EngineHost.RunFrame();
@@ -63,6 +63,35 @@ public class CoreTests : EngineTest
 		EngineHost.RunFrames(200);
 
 		Assert.Equal(0.75f, interp.Value);
+
+		// Snapping to the last tick crossed: a first drag from 0.75 down to 0.6 crosses none, so
+		// the dial goes back to 0.75.
+		Dial<AdjustInterpolatorToTicks>(0.75f, out interp, out handle, s =>
+		{
+			EngineHost.SetField(s, "numTicks", 5);
+			EngineHost.SetField(s, "snapType", AdjustInterpolatorToTicks.AdjustmentType.ToLastPoint);
+		});
+		EngineHost.RunFrame();
+		Grab(handle);
+		interp.Value = 0.6f;
+		EngineHost.RunFrame();
+		Release();
+		EngineHost.RunFrames(200);
+		Assert.Equal(0.75f, interp.Value);
+
+		// Custom ticks need no numTicks: the array gives it.
+		Dial<AdjustInterpolatorToTicks>(0f, out interp, out handle, s =>
+		{
+			EngineHost.SetField(s, "tickSpacing", AdjustInterpolatorToTicks.TickSpacing.Custom);
+			EngineHost.SetField(s, "tickValues", new[] { 0f, 0.3f, 1f });
+		});
+		EngineHost.RunFrame();
+		Grab(handle);
+		interp.Value = 0.4f;
+		Release();
+		EngineHost.RunFrames(200);
+		Assert.Equal(0.3f, interp.Value);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// A script that removes itself over a bad setup gets no Start or Update from the engine.
@@ -303,7 +332,7 @@ public class CoreTests : EngineTest
 				cams[i] = new GameObject("cam" + i).AddComponent<Camera>();
 			sky = cams[0].gameObject.AddComponent<AnimateCameraBackground>();
 			GameObject loading = new GameObject("loading");
-			loading.AddComponent<UnityEngine.UI.Image>().material = new Material(Shader.Find("UI/Default"));
+			loading.AddComponent<UnityEngine.UI.Image>();
 			icon = loading.AddComponent<AnimateLoadingIcon>();
 			EngineHost.SetField(icon, "colour", teal);
 			cycle = new GameObject("cycle").AddComponent<AnimateThroughCameras>();
@@ -321,6 +350,8 @@ public class CoreTests : EngineTest
 		Assert.Equal(new Color(0f, 0.5f, 0.5f, 0.25f), text.GetComponent<TextMesh>().color);
 		Assert.Equal(teal, cams[0].backgroundColor);
 		Assert.Equal(teal, icon.GetComponent<UnityEngine.UI.Image>().material.color);
+		// The icon tints its own copy, not the UI's default material that other images share.
+		Assert.NotEqual(teal, new GameObject("image").AddComponent<UnityEngine.UI.Image>().material.color);
 		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(cams, c => c.enabled));
 
 		EngineHost.SetField(text, "controlAlpha", true);

@@ -435,6 +435,15 @@ public class HeadsTests : EngineTest
 		Assert.True(Quaternion.Angle(Quaternion.AngleAxis(10f, Vector3.down), horiz.localRotation) < 0.2f);
 		Assert.Equal(0f, wiggleSrc.volume);
 
+		// A follower placed after the cursor spawned takes its own transform and the main camera,
+		// and follows once controls are next enabled.
+		GnogCursorFollow late = null;
+		EngineHost.Build(() => late = new GameObject("late head").AddComponent<GnogCursorFollow>());
+		EngineHost.RunFrame();
+		EventManager.Push(Events.EvtControlsEnabled.ToString(), null);
+		EngineHost.RunFrame();
+		Assert.Equal(1f, late.X, 2);
+
 		// The stick stirred left and right: the head swings with it (75 degrees a side) and the
 		// wiggle loop fades in.
 		for (int i = 0; i < 6; i++)

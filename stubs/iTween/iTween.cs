@@ -148,7 +148,7 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	// ValueTo's value at ease e: floats (ints stay ints), Vector3 or Color.
+	// ValueTo's value at ease e: floats (ints are cast to floats, as the asset does), Vector3 or Color.
 	object Value(float e)
 	{
 		object from = args["from"], to = args["to"];
@@ -156,8 +156,7 @@ public class iTween : MonoBehaviour
 			return (Vector3)from + ((Vector3)to - (Vector3)from) * e;
 		if (from is Color)
 			return (Color)from + ((Color)to - (Color)from) * e;
-		float v = Number("from") + (Number("to") - Number("from")) * e;
-		return from is int ? (object)Mathf.RoundToInt(v) : v;
+		return Number("from") + (Number("to") - Number("from")) * e;
 	}
 
 	void Callback(string key, object value)
