@@ -92,6 +92,6 @@ public class AnimateMaterialProperties : MonoBehaviour
             render.sharedMaterial = storedMaterial;
         }
 
-        Destroy(instanceMaterial);
+        DestroyImmediate(instanceMaterial);
     }
 }

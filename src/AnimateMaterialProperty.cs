@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Pushes one float to a per-renderer material copy, writing only when it changed by more than
-/// changeThreshold since the last frame.
+/// changeThreshold since it was last written.
 /// </summary>
 [ExecuteInEditMode]
 public class AnimateMaterialProperty : MonoBehaviour
@@ -38,20 +38,22 @@ public class AnimateMaterialProperty : MonoBehaviour
 
             instanceMaterial = new Material(storedMaterial);
             render.sharedMaterial = instanceMaterial;
+            // The starting value is written too, and later changes are measured from it.
+            instanceMaterial.SetFloat(prop_Property, value);
+            prevValue = value;
         }
     }
 
     void Update()
     {
-        // Compares with last frame only, so a slow drift below the threshold per frame is never
-        // written.
+        // Compares with the value last written, so a slow drift is written once it passes the
+        // threshold.
         if (changeThreshold < Mathf.Abs(prevValue - value))
         {
             // update the material
             instanceMaterial.SetFloat(prop_Property, value);
+            prevValue = value;
         }
-
-        prevValue = value;
     }
 
     void OnDestroy()
@@ -62,6 +64,6 @@ public class AnimateMaterialProperty : MonoBehaviour
             render.sharedMaterial = storedMaterial;
         }
 
-        Destroy(instanceMaterial);
+        DestroyImmediate(instanceMaterial);
     }
 }

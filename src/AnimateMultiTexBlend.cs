@@ -71,6 +71,6 @@ public class AnimateMultiTexBlend : MonoBehaviour
             render.sharedMaterial = storedMaterial;
         }
 
-        Destroy(instanceMaterial);
+        DestroyImmediate(instanceMaterial);
     }
 }

@@ -109,7 +109,7 @@ public class AnimateMultiTexBlend20 : MonoBehaviour
                 render.sharedMaterial = storedMaterial;
             }
 
-            Destroy(instanceMaterial);
+            DestroyImmediate(instanceMaterial);
         }
     }
 }

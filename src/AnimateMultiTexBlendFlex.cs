@@ -61,6 +61,6 @@ public class AnimateMultiTexBlendFlex : MonoBehaviour
             render.sharedMaterial = storedMaterial;
         }
 
-        Destroy(instanceMaterial);
+        DestroyImmediate(instanceMaterial);
     }
 }

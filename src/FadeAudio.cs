@@ -10,13 +10,13 @@ public class FadeAudio : MonoBehaviour
     public float fadeOutLerp = 0.05f;
 
     /// <summary>
-    /// The fade-out jumps to maxVol first, so it always starts from full volume.
+    /// The fade-out jumps to maxVol first, so it always starts from full volume, and ends at minVol.
     /// </summary>
     void MsgFadeAudioOut()
     {
         srcAudio.volume = maxVol;
         interpolator.Value = maxVol;
-        interpolator.GoTo(new SmoothingData(0.0f, fadeOutLerp, 0.0f), Smoothing.LowPass);
+        interpolator.GoTo(new SmoothingData(minVol, fadeOutLerp, 0.0f), Smoothing.LowPass);
     }
 
     void MsgFadeAudioIn()

@@ -55,10 +55,10 @@ public class PlayAudioLoopWhileHeld : MonoBehaviour {
 		}
 		if (!srcAudio) {
 			srcAudio = gameObject.GetComponent<AudioSource>();
-			// No return here, so execution continues and the message components are still added.
 			if (null == srcAudio) {
 				Debug.LogError("Could not find audio source for " + gameObject.name);
 				Destroy(this);
+				return;
 			}
 		}
 		if (null == interpolator) {
