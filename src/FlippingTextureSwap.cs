@@ -17,7 +17,7 @@ public class FlippingTextureSwap : MonoBehaviour
     private bool flipOnHalfInterpolator;
     
     public Interpolator driveInterpolator;
-    // The interpolator switched between pVal and true
+    // The interpolator switched between 0 and 1
     public Interpolator resultInterpolator;
     
     private int prevValue;
@@ -68,7 +68,7 @@ public class FlippingTextureSwap : MonoBehaviour
                 RefillTextureBucket();
             }
             
-            // choose the first entry from the matrix
+            // choose the first entry from the bucket
             newTexture = textureBucket[0];
             
             // pop the bucket
