@@ -110,10 +110,10 @@ public class BedroomBedAndTrap : MonoBehaviour
 		trapCollider.tag = "Interactive";
 
 		// bed close sound change
-		var l = new List<AudioClip>();
-		l.Add(sndNewBedClose);
+		var closeSounds = new List<AudioClip>();
+		closeSounds.Add(sndNewBedClose);
 		// Once the trap is unlocked, the bed's close sound becomes the single new clip.
-		bedCloseSound.SubstituteSounds(l);
+		bedCloseSound.SubstituteSounds(closeSounds);
 	}
 
 	void Start()
