@@ -620,11 +620,10 @@ public class Levels2Tests : EngineTest
 		Assert.Equal(1f, swap.resultInterpolator.Value);
 	}
 
-	// The mends: a cloud lives 4 to 8 s (size and lifetime were swapped); a painting falling back into
-	// its frame keeps its scale (it was read before stored); a puzzle starting off 0 skips only the
-	// textures passed on the way up (it skipped past the bucket's end).
+	// A cloud lives 4 to 8 s; a painting falling back into its frame keeps its scale; a puzzle starting
+	// off 0 skips only the textures passed on the way up.
 	[Fact]
-	public void MendedRules()
+	public void CloudLifetimePaintingScaleAndPuzzleStartingPartWay()
 	{
 		ParticleSystem sys = Clouds(100f);
 		RunSeconds(3.9f);
