@@ -55,7 +55,7 @@ public class WoodrowPlant : MonoBehaviour {
 		// Animating until then.
 		iTween.ScaleTo(flowerObj, iTween.Hash("scale", flowerScale, "time", shrinkTime, "easetype", flowerGrowEase, "oncomplete", "FlowerGrown", "oncompletetarget", gameObject));
 		// launch flower spores
-		var flwr = (ParticleSystem)Instantiate(flowerParticles, flowerObj.transform.position + (flowerObj.transform.up * 0.5f), Quaternion.LookRotation(flowerObj.transform.up));
+		var flwr = Instantiate(flowerParticles, flowerObj.transform.position + (flowerObj.transform.up * 0.5f), Quaternion.LookRotation(flowerObj.transform.up));
 		flwr.gameObject.SetActive(true);
 		flwr.Emit(15);
 		// The spore copy is destroyed once its system duration has passed.
