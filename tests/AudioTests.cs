@@ -41,7 +41,7 @@ public class AudioTests : EngineTest
 		return src.OneShots.ConvertAll(s => s.clip.name);
 	}
 
-	// Job 1: sound while a widget is held.
+	// Sound while a widget is held.
 	[Fact]
 	public void HeldWidgetsLoopFadesUpWhileHeldAndDownAfterRelease()
 	{
@@ -78,7 +78,7 @@ public class AudioTests : EngineTest
 		Assert.True(src.isPlaying);
 	}
 
-	// Job 2: sound that follows an interpolator.
+	// Sound that follows an interpolator.
 	[Fact]
 	public void InterpolatorAboveThresholdPlaysAThenLoopsBAndBelowPlaysC()
 	{
@@ -117,7 +117,7 @@ public class AudioTests : EngineTest
 		Assert.False(src.isPlaying);
 	}
 
-	// Job 3: one-shots and random sounds.
+	// One-shots and random sounds.
 	[Fact]
 	public void BucketOfThreeClipsPlaysEachOnceInItsFirstThreeCalls()
 	{
@@ -163,7 +163,7 @@ public class AudioTests : EngineTest
 		Assert.True(src.isPlaying);
 	}
 
-	// Job 4: fades. The level's end hands its voice over to fade out, as Bedroom does.
+	// Fades. The level's end hands its voice over to fade out, as Bedroom does.
 	[Fact]
 	public void HandedOffVoiceFadesToSilenceOutlivesItsSceneAndIsGone()
 	{
@@ -197,7 +197,7 @@ public class AudioTests : EngineTest
 		Assert.False(obj);
 	}
 
-	// Job 5: music start and sync; the settings' volumes reach the global mixer.
+	// Music start and sync; the settings' volumes reach the global mixer.
 	[Fact]
 	public void GlobalMixerLevelsWritesBothRootVolumesAsDecibels()
 	{
@@ -217,7 +217,7 @@ public class AudioTests : EngineTest
 		Assert.Equal(-80f, sfx);
 	}
 
-	// The rules the jobs rest on.
+	// The other audio scripts.
 
 	[Fact]
 	public void InterpolatorValueMapsOntoVolumesAndPan()

@@ -66,7 +66,7 @@ public class HeadsTests : EngineTest
 		return v;
 	}
 
-	// Job 1: a flip turns the head between its stances and reports start, stop and arrival.
+	// A flip turns the head between its stances and reports start, stop and arrival.
 	[Fact]
 	public void FlipFromTheFaceTurnsTheHeadRoundAndArrivesAtTheBack()
 	{
@@ -135,7 +135,7 @@ public class HeadsTests : EngineTest
 		Assert.Equal(new[] { "StopFlip", "Back head" }, log);
 	}
 
-	// Mend: a flip sent back to the face mid-motion (both stances cleared) arrives at the face.
+	// A flip sent back to the face mid-motion (both stances cleared) arrives at the face.
 	[Fact]
 	public void FlipRetargetedToTheFaceMidMotionArrivesAtTheFace()
 	{
@@ -150,7 +150,7 @@ public class HeadsTests : EngineTest
 		Assert.Equal(new[] { "StartFlip head True", "StartFlip head False", "StopFlip", "Face head" }, log);
 	}
 
-	// Job 4: a flip plays the head's flip sounds once each, though its ambience listens for flips
+	// A flip plays the head's flip sounds once each, though its ambience listens for flips
 	// too, pans its source inside, opens the back's mixer effect, and the first flip starts the
 	// music, fading it in once.
 	[Fact]
@@ -209,7 +209,7 @@ public class HeadsTests : EngineTest
 		Assert.Null(music.GetComponent<SendMessageOnEvent>());
 	}
 
-	// Job 4: each candy face's voice fades in while the face is shown and out once it goes.
+	// Each candy face's voice fades in while the face is shown and out once it goes.
 	[Fact]
 	public void CandyFaceVoicesFollowWhichFacesAreShown()
 	{
@@ -238,7 +238,7 @@ public class HeadsTests : EngineTest
 		Assert.Equal(new[] { 0f, 1f, 1f }, System.Array.ConvertAll(vols, v => v.Value));
 	}
 
-	// Job 4: the forest loop fades in at the inside levels when the camera faces forward, swaps
+	// The forest loop fades in at the inside levels when the camera faces forward, swaps
 	// its cutoff and volume to the front presets on a flip, and fades out at the level's end.
 	[Fact]
 	public void ForestLoopSwapsPresetsOnAFlipAndFadesOutAtTheEnd()
@@ -327,7 +327,7 @@ public class HeadsTests : EngineTest
 		return mixer;
 	}
 
-	// Job 3: the intro plays, then a press turns the carousel with its clip; after it the next
+	// The intro plays, then a press turns the carousel with its clip; after it the next
 	// head has focus and the turn's end is reported. Sounds follow the turn and the focus.
 	[Fact]
 	public void CarouselPlaysItsIntroThenTurnsToTheNextHead()
@@ -387,7 +387,7 @@ public class HeadsTests : EngineTest
 		Assert.Equal(new[] { "Starts True", "Stops a>c", "Face a" }, log);
 	}
 
-	// Mend: a press with no clip from the current head does not turn, so nothing reports a stop.
+	// A press with no clip from the current head does not turn, so nothing reports a stop.
 	[Fact]
 	public void PressWithNoClipFromTheCurrentHeadDoesNotTurn()
 	{
@@ -405,7 +405,7 @@ public class HeadsTests : EngineTest
 		Assert.True(heads[1].IsInFocus);
 	}
 
-	// Job 2: the head turns toward the cursor, and further with the stick stirred at it.
+	// The head turns toward the cursor, and further with the stick stirred at it.
 	[Fact]
 	public void HeadTurnsTowardTheCursorAndWithTheStickWiggle()
 	{
