@@ -142,8 +142,8 @@ public class CursorControls : MonoBehaviour
 
 	private void MsgStopHovering()
 	{
-		// Once set, didUnhover is passed as doStartHovers, so hover checks stop starting new
-		// hovers until MsgGnogStartFlip clears it.
+		// Once set, didUnhover is passed as doStartHovers, so hover checks start new hovers
+		// until MsgGnogStartFlip clears it.
 		didUnhover = true;
 		if (null != HoveredObject)
 		{
@@ -232,7 +232,7 @@ public class CursorControls : MonoBehaviour
 	private void MsgGnogStartFlip(FlipFacingInfo info)
 	{
 		checkingButtons = checkingHover = false;
-		// Clearing didUnhover lets hovers start again once checking resumes in MsgGnogStopFlip.
+		// Clearing didUnhover keeps hover checks from starting new hovers until the next unhover.
 		didUnhover = false;
 		if (null != activeObject)
 		{
