@@ -16,13 +16,10 @@ public class FlipFacingInfo
     /// </summary>
     public bool wasOnFront;
     
-    /// <summary>
-    /// s is the flipping component; b is whether it faced the camera before the flip.
-    /// </summary>
-    public FlipFacingInfo(GenericFacingControls s, bool b) 
+    public FlipFacingInfo(GenericFacingControls flipSender, bool wasFacingCamera) 
     {
-        sender = s;
-        wasOnFront = b;
+        sender = flipSender;
+        wasOnFront = wasFacingCamera;
     }
 }
 
@@ -267,7 +264,7 @@ public class GenericFacingControls : MonoBehaviour
         {
 			// Values 0 and 4 are both back-facing; the comparison with 2 checks which side the
 			// value is on.
-			if ((arrivalThreshold > Mathf.Abs (0 - interpolator.Value) && 2 > interpolator.Value) || (arrivalThreshold > Mathf.Abs ((int)4 - interpolator.Value) && 2 < interpolator.Value)) 
+			if ((arrivalThreshold > Mathf.Abs (0 - interpolator.Value) && 2 > interpolator.Value) || (arrivalThreshold > Mathf.Abs (4 - interpolator.Value) && 2 < interpolator.Value)) 
 			{
                 Arrive(false);
                 if (emitFlipStop && !hasEmittedFlipStop) 
