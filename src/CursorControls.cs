@@ -573,7 +573,7 @@ public class CursorControls : MonoBehaviour
 					{
 						// A new left-hand target replaces the current hover; the right hand's
 						// takes it only while the left hand tracks nothing.
-						if (null != handL && this.HoveredObject != handL)
+						if (null != handL && HoveredObject != handL)
 						{
 							gameObject.SendMessage("MsgStopHovering");
 							HoveredObject = handL;
@@ -624,13 +624,13 @@ public class CursorControls : MonoBehaviour
 		switch (Mode)
 		{
 		case InputMode.Continuous:
-			ControlType = global::ControlType.Joystick;
+			ControlType = ControlType.Joystick;
 			break;
 		case InputMode.Discrete:
-			ControlType = global::ControlType.Mouse;
+			ControlType = ControlType.Mouse;
 			break;
 		case InputMode.Pointer:
-			ControlType = global::ControlType.VrPointer;
+			ControlType = ControlType.VrPointer;
 			break;
 		case InputMode.Tactile:
 			// The controller list is a snapshot taken when the mode is set. Controllers created
@@ -638,7 +638,7 @@ public class CursorControls : MonoBehaviour
 			tactileVrControls = new List<TactileVrControls>(FindObjectsOfType<TactileVrControls>());
 			break;
 		case InputMode.Touch:
-			ControlType = global::ControlType.Touch;
+			ControlType = ControlType.Touch;
 			break;
 
 		}
