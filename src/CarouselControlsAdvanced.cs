@@ -356,10 +356,10 @@ public class CarouselControlsAdvanced : MonoBehaviour
                 // Exactly the starting head begins in focus; null entries are skipped.
                 head.IsInFocus = head == currentHead;
                 
-                var facingback = head.gameObject.GetComponent<GnogJoystickWiggle>();
-                if (facingback)
+                var wiggle = head.gameObject.GetComponent<GnogJoystickWiggle>();
+                if (wiggle)
                 {
-                    facingback.AllowWiggle = true;
+                    wiggle.AllowWiggle = true;
                 }
             }
         }
