@@ -60,7 +60,7 @@ public class AdjustInterpolatorToTicks : MonoBehaviour
         tickValues = new float[numTicks];
         // With numTicks ticks the spacing is 1/(numTicks-1), so 5 ticks give 0, 0.25, 0.5, 0.75
         // and 1. Awake rejects fewer than 2 ticks, which keeps this from dividing by zero.
-        float tempResolution = 1.0f / (float)(numTicks - 1);
+        float tempResolution = 1.0f / (numTicks - 1);
         for (int i = 0; i < numTicks; i++)
         {
             tickValues[i] = i * tempResolution;
