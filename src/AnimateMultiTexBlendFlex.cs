@@ -24,7 +24,7 @@ public class AnimateMultiTexBlendFlex : MonoBehaviour
 
     void Start()
     {
-        // No renderer check here, so a missing renderer throws on the next line.
+        // No renderer check here, so a missing renderer throws below.
         render = GetComponent<Renderer>();
 
         if (null == storedMaterial)
