@@ -368,26 +368,26 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     {
         if (isTriggerPressed) return;
 
-        OVRInput.RawAxis1D LHandTrigger = OVRInput.RawAxis1D.LHandTrigger,
-            LIndexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
+        OVRInput.RawAxis1D handTrigger = OVRInput.RawAxis1D.LHandTrigger,
+            indexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
         switch (Hand)
         {
             case VrHand.Left:
-                LHandTrigger = OVRInput.RawAxis1D.LHandTrigger;
-                LIndexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
+                handTrigger = OVRInput.RawAxis1D.LHandTrigger;
+                indexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
                 break;
             case VrHand.Right:
-                LHandTrigger = OVRInput.RawAxis1D.RHandTrigger;
-                LIndexTrigger = OVRInput.RawAxis1D.RIndexTrigger;
+                handTrigger = OVRInput.RawAxis1D.RHandTrigger;
+                indexTrigger = OVRInput.RawAxis1D.RIndexTrigger;
                 break;
             case VrHand.Unknown:
                 // With no hand assigned, both axes become RawAxis1D value 0, which reads as no
                 // input.
-                LIndexTrigger = LHandTrigger = 0;
+                indexTrigger = handTrigger = 0;
                 break;
         }
 
-        if (triggerPressThreshold < OVRInput.Get(LHandTrigger) || triggerPressThreshold < OVRInput.Get(LIndexTrigger))
+        if (triggerPressThreshold < OVRInput.Get(handTrigger) || triggerPressThreshold < OVRInput.Get(indexTrigger))
         {
             havePressedTrigger = true;
             isTriggerPressed   = true;
@@ -398,26 +398,26 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     {
         if (isTriggerPressed)
         {
-            OVRInput.RawAxis1D LHandTrigger = OVRInput.RawAxis1D.LHandTrigger,
-            LIndexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
+            OVRInput.RawAxis1D handTrigger = OVRInput.RawAxis1D.LHandTrigger,
+            indexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
             switch (Hand)
             {
                 case VrHand.Left:
-                    LHandTrigger = OVRInput.RawAxis1D.LHandTrigger;
-                    LIndexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
+                    handTrigger = OVRInput.RawAxis1D.LHandTrigger;
+                    indexTrigger = OVRInput.RawAxis1D.LIndexTrigger;
                     break;
                 case VrHand.Right:
-                    LHandTrigger = OVRInput.RawAxis1D.RHandTrigger;
-                    LIndexTrigger = OVRInput.RawAxis1D.RIndexTrigger;
+                    handTrigger = OVRInput.RawAxis1D.RHandTrigger;
+                    indexTrigger = OVRInput.RawAxis1D.RIndexTrigger;
                     break;
                 case VrHand.Unknown:
-                    LIndexTrigger = LHandTrigger = 0;
+                    indexTrigger = handTrigger = 0;
                     break;
             }
 
             // Release needs both axes below the threshold, matching the press test where either
             // axis can trigger it. A value exactly at the threshold neither presses nor releases.
-            if (triggerPressThreshold > OVRInput.Get(LHandTrigger) && triggerPressThreshold > OVRInput.Get(LIndexTrigger))
+            if (triggerPressThreshold > OVRInput.Get(handTrigger) && triggerPressThreshold > OVRInput.Get(indexTrigger))
             {
                 haveReleasedTrigger = true;
                 isTriggerPressed    = false;
@@ -530,12 +530,12 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
         {
             case VrHand.Left:
                 float lIndexTrigger = OVRInput.Get(OVRInput.RawAxis1D.LIndexTrigger);
-                float lhandIndex    = OVRInput.Get(OVRInput.RawAxis1D.LHandTrigger);
-                return Mathf.Max(lIndexTrigger, lhandIndex);
+                float lHandTrigger  = OVRInput.Get(OVRInput.RawAxis1D.LHandTrigger);
+                return Mathf.Max(lIndexTrigger, lHandTrigger);
             case VrHand.Right:
                 float rIndexTrigger = OVRInput.Get(OVRInput.RawAxis1D.RIndexTrigger);
-                float rhandIndex    = OVRInput.Get(OVRInput.RawAxis1D.RHandTrigger);
-                return Mathf.Max(rIndexTrigger, rhandIndex);
+                float rHandTrigger  = OVRInput.Get(OVRInput.RawAxis1D.RHandTrigger);
+                return Mathf.Max(rIndexTrigger, rHandTrigger);
             default:
                 return 0;
         }
