@@ -351,13 +351,8 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
         // The controller pose is in tracking space. It is written to world position but local
         // rotation.
         OVRInput.Controller ctr = (VrHand.Left == Hand) ? OVRInput.Controller.LTouch : OVRInput.Controller.RTouch;
-        Vector3    localPos     = Vector3.zero;
-        localPos = OVRInput.GetLocalControllerPosition(ctr);
-        transform.position = localPos;
-
-        Quaternion localRot = Quaternion.identity;
-        localRot = OVRInput.GetLocalControllerRotation(ctr);
-        transform.localRotation = localRot;
+        transform.position = OVRInput.GetLocalControllerPosition(ctr);
+        transform.localRotation = OVRInput.GetLocalControllerRotation(ctr);
     }
 
     /// <summary>
@@ -623,13 +618,8 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     void OpenVrUpdateWandXfm()
     {
         XRNode node = (VrHand.Left == Hand) ? XRNode.LeftHand : XRNode.RightHand;
-        Vector3 localPos = Vector3.zero;
-        localPos           = InputTracking.GetLocalPosition(node);
-        transform.position = localPos;
-
-        Quaternion localRot = Quaternion.identity;
-        localRot = InputTracking.GetLocalRotation(node);
-        transform.localRotation = localRot;
+        transform.position = InputTracking.GetLocalPosition(node);
+        transform.localRotation = InputTracking.GetLocalRotation(node);
     }
 
     void OpenVrCheckTriggerPressed()

@@ -133,15 +133,10 @@ public class ViveWandControls : MonoBehaviour, IVrWandImpl
 	#region implementation functions
 	void UpdateWandXfm()
 	{
-		Vector3 wandPos = Vector3.zero;
-		Quaternion wandRot = Quaternion.identity;
 		// The tracking-space pose is written as the world position, so the cursor mapping assumes
 		// tracking space and world space line up.
-		wandPos = InputTracking.GetLocalPosition( XRNode.RightHand );
-		wandRot = InputTracking.GetLocalRotation( XRNode.RightHand );
-			
-		transform.position = wandPos;
-		transform.localRotation = wandRot;
+		transform.position = InputTracking.GetLocalPosition( XRNode.RightHand );
+		transform.localRotation = InputTracking.GetLocalRotation( XRNode.RightHand );
 	}
 
 	void UpdateCursorPosition()
