@@ -285,10 +285,10 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
     {
         if (VrHand.Unknown != flipDirection)
         {
-            foreach (GenericFacingControls gnof in FindObjectsOfType<GenericFacingControls>())
+            foreach (GenericFacingControls head in FindObjectsOfType<GenericFacingControls>())
             {
-                if (!gnof.Flipping)
-                    gnof.Flip(VrHand.Left == flipDirection);
+                if (!head.Flipping)
+                    head.Flip(VrHand.Left == flipDirection);
             }
         }
         flipDirection = VrHand.Unknown;
@@ -330,9 +330,9 @@ public class TactileVrControls : MonoBehaviour, IVrWandImpl
         // the thumb offset is mirrored with it so it matches the flipped model.
         if (VrHand.Right == Hand)
         {
-            Vector3 roo = xfmOculusRoot.localScale;
-            roo.x *= -1;
-            xfmOculusRoot.localScale = roo;
+            Vector3 rootScale = xfmOculusRoot.localScale;
+            rootScale.x *= -1;
+            xfmOculusRoot.localScale = rootScale;
             thumbDisplacement.x *= -1;
         }
 

@@ -27,10 +27,10 @@ namespace UnityEngine.XR.iOS
 		{
 			// Without an IosArMeta in the scene, m_PlanePrefab stays null and the added and
 			// updated handlers create nothing.
-			IosArMeta ad  = GameObject.FindObjectOfType<IosArMeta>();
-			if (ad) 
+			IosArMeta meta = GameObject.FindObjectOfType<IosArMeta>();
+			if (meta) 
 			{
-				m_PlanePrefab = ad.ArPlanePrefab;
+				m_PlanePrefab = meta.ArPlanePrefab;
 			}
 			
 			
@@ -147,8 +147,8 @@ namespace UnityEngine.XR.iOS
 				// Parented to the camera's parent, so the planes share the space that
 				// GnogArCameraManager scales and rotates.
 				go =  GameObject.Instantiate(m_PlanePrefab, Camera.main.transform.parent);
-                 Collider[] planes= go.GetComponentsInChildren<Collider>();
-                foreach(Collider c in planes)
+                 Collider[] colliders= go.GetComponentsInChildren<Collider>();
+                foreach(Collider c in colliders)
                 {
                     // Every collider in the prefab moves to planeLayer, so layer masks can select
                     // the planes.
