@@ -124,7 +124,7 @@ public class GnogArCameraManager : MonoBehaviour
             return;
         }
 
-        ArSceneSetup ars=this.GetComponent<ArSceneSetup>();
+        ArSceneSetup ars=GetComponent<ArSceneSetup>();
         if(ars)
         {
             // Read in Awake, before ArSceneSetup's deferred self-destroy takes effect.

@@ -109,7 +109,7 @@ public class ViveSwipeDetector  : MonoBehaviour
 			trackingSwipe = true;
 			mStartPosition = new Vector2( Input.GetAxis( "GnogVrThumbpadX" ), Input.GetAxis( "GnogVrThumbpadY" ) );
 			endPosition = mStartPosition;
-			this.mSwipeStartTime = Time.time;
+			mSwipeStartTime = Time.time;
 		}
 		else if ( Input.GetButtonUp( "GnogVrThumbTouch" ) )
 		{
@@ -127,7 +127,7 @@ public class ViveSwipeDetector  : MonoBehaviour
 
 			//It's a swipe if it has a certain speed
 			float mSwipeEndTime = Time.time;
-			float mSwipeTime = mSwipeEndTime - this.mSwipeStartTime;
+			float mSwipeTime = mSwipeEndTime - mSwipeStartTime;
 			
 			Vector2 swipe = endPosition  - mStartPosition;
 			float swipeMagnitude = swipe.magnitude;
