@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static RuntimePlatform platformValue = RuntimePlatform.LinuxPlayer;
 		internal static bool quitRequested;
 		// The player's data folder; the host may point it elsewhere (tests keep their own).
-		internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-player-data");
+		internal static string persistentDataPathValue = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-player-data");
 
 		public static event UnityEngine.Events.UnityAction onBeforeRender;
 
@@ -43,8 +43,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				System.IO.Directory.CreateDirectory(dataPath);
-				return dataPath;
+				System.IO.Directory.CreateDirectory(persistentDataPathValue);
+				return persistentDataPathValue;
 			}
 		}
 

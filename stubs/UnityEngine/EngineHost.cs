@@ -202,7 +202,7 @@ namespace UnityEngine
 		// Points Application.persistentDataPath at another folder; Reset leaves it as it is.
 		public static void SetDataFolder(string folder)
 		{
-			Application.dataPath = folder;
+			Application.persistentDataPathValue = folder;
 		}
 
 		public static void SetPlatform(RuntimePlatform platform)
