@@ -650,21 +650,21 @@ namespace UnityEngine
 					c.stack.Pop();
 					continue;
 				}
-				object y = top.Current;
-				if (y is IEnumerator)
+				object yielded = top.Current;
+				if (yielded is IEnumerator)
 				{
-					c.stack.Push((IEnumerator)y);
+					c.stack.Push((IEnumerator)yielded);
 					continue;
 				}
-				if (y is WaitForSeconds)
+				if (yielded is WaitForSeconds)
 				{
-					c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-					c.waitingFor = y;
+					c.resumeAt = Time.time + ((WaitForSeconds)yielded).seconds;
+					c.waitingFor = yielded;
 				}
-				else if (y is WaitForEndOfFrame)
+				else if (yielded is WaitForEndOfFrame)
 					c.waitingFor = endOfFrame;
-				else if (y is Coroutine || y is AsyncOperation)
-					c.waitingFor = y;
+				else if (yielded is Coroutine || yielded is AsyncOperation)
+					c.waitingFor = yielded;
 				else
 				{
 					c.waitingFor = nextFrame;
