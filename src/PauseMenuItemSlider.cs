@@ -138,7 +138,7 @@ public class PauseMenuItemSlider : ISettingItem {
         float x = InputManager.ActiveDevice.LeftStickX.Value;
         // The stick must pass 0.75 to click and fall back below it before the next click, so one
         // push moves one step.
-        float minAxis = 0.75f;
+        float minAxis = DigitalInputChecks.selectionThresh;
 
         if ( discreteClicked ) {
             if( minAxis > Mathf.Abs( x ) ) {
