@@ -99,10 +99,10 @@ public class PauseMenuBase : MonoBehaviour {
 	public bool allowResetField = true;
 	public bool allowSettingsField = true;
 
-	// lerp parameter for fading out level volume (sec)
+	// lerp parameter for fading out level volume
 	[SerializeField]
 	private float levelVolLerpIn = 0.1f;
-	// lerp parameter for fading in level volume (sec)
+	// lerp parameter for fading in level volume
 	[SerializeField]
 	private float levelVolLerpOut = 0.1f;
 	// minimum volume to hit when fading out (dB)
@@ -260,7 +260,7 @@ public class PauseMenuBase : MonoBehaviour {
 			amxMasterVolParam = levelMaster.masterVolParamName;
 		}
 		// Fades the level mixer's master volume toward minVolumeDb (default -10 dB), with low-pass
-		// smoothing over levelVolLerpIn seconds.
+		// smoothing at the levelVolLerpIn rate.
 		levelVolumeInterpolator.GoTo(
 			new SmoothingData( minVolumeDb, levelVolLerpIn, 0.0f ),
 			Smoothing.LowPass );

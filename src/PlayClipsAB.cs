@@ -29,7 +29,7 @@ public class PlayClipsAB : MonoBehaviour {
 		srcAudio.loop = false;
 		srcAudio.clip = clipA;
 		srcAudio.Play();
-		// Clip B starts offsetB seconds before A ends, so the two overlap; an offset longer than A
+		// Clip B starts offsetB seconds before A ends; an offset longer than A
 		// starts B at once.
 		yield return new WaitForSeconds(clipA.length - offsetB);
 		// The same source is reused, so starting B cuts off A's tail.
